@@ -1,0 +1,15 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// None is the first value, so an unset CommNetwork is None.
+/// </summary>
+[Serializable]
+public enum CommNetwork
+{
+    None,
+    SN_Ground,
+    SN_Space,
+    DeepSpace,
+    DeepSpaceRelay,
+}

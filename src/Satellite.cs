@@ -1,0 +1,204 @@
+using System;
+using System.Collections;
+using UnityEngine;
+
+[Serializable]
+[RequireComponent(typeof(TrailRenderer))]
+public partial class Satellite : MonoBehaviour, Selectable
+{
+    /// <summary>
+    /// Defaults that hold until BeginOrbit randomises axis, speed and colour.
+    /// </summary>
+    public Satellite()
+    {
+        orbitAxis = Vector3.right;
+        orbitDegreesPerSecond = 16f;
+        color = Color.white;
+        graveyardAdjust = 1.012f;
+    }
+
+    public virtual void Awake()
+    {
+        // Prefabs assigned in the Inspector take precedence over these resource loads.
+        if (!(bool)(UnityEngine.Object)explosionPrefab)
+        {
+            explosionPrefab = (GameObject)Resources.Load("ExplosionPrefabs/Detonator-Sat");
+        }
+
+        if (!(bool)(UnityEngine.Object)completionPrefab)
+        {
+            completionPrefab = (GameObject)Resources.Load("ExplosionPrefabs/Detonator-SatComplete");
+        }
+
+        if (!(bool)(UnityEngine.Object)newOrbitPrefab)
+        {
+            newOrbitPrefab = (GameObject)Resources.Load("ExplosionPrefabs/Detonator-NewOrbit");
+        }
+
+        if (!(bool)(UnityEngine.Object)orbitTarget)
+        {
+            orbitTarget = GameObject.Find("Earth").transform;
+        }
+
+        _transform = transform;
+        trailRenderer = (TrailRenderer)gameObject.GetComponent(typeof(TrailRenderer));
+        selector = (Selector)GameObject.Find("_Interface").GetComponent(typeof(Selector));
+        // OnMouseDown fires only on objects with a collider, so one of radius 4 is added.
+        if (!(bool)(UnityEngine.Object)gameObject.GetComponent("SphereCollider"))
+        {
+            SphereCollider sphereCollider = null;
+            sphereCollider = (SphereCollider)gameObject.AddComponent("SphereCollider");
+            sphereCollider.radius = (float)4;
+        }
+
+        selectionPrefab = (GameObject)Resources.Load("NENNodeSelectionIndicator");
+    }
+
+    public virtual void Update()
+    {
+        if (orbit)
+        {
+            _transform.RotateAround(orbitTarget.position, orbitAxis, orbitDegreesPerSecond * -1 * Time.deltaTime);
+        }
+
+        if (graveyard)
+        {
+            _transform.RotateAround(orbitTarget.position, orbitAxis, orbitDegreesPerSecond * -1 * Time.deltaTime);
+            // Scaling every frame pushes the satellite outward: radius 75 becomes 75.9 after one
+            // frame.
+            _transform.localPosition = _transform.localPosition * graveyardAdjust;
+        }
+
+        if (terminating)
+        {
+            // Eases trail length toward zero; at 60 fps about 5% is removed each frame.
+            trailRenderer.time = Mathf.Lerp(trailRenderer.time, (float)0, Time.deltaTime * 3);
+        }
+    }
+
+    public virtual IEnumerator BeginOrbit()
+    {
+        SatelliteRotation satelliteRotation = (SatelliteRotation)gameObject.GetComponent(typeof(SatelliteRotation));
+        satelliteRotation.enabled = false;
+        // Integer Range excludes the maximum: height is 60 to 89, speed 14 to 17 degrees per
+        // second.
+        int height = UnityEngine.Random.Range(60, 90);
+        Vector3 vector3 = UnityEngine.Random.onUnitSphere;
+        _transform.parent = GameObject.Find("Earth Influence").transform;
+        _transform.localPosition = vector3 * height;
+        _transform.localRotation = Quaternion.FromToRotation(Vector3.up, vector3);
+        // Perpendicular to the start direction, so the orbit plane contains the starting point.
+        orbitAxis = Vector3.Cross(vector3, UnityEngine.Random.onUnitSphere);
+        orbitDegreesPerSecond = UnityEngine.Random.Range(14, 18);
+        orbit = true;
+        // Colour comes from the direction's absolute components, e.g. (0.6, -0.8, 0) gives (0.6,
+        // 0.8, 0).
+        color = new Color(Mathf.Abs(vector3.x), Mathf.Abs(vector3.y), Mathf.Abs(vector3.z), (float)1);
+        trailRenderer.renderer.material.SetColor("_TintColor", color);
+        // The trail switches on only after one second in the new orbit.
+        yield return new WaitForSeconds(1f);
+        trailRenderer.enabled = true;
+    }
+
+    public virtual IEnumerator Terminate(TerminationType t)
+    {
+        // Orbit is cleared so the graveyard branch in Update is the only rotation applied.
+        orbit = false;
+        terminating = true;
+        if (t == TerminationType.Complete)
+        {
+            // Completed satellites skip the wait and hide their meshes at once.
+            UnityEngine.Object.Instantiate(completionPrefab, _transform.position, Quaternion.identity);
+        }
+        else if (t == TerminationType.Decommission)
+        {
+            GameObject boost = (GameObject)UnityEngine.Object.Instantiate(newOrbitPrefab, _transform.position, Quaternion.identity);
+            boost.transform.parent = _transform;
+            boost.transform.localRotation = Quaternion.identity;
+            graveyard = true;
+            // Decommissioned satellites drift outward for three seconds before their meshes hide.
+            yield return new WaitForSeconds(3f);
+        }
+
+        UnityEngine.Component[] renderers = GetComponentsInChildren(typeof(MeshRenderer));
+        int num = 0;
+        UnityEngine.Component[] array = renderers;
+        int num2 = array.Length;
+        for (; num < num2; num++)
+        {
+            ((Renderer)(MeshRenderer)array[num]).enabled = false;
+        }
+
+        // Delayed three seconds so Update keeps shrinking the trail meanwhile.
+        UnityEngine.Object.Destroy(gameObject, 3f);
+        if (selected)
+        {
+            selector.Deselect();
+        }
+    }
+
+    public virtual void Select()
+    {
+        // Guard stops repeat selects from spawning extra indicators.
+        if (!selected)
+        {
+            selected = true;
+            selector.Select(this as Selectable);
+            selectionIndicator = (GameObject)UnityEngine.Object.Instantiate(selectionPrefab, _transform.position, Quaternion.identity);
+            selectionIndicator.transform.parent = _transform;
+            StartCoroutine_Auto(AnimateSelection());
+        }
+    }
+
+    public virtual void Deselect()
+    {
+        if ((bool)(UnityEngine.Object)selectionIndicator)
+        {
+            UnityEngine.Object.Destroy(selectionIndicator);
+        }
+
+        selected = false;
+    }
+
+    public virtual string GetSelectionDisplayText()
+    {
+        string result;
+        // Satellites without a contract show empty selection text.
+        if (contract != null)
+        {
+            result = contract.Display(true);
+        }
+        else
+        {
+            result = string.Empty;
+        }
+
+        return result;
+    }
+
+    public virtual void OnMouseDown()
+    {
+        if (!selected)
+        {
+            Select();
+        }
+    }
+
+    public virtual void SetContract(Contract c)
+    {
+        contract = c;
+    }
+
+    public virtual IEnumerator AnimateSelection()
+    {
+        Light light = selectionIndicator.light;
+        light.intensity = (float)0;
+        // The light is checked each frame because Deselect may destroy the indicator mid-fade;
+        // intensity reaches 2 in about one second.
+        while ((bool)(UnityEngine.Object)light && light.intensity < 2)
+        {
+            light.intensity = light.intensity + Time.deltaTime * 2;
+            yield return null;
+        }
+    }
+}

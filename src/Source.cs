@@ -1,0 +1,13 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// None is value zero, so an unset Source names no network.
+/// </summary>
+[Serializable]
+public enum Source
+{
+    None,
+    StandardNetwork,
+    DeepSpaceNetwork,
+}
