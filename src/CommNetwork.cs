@@ -8,6 +8,7 @@ using UnityEngine;
 public enum CommNetwork
 {
     None,
+    NEN,
     SN_Ground,
     SN_Space,
     DeepSpace,

@@ -9,4 +9,17 @@ public partial class EventScreen
 	/// </summary>
 	public delegate void EventCallback();
 
+	/// <summary>
+	/// The pictures ShowEvent can queue.
+	/// </summary>
+	public enum GameEvent
+	{
+		Intro,
+		NEN,
+		SN,
+		DSN,
+		Victory,
+		Failure
+	}
+
 }

@@ -357,11 +357,11 @@ public class HelpScreen : MonoBehaviour, UIScreen {
 		GUI.SetNextControlName("disaster");
 		if (GUILayout.Button("Disaster", GUILayout.Width(180))) { tutorial.ShowTopic(Topics.Disaster); }
 		GUI.SetNextControlName("nen");
-		if (GUILayout.Button("Near Earth Network", GUILayout.Width(180))) { tutorial.ShowTopic(Topics.NEN); }
+		if (GUILayout.Button("Near Earth Network", GUILayout.Width(180))) { tutorial.ShowTopic(Topics.NenNetworks); }
 		GUI.SetNextControlName("sn");
-		if (GUILayout.Button("Space Network", GUILayout.Width(180))) { tutorial.ShowTopic(Topics.SN); }
+		if (GUILayout.Button("Space Network", GUILayout.Width(180))) { tutorial.ShowTopic(Topics.SnNetworks); }
 		GUI.SetNextControlName("dsn");
-		if (GUILayout.Button("Deep Space Network", GUILayout.Width(180))) { tutorial.ShowTopic(Topics.DSN); }
+		if (GUILayout.Button("Deep Space Network", GUILayout.Width(180))) { tutorial.ShowTopic(Topics.DsnNetworks); }
 		GUI.SetNextControlName("missions");
 		if (GUILayout.Button("Missions", GUILayout.Width(180))) { tutorial.ShowTopic(Topics.Missions); }
 
@@ -498,13 +498,13 @@ public class HelpScreen : MonoBehaviour, UIScreen {
 			tutorial.ShowTopic(Topics.Disaster);
 			break;
 		case "nen":
-			tutorial.ShowTopic(Topics.NEN);
+			tutorial.ShowTopic(Topics.NenNetworks);
 			break;
 		case "sn":
-			tutorial.ShowTopic(Topics.SN);
+			tutorial.ShowTopic(Topics.SnNetworks);
 			break;
 		case "dsn":
-			tutorial.ShowTopic(Topics.DSN);
+			tutorial.ShowTopic(Topics.DsnNetworks);
 			break;
 		case "missions":
 			tutorial.ShowTopic(Topics.Missions);

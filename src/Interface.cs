@@ -33,11 +33,14 @@ using KeyCode       = UnityEngine.KeyCode;
 		private GUILayer                guiLayer;
 
 		private ClientOfferScreen       clientOfferScreen;
+		private StoreScreen             storeScreen;
 		private ContractManagementScreen contractManagementScreen;
 		private LogScreen               logScreen;
 		private RepairScreen            repairScreen;
 		private UpgradeScreen           upgradeScreen;
+		private EventScreen             eventScreen;
 		private HelpScreen              helpScreen;
+		private Codex                   codex;
 
 		public GUIText creditsCount;
 		public GUIText scienceCount;

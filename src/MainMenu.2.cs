@@ -4,7 +4,6 @@ using UnityEngine;
 /// <summary>
 /// Empty component; it can still be attached to scene objects.
 /// </summary>
-[Serializable]
-public class MainMenu : MonoBehaviour
+public partial class MainMenu : MonoBehaviour
 {
 }

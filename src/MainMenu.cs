@@ -604,6 +604,61 @@ public partial class MainMenu : MonoBehaviour
 		{
 			return new Enumerator(this.menu);
 		}
+
+		/// <summary>
+		/// Yields the character name of each of the menu's charkeys, in the same order, so
+		/// charnames stays in step with charkeys.
+		/// </summary>
+		[Serializable]
+		internal class Enumerator : IEnumerator<string>, IDisposable, ICloneable
+		{
+			private MainMenu menu;
+			private IEnumerator<string> source;
+			private string current;
+
+			public Enumerator(MainMenu menu)
+			{
+				this.menu = menu;
+				this.Reset();
+			}
+
+			public virtual void Reset()
+			{
+				this.source = ((IEnumerable<string>)this.menu.charkeys).GetEnumerator();
+			}
+
+			object IEnumerator.Current
+			{
+				[Boo.Lang.DuckTyped]
+				get { return this.current; }
+			}
+
+			public virtual string Current
+			{
+				get { return this.current; }
+			}
+
+			public virtual bool MoveNext()
+			{
+				if (this.source.MoveNext())
+				{
+					this.current = this.menu.character.GetName(this.source.Current);
+					return true;
+				}
+				return false;
+			}
+
+			[Boo.Lang.DuckTyped]
+			public virtual object Clone()
+			{
+				return this.MemberwiseClone();
+			}
+
+			public virtual void Dispose()
+			{
+				this.source.Dispose();
+			}
+		}
 	}
 
 	[Serializable]
@@ -619,6 +674,17 @@ public partial class MainMenu : MonoBehaviour
 		public override IEnumerator<string> GetEnumerator()
 		{
 			return new Enumerator(this.menu);
+		}
+
+		/// <summary>
+		/// Reads the refreshed charkeys the same way as CharnameGenerator's enumerator.
+		/// </summary>
+		[Serializable]
+		internal class Enumerator : CharnameGenerator.Enumerator
+		{
+			public Enumerator(MainMenu menu) : base(menu)
+			{
+			}
 		}
 	}
 }

@@ -3,6 +3,7 @@ using System.Collections;
 
 [System.Serializable]
 public partial class NearEarthNetworkNode : MonoBehaviour, Selectable {
+    public int nodeID; // a NodeID value
     public string nodeName;
     public Tier tier;
     public string loc; // location

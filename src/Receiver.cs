@@ -28,10 +28,10 @@ public class Receiver : MonoBehaviour
 		}
 		
 		else if (_transform.parent.GetComponent(typeof(DeepSpaceNetworkNode)))	
-			network = CommNetwork.DSN;
+			network = CommNetwork.DeepSpace;
 		
 		else if (_transform.parent.name == "MissionMRO")
-			network = CommNetwork.DSN_MRO;
+			network = CommNetwork.DeepSpaceRelay;
 	}
 	
 	public CommNetwork Network()

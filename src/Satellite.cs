@@ -6,6 +6,49 @@ using UnityEngine;
 [RequireComponent(typeof(TrailRenderer))]
 public partial class Satellite : MonoBehaviour, Selectable
 {
+    [Serializable]
+    public enum TerminationType
+    {
+        Complete,
+        Decommission
+    }
+
+    public Vector3 orbitAxis;
+
+    public float orbitDegreesPerSecond;
+
+    public Color color;
+
+    public float graveyardAdjust;
+
+    public GameObject explosionPrefab;
+
+    public GameObject completionPrefab;
+
+    public GameObject newOrbitPrefab;
+
+    public Transform orbitTarget;
+
+    private Transform _transform;
+
+    private TrailRenderer trailRenderer;
+
+    private Selector selector;
+
+    private GameObject selectionPrefab;
+
+    private GameObject selectionIndicator;
+
+    private bool orbit;
+
+    private bool graveyard;
+
+    private bool terminating;
+
+    public bool selected;
+
+    private Contract contract;
+
     /// <summary>
     /// Defaults that hold until BeginOrbit randomises axis, speed and colour.
     /// </summary>

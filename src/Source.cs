@@ -8,6 +8,7 @@ using UnityEngine;
 public enum Source
 {
     None,
+    NEN,
     StandardNetwork,
     DeepSpaceNetwork,
 }

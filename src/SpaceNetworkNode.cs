@@ -13,7 +13,8 @@ public partial class SpaceNetworkNode : MonoBehaviour, Selectable {
  public int cost = 800;
  
  [System.Serializable]
- private enum SNNodeID {GRGT, WhiteSands, TDRS3, TDRS4, TDRS5, TDRS6, TDRS10}
+ public enum SNNodeID {GRGT, WhiteSands, TDRS3, TDRS4, TDRS5, TDRS6, TDRS10}
+ public SNNodeID snnodeID;
  
  public Texture2D img1;
  public Texture2D img2;

@@ -5,6 +5,51 @@ using Runtime = Boo.Lang.Runtime;
 [System.Serializable]
 public partial class StoreScreen : MonoBehaviour, UIScreen
 {
+    /// <summary>
+    /// MoveSelection relies on the values being 0..n-1 in this order.
+    /// </summary>
+    [System.Serializable]
+    public enum Tabs { NEN, SN, DSN }
+
+    public GUISkin skin;
+    public Texture2D antennaImg;
+
+    private GameLoop gameLoop;
+    private Ledger ledger;
+    private NearEarthNetwork nen;
+    private SpaceNetwork sn;
+    private DeepSpaceNetwork dsn;
+    private ClientOfferScreen offerScreen;
+    private UpgradeScreen upgradeScreen;
+    private TransientNotification notifier;
+    private GUITexture mouseShield;
+
+    private Tier networkTier;
+    private SpaceNetworkNode whiteSands, grgt;
+
+    private int width, height, padding, tabHeight, x, y;
+    private Rect storeWindow, verso, recto, tabs;
+    private string lockedMessage;
+    private string nenLabel, snLabel, dsnLabel;
+    private string nenStyle, snStyle, dsnStyle;
+    private Tabs currentTab;
+    private float fadeTime, fade, alpha, alphaV, alphaR;
+    private bool showWindow;
+
+    private NearEarthNetworkNode[] nenComponents;
+    private SpaceNetworkNode[] snComponents;
+    private DeepSpaceNetworkNode[] dsnComponents;
+    private NearEarthNetworkNode selectedNENComponent;
+    private SpaceNetworkNode selectedSNComponent;
+    private DeepSpaceNetworkNode selectedDSNComponent;
+    private int selectedNENComponentIndex, selectedSNComponentIndex, selectedDSNComponentIndex;
+    private Vector2 versoScrollPos, rectoScrollPos;
+    private int versoScrollAmount;
+
+    private Array controlNames;
+    private int controlIndex;
+    private bool controlNeedsFocus;
+
     public StoreScreen()
     {
         lockedMessage = "This network node is currently locked. You must research improvements to your network before you can unlock it.";
@@ -238,7 +283,7 @@ public partial class StoreScreen : MonoBehaviour, UIScreen
                 GUILayout.Space(5);
                 
                 GUILayout.BeginVertical();
-                if (networkTier < 1)
+                if ((int) networkTier < 1)
                 {
                     GUILayout.Box("LOCKED");
                     GUILayout.Label("LOCKED");
@@ -291,7 +336,7 @@ public partial class StoreScreen : MonoBehaviour, UIScreen
                 GUILayout.Space(5);
                 
                 GUILayout.BeginVertical();
-                if (networkTier < 2)
+                if ((int) networkTier < 2)
                 {
                     GUILayout.Box("LOCKED");
                     GUILayout.Label("LOCKED");
@@ -407,7 +452,7 @@ public partial class StoreScreen : MonoBehaviour, UIScreen
         {
             if (selectedSNComponent)
             {
-                if (networkTier < 1)
+                if ((int) networkTier < 1)
                 {
                     GUILayout.Box("LOCKED", "TitleBox");
                     GUILayout.Space(10);
@@ -481,7 +526,7 @@ public partial class StoreScreen : MonoBehaviour, UIScreen
         {
             if (selectedDSNComponent)
             {
-                if (networkTier < 2)
+                if ((int) networkTier < 2)
                 {
                     GUILayout.Box("LOCKED", "TitleBox");
                     GUILayout.Space(10);
@@ -896,7 +941,7 @@ public partial class StoreScreen : MonoBehaviour, UIScreen
             {
                 if (!selectedSNComponent.activated)
                 {
-                    if (networkTier < 1)
+                    if ((int) networkTier < 1)
                         controlNames[controlNames.length] = "research";
                     else if (ledger.GetHoldings(Currency.Credits) >= selectedSNComponent.cost)
                     {
@@ -916,7 +961,7 @@ public partial class StoreScreen : MonoBehaviour, UIScreen
             {
                 if (!selectedDSNComponent.activated)
                 {
-                    if (networkTier < 2)
+                    if ((int) networkTier < 2)
                         controlNames[controlNames.length] = "research";
                     else if (ledger.GetHoldings(Currency.Credits) >= selectedDSNComponent.cost)
                         controlNames[controlNames.length] = "purchase";

@@ -419,21 +419,21 @@ public class Tutorial : MonoBehaviour
             //
             // Individual topics.
             //
-            case Topics.NEN:
+            case Topics.NenNetworks:
                 this.AddPrompt(new Hashtable{
                     {"text",  "The Near Earth Network is unlocked to start the game and is the first network you will build. Near Earth Network infrastructure contributes to your available capacity and is a requirement for progressing through the upgrade tree.\n\nSatellites using the Near Earth Network communicate directly with ground stations when they are visible."}
                 });
                 
                 break;
                 
-            case Topics.SN:
+            case Topics.SnNetworks:
                 this.AddPrompt(new Hashtable{
                     {"text",  "The Space Network is the second network you will unlock. Space Network infrastructure does not contribute to your available capacity, but it is required to support special NASA missions and to advance through the upgrade tree.\n\nSatellites supported by the Space Network connect to a Tracking and Data Relay Satellite, which in turn connects to a ground terminal."}
                 });
                 
                 break;
                 
-            case Topics.DSN:
+            case Topics.DsnNetworks:
                 this.AddPrompt(new Hashtable{
                     {"text",  "The Deep Space Network is the third network you will unlock. Deep Space Network infrastructure does not contribute to your available capacity, but it is required to support special NASA missions and to advance through the upgrade tree.\n\nSatellites supported by the Deep Space Network communicate directly with ground stations when they are visible."}
                 });

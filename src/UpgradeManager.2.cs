@@ -3,12 +3,70 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-[Serializable]
 public partial class UpgradeManager : MonoBehaviour
 {
+    /// <summary>
+    /// Holds the credit multiplier that the bt and bu generators read on every MoveNext.
+    /// </summary>
+    [Serializable]
+    internal class bo
+    {
+        internal float hs;
+    }
+
+    /// <summary>
+    /// Holds the science multiplier that the bv and bw generators read on every MoveNext.
+    /// </summary>
+    [Serializable]
+    internal class bp
+    {
+        internal float ht;
+    }
+
+    /// <summary>
+    /// Holds the bonus credit multiplier that the bx and bz generators read on every MoveNext.
+    /// </summary>
+    [Serializable]
+    internal class bq
+    {
+        internal float hu;
+    }
+
+    /// <summary>
+    /// Holds the bonus science multiplier that the ca and cb generators read on every MoveNext.
+    /// </summary>
+    [Serializable]
+    internal class br
+    {
+        internal float hv;
+    }
+
+    /// <summary>
+    /// Holds the capacity multiplier that the cd and ce generators read on every MoveNext.
+    /// </summary>
+    [Serializable]
+    internal class bs
+    {
+        internal float hw;
+    }
+
     [Serializable]
     internal sealed partial class bt : Boo.Lang.GenericGenerator<int>
     {
+        internal UpgradeManager.bo scope;
+        internal UpgradeManager owner;
+
+        public bt(UpgradeManager.bo scope, UpgradeManager owner)
+        {
+            this.scope = scope;
+            this.owner = owner;
+        }
+
+        public override IEnumerator<int> GetEnumerator()
+        {
+            return new Enumerator(scope, owner);
+        }
+
         /// <summary>
         /// Yields every creditsMin entry multiplied by scope.hs and rounded to a whole number. The
         /// stored values are left untouched.
@@ -92,6 +150,20 @@ public partial class UpgradeManager : MonoBehaviour
     [Serializable]
     internal sealed partial class bu : Boo.Lang.GenericGenerator<int>
     {
+        internal UpgradeManager.bo scope;
+        internal UpgradeManager owner;
+
+        public bu(UpgradeManager.bo scope, UpgradeManager owner)
+        {
+            this.scope = scope;
+            this.owner = owner;
+        }
+
+        public override IEnumerator<int> GetEnumerator()
+        {
+            return new Enumerator(scope, owner);
+        }
+
         /// <summary>
         /// Yields every creditsMax entry multiplied by scope.hs. This is the same multiplier as
         /// creditsMin, so the minimum and maximum scale together. If hs is negative, the scaled
@@ -156,6 +228,20 @@ public partial class UpgradeManager : MonoBehaviour
     [Serializable]
     internal sealed partial class bv : Boo.Lang.GenericGenerator<int>
     {
+        internal UpgradeManager.bp scope;
+        internal UpgradeManager owner;
+
+        public bv(UpgradeManager.bp scope, UpgradeManager owner)
+        {
+            this.scope = scope;
+            this.owner = owner;
+        }
+
+        public override IEnumerator<int> GetEnumerator()
+        {
+            return new Enumerator(owner, scope);
+        }
+
         /// <summary>
         /// Yields every scienceMin entry multiplied by scope.ht and rounded. The science ranges use
         /// a different multiplier from the credit ranges.
@@ -219,6 +305,20 @@ public partial class UpgradeManager : MonoBehaviour
     [Serializable]
     internal sealed partial class bw : Boo.Lang.GenericGenerator<int>
     {
+        internal UpgradeManager.bp scope;
+        internal UpgradeManager owner;
+
+        public bw(UpgradeManager.bp scope, UpgradeManager owner)
+        {
+            this.scope = scope;
+            this.owner = owner;
+        }
+
+        public override IEnumerator<int> GetEnumerator()
+        {
+            return new Enumerator(owner, scope);
+        }
+
         /// <summary>
         /// Yields every scienceMax entry multiplied by scope.ht, paired with scienceMin.
         /// </summary>
@@ -279,6 +379,20 @@ public partial class UpgradeManager : MonoBehaviour
     [Serializable]
     internal sealed partial class bx : Boo.Lang.GenericGenerator<int>
     {
+        internal UpgradeManager.bq scope;
+        internal UpgradeManager owner;
+
+        public bx(UpgradeManager.bq scope, UpgradeManager owner)
+        {
+            this.scope = scope;
+            this.owner = owner;
+        }
+
+        public override IEnumerator<int> GetEnumerator()
+        {
+            return new Enumerator(scope, owner);
+        }
+
         /// <summary>
         /// Yields every bonusCreditsMin entry multiplied by scope.hu, which is read through the bq
         /// scope.
@@ -340,6 +454,20 @@ public partial class UpgradeManager : MonoBehaviour
     [Serializable]
     internal sealed partial class bz : Boo.Lang.GenericGenerator<int>
     {
+        internal UpgradeManager.bq scope;
+        internal UpgradeManager owner;
+
+        public bz(UpgradeManager.bq scope, UpgradeManager owner)
+        {
+            this.scope = scope;
+            this.owner = owner;
+        }
+
+        public override IEnumerator<int> GetEnumerator()
+        {
+            return new Enumerator(owner, scope);
+        }
+
         /// <summary>
         /// Yields every bonusCreditsMax entry multiplied by scope.hu, paired with bonusCreditsMin.
         /// </summary>
@@ -400,6 +528,20 @@ public partial class UpgradeManager : MonoBehaviour
     [Serializable]
     internal sealed partial class ca : Boo.Lang.GenericGenerator<int>
     {
+        internal UpgradeManager.br scope;
+        internal UpgradeManager owner;
+
+        public ca(UpgradeManager.br scope, UpgradeManager owner)
+        {
+            this.scope = scope;
+            this.owner = owner;
+        }
+
+        public override IEnumerator<int> GetEnumerator()
+        {
+            return new Enumerator(owner, scope);
+        }
+
         /// <summary>
         /// Yields every bonusScienceMin entry multiplied by scope.hv, which is read through the br
         /// scope.
@@ -461,6 +603,20 @@ public partial class UpgradeManager : MonoBehaviour
     [Serializable]
     internal sealed partial class cb : Boo.Lang.GenericGenerator<int>
     {
+        internal UpgradeManager.br scope;
+        internal UpgradeManager owner;
+
+        public cb(UpgradeManager.br scope, UpgradeManager owner)
+        {
+            this.scope = scope;
+            this.owner = owner;
+        }
+
+        public override IEnumerator<int> GetEnumerator()
+        {
+            return new Enumerator(owner, scope);
+        }
+
         /// <summary>
         /// Yields every bonusScienceMax entry multiplied by scope.hv, paired with bonusScienceMin.
         /// </summary>
@@ -521,6 +677,20 @@ public partial class UpgradeManager : MonoBehaviour
     [Serializable]
     internal sealed partial class cd : Boo.Lang.GenericGenerator<int>
     {
+        internal UpgradeManager.bs scope;
+        internal UpgradeManager owner;
+
+        public cd(UpgradeManager.bs scope, UpgradeManager owner)
+        {
+            this.scope = scope;
+            this.owner = owner;
+        }
+
+        public override IEnumerator<int> GetEnumerator()
+        {
+            return new Enumerator(scope, owner);
+        }
+
         /// <summary>
         /// Yields every capacityMin entry multiplied by scope.hw and rounded. A multiplier below
         /// 0.5 can round a stored 1 down to 0.
@@ -582,6 +752,20 @@ public partial class UpgradeManager : MonoBehaviour
     [Serializable]
     internal sealed partial class ce : Boo.Lang.GenericGenerator<int>
     {
+        internal UpgradeManager.bs scope;
+        internal UpgradeManager owner;
+
+        public ce(UpgradeManager.bs scope, UpgradeManager owner)
+        {
+            this.scope = scope;
+            this.owner = owner;
+        }
+
+        public override IEnumerator<int> GetEnumerator()
+        {
+            return new Enumerator(owner, scope);
+        }
+
         /// <summary>
         /// Yields every capacityMax entry multiplied by scope.hw, paired with capacityMin.
         /// </summary>

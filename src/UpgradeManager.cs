@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 
 [System.Serializable]
-public class UpgradeManager : MonoBehaviour {
+public partial class UpgradeManager : MonoBehaviour {
  // On-screen images for upgrades
   public Texture2D rImgDim;
   public Texture2D r1Img;
@@ -151,9 +151,10 @@ up.infraReqs = new int[] {2, 0, 0};
  up.imgDim = oImgDim;
  up.reqs = new string[] { "o1" };
  up.effect = () => { ScaleScienceBonusByDecimalPercent(1.2f); 
-  // This runs before Purchase raises the tier, so the event and notice appear only when the
-  // network tier is still below Tier1.
-  if (gameLoop.GetNetworkTier() < Tier.Tier1) { 
+  // This runs before Purchase raises the tier to Tier2, so the event and notice appear only
+  // while the tier is still below Tier2, when the Space Network is first unlocked.
+  // SaveLoad restores the saved tier before Load activates upgrades, so a resume skips it.
+  if (gameLoop.GetNetworkTier() < Tier.Tier2) { 
    EventScreen e = GameObject.Find("_Interface").GetComponent<EventScreen>(); 
    e.ShowEvent(EventScreen.GameEvent.SN); 
    notifier.Notify("You have unlocked the Space Network. New ground stations are available for purchase.", "StoreScreen", "ButtonStore"); 
@@ -177,9 +178,10 @@ up.infraReqs = new int[] {2, 0, 0};
  up.imgDim = oImgDim;
  up.reqs = new string[] { "o2", "o3" };
  up.effect = () => { ScaleSciencePerTurnByDecimalPercent(1.2f);
-  // This fires only while the tier is below Tier2, so the unlock message shows once even if the
-  // tier was already raised another way.
-  if (gameLoop.GetNetworkTier() < Tier.Tier2) { 
+  // This runs before Purchase raises the tier to Tier3, so the event and notice appear only
+  // while the tier is still below Tier3, when the Deep Space Network is first unlocked.
+  // SaveLoad restores the saved tier before Load activates upgrades, so a resume skips it.
+  if (gameLoop.GetNetworkTier() < Tier.Tier3) { 
    EventScreen e = GameObject.Find("_Interface").GetComponent<EventScreen>(); 
    e.ShowEvent(EventScreen.GameEvent.DSN); 
    notifier.Notify("You have unlocked the Deep Space Network. New ground stations are available for purchase.", "StoreScreen", "ButtonStore"); 
