@@ -105,11 +105,15 @@ public class GameLoop : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Settles the round on its own ledger page, then opens the next round. The Log's "Report for
-	/// Round n" therefore holds round n's purchases and its upkeep, income and bonuses.
+	/// Opens the next round's ledger page, then settles the round on it: the Log opens on the
+	/// current round, and the "Contract Completed" notice opens the Log, so the new page shows the
+	/// upkeep, income and bonuses just recorded, and then the round's purchases.
 	/// </summary>
 	private void EndRound()
 	{
+		turn = checked(turn + 1);
+		ledger.NewPage(turn);
+		gui.UpdateTurn(turn);
 		nen.RecordUpkeep();
 		nen.RecordClientIncome();
 		nen.UpdateClients();
@@ -119,9 +123,6 @@ public class GameLoop : MonoBehaviour
 			EndGame(EventScreen.GameEvent.Failure);
 			return;
 		}
-		turn = checked(turn + 1);
-		ledger.NewPage(turn);
-		gui.UpdateTurn(turn);
 		nen.CheckForDisaster();
 		nen.CheckForSolarStorm();
 		offerScreen.CreateOffer(networkTier);

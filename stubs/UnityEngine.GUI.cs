@@ -482,7 +482,7 @@ namespace UnityEngine
 
 		internal static bool Button(string caption, bool layout, Rect? at)
 		{
-			TakeName();
+			string name = TakeName();
 			caption = caption ?? string.Empty;
 			bool hit = Hit(caption);
 			// A caption-less button over a laid-out rect is reached through what is drawn there.
@@ -490,7 +490,8 @@ namespace UnityEngine
 			Item item = new Item { text = caption, control = true };
 			if (at.HasValue) item.rect = Place(at.Value);
 			Add(item, layout);
-			if (Plain(caption).Length > 0) Show("[" + caption.Trim() + "]");
+			// The button with keyboard focus, which the engine draws highlighted, is marked ">".
+			if (Plain(caption).Length > 0) Show((name != null && name == focused ? ">[" : "[") + caption.Trim() + "]");
 			return hit;
 		}
 

@@ -1180,17 +1180,26 @@ namespace UnityEngine
 
 		/// <summary>
 		/// Clicks a scene object: on a coming frame its components get OnMouseDown (physics hits
-		/// nothing and the mouse buttons are not pressed).
+		/// nothing and the mouse buttons are not pressed). Of several active objects with that
+		/// name, the most recently created is clicked.
 		/// </summary>
 		public static void Pick(string objectName) { Engine.mouseActions.Enqueue(new Engine.MouseAction(Engine.MouseActionKind.Pick, objectName)); }
 
 		/// <summary>
-		/// What the screen shows: the lines the GUI drew in the last Repaint pass, then the text of
-		/// every active, enabled GUIText.
+		/// What the screen shows: the lines the GUI drew in the last Repaint pass, then one line
+		/// naming the texture of every active, enabled GUITexture that is not fully transparent,
+		/// then the text of every active, enabled GUIText.
 		/// </summary>
 		public static string Screen()
 		{
 			List<string> lines = new List<string>(Imgui.lastRepaint.lines);
+			List<string> pictures = new List<string>();
+			foreach (Component c in Engine.components)
+			{
+				GUITexture t = c as GUITexture;
+				if (t != null && t.isEnabled && t.owner.Live && t.texture != null && t.color.a > 0) pictures.Add(t.texture.name);
+			}
+			if (pictures.Count > 0) lines.Add("Pictures: " + string.Join("  ", pictures));
 			foreach (Component c in Engine.components)
 			{
 				GUIText g = c as GUIText;
@@ -1802,6 +1811,9 @@ namespace UnityEngine
 				return;
 			}
 			GameObject target = GameObject.Find(next.name);
+			// A click on a scene object means the one in view: of several with that name, the
+			// newest (a client launched into orbit, not its offer original under the offer camera).
+			if (next.kind == MouseActionKind.Pick) target = objects.FindLast(go => go.name == next.name && go.Live);
 			if (target == null)
 			{
 				Debug.LogWarning("Host: no active object named '" + next.name + "' to click.");
