@@ -5,40 +5,9 @@ using Xunit;
 
 public class ClientTests
 {
-	// A new game with the tutorial hidden, so rounds pass and the HUD is free.
-	static void Play()
-	{
-		Session.NewGame();
-		Host.Click("Hide future tutorials");
-		Session.Frames();
-		Host.Click("Close Tutorial");
-		Session.Frames();
-	}
-
 	static NearEarthNetwork Nen()
 	{
 		return Session.Get<NearEarthNetwork>("_Networks");
-	}
-
-	// Opens the offers, clicks Accept n times (each click takes the next offer) and closes them.
-	static Contract[] Accept(int n)
-	{
-		Host.Hud("ButtonOffers");
-		Session.Frames();
-		for (int i = 0; i < n; i++)
-		{
-			Host.Click("Accept");
-			Session.Frames();
-		}
-		Host.Click("Close");
-		Session.Frames();
-		return Nen().GetContracts();
-	}
-
-	static void Purchase(string upgrade)
-	{
-		UpgradeManager um = Session.Get<UpgradeManager>("_GameManager");
-		um.Purchase((Upgrade)um.GetUpgrades()[upgrade]);
 	}
 
 	// Runs frames until the screen shows text, at most that many seconds.
@@ -57,15 +26,12 @@ public class ClientTests
 	[Fact]
 	public void AcceptedOfferOrbitsEarthCountsCapacityAndVisionProcessingAddsAThirdOffer()
 	{
-		Play();
-		Host.Hud("ButtonOffers");
-		string offers = Session.Frames();
+		Session.Play();
+		string offers = Session.Hud("ButtonOffers");
 		Assert.Contains("ClientOfferView2", offers);
 		Assert.DoesNotContain("ClientOfferView3", offers);
-		Host.Click("Accept");
-		Assert.Contains("Accepted!", Session.Frames());
-		Host.Click("Close");
-		Session.Frames();
+		Assert.Contains("Accepted!", Session.Click("Accept"));
+		Session.Click("Close");
 
 		Contract c = Nen().GetContracts().Single();
 		Assert.Equal("Earth Influence", c.transform.parent.name);
@@ -75,18 +41,16 @@ public class ClientTests
 		Host.Pick(c.name);
 		Assert.Contains("Credits per Round: " + c.creditsPerTurn, Session.Frames());
 
-		Purchase("p2");
-		Host.Hud("ButtonOffers");
-		Assert.Contains("ClientOfferView3", Session.Frames());
+		Session.Purchase("p2");
+		Assert.Contains("ClientOfferView3", Session.Hud("ButtonOffers"));
 	}
 
 	[Fact]
 	public void ContractListSortsByEachColumnSelectsAndDecommissions()
 	{
-		Play();
-		Contract[] contracts = Accept(2);
-		Host.Hud("ButtonContracts");
-		Session.Frames();
+		Session.Play();
+		Contract[] contracts = Session.Accept(2);
+		Session.Hud("ButtonContracts");
 		var columns = new (string caption, Func<Contract, int> key)[] {
 			("Capacity", c => c.capacityRequired), ("Credits/Rnd", c => c.creditsPerTurn),
 			("Science/Rnd", c => c.sciencePerTurn), ("Bonus", c => (int)c.bonusCurrency * 100000 + c.bonusAmount),
@@ -94,17 +58,14 @@ public class ClientTests
 		};
 		foreach (var column in columns)
 		{
-			Host.Click(column.caption);
-			string screen = Session.Frames();
+			string screen = Session.Click(column.caption);
 			string[] expected = contracts.OrderBy(column.key).ThenBy(c => c.name).Select(c => c.name).ToArray();
 			Assert.True(screen.IndexOf("[" + expected[0] + "]") < screen.IndexOf("[" + expected[1] + "]"), column.caption);
 		}
 
 		Contract kept = Nen().GetContracts()[1];
-		Host.Click(Nen().GetContracts()[0].name);
-		Assert.Contains("[Decommission]", Session.Frames());
-		Host.Click("Decommission");
-		Session.Frames();
+		Assert.Contains("[Decommission]", Session.Click(Nen().GetContracts()[0].name));
+		Session.Click("Decommission");
 		Assert.Equal(new[] { kept }, Nen().GetContracts());
 		Assert.Equal(kept.capacityRequired, Nen().GetCapacityUsed());
 		Assert.DoesNotContain("[Decommission]", Host.Screen());
@@ -113,7 +74,7 @@ public class ClientTests
 	[Fact]
 	public void PickingShowsEachKindsTextAndSpaceNodesAndMissionsDrawTheirLinks()
 	{
-		Play();
+		Session.Play();
 		Host.Pick("Headquarters");
 		Assert.Contains("Base of operations", Session.Frames());
 		Host.Pick("MILA");
@@ -125,7 +86,7 @@ public class ClientTests
 		Assert.Contains("TDRS 5", Session.Frames());
 		Assert.True(LinkShown("TDRS5"));
 
-		Purchase("r4");
+		Session.Purchase("r4");
 		Host.Pick("MissionICESat");
 		string screen = Session.Frames();
 		Assert.Contains("ICESat", screen);
@@ -137,10 +98,9 @@ public class ClientTests
 	[Fact]
 	public void NoticesShowInTurnAndClickingOneOpensItsScreenWithItsButtonHighlighted()
 	{
-		Play();
+		Session.Play();
 		Session.Get<Rules>("_GameManager").baseDisasterChance = 100;
-		Purchase("r1");
-		Purchase("r2");
+		Session.Purchase("r1", "r2");
 		string screen = Session.Frames();
 		Assert.Contains("Research Completed", screen);
 		Assert.DoesNotContain("Ka-band", screen);
@@ -150,8 +110,7 @@ public class ClientTests
 		Session.Frames(5);
 		Assert.True(Session.Get<GUITexture>("ButtonRepairs").color.a > 0);
 		Assert.Equal(0, Session.Get<GUITexture>("ButtonStore").color.a);
-		Host.Click("Disaster has struck");
-		Assert.Contains("Repairs", Session.Frames());
+		Assert.Contains("Repairs", Session.Click("Disaster has struck"));
 	}
 
 	// A contract on an object of its own, outside a game.
@@ -235,8 +194,8 @@ public class ClientTests
 	[InlineData(Satellite.TerminationType.Decommission)]
 	public void CompletedSatellitesVanishAtOnceAndDecommissionedOnesDriftOutFirst(Satellite.TerminationType type)
 	{
-		Play();
-		Contract c = Accept(1)[0];
+		Session.Play();
+		Contract c = Session.Accept()[0];
 		Host.Pick(c.name);
 		Host.Wait(1.5f);
 		float height = c.transform.localPosition.magnitude;

@@ -12,14 +12,10 @@ public class GuideTests
 	{
 		Session.NewGame();
 		Assert.Contains("Welcome! This tutorial", Host.Screen());
-		Host.Key("Return");
-		Assert.Contains("ultimate goal is to unlock the Integrated Network", Session.Frames());
-		Host.Click("Next");
-		Assert.Contains("consists of a Headquarters", Session.Frames());
-		Host.Key("End");
-		Assert.Contains("[x] Hide future tutorials", Session.Frames());
-		Host.Key("Return");
-		Assert.DoesNotContain("Hide future tutorials", Session.Frames());
+		Assert.Contains("ultimate goal is to unlock the Integrated Network", Session.Key("Return"));
+		Assert.Contains("consists of a Headquarters", Session.Click("Next"));
+		Assert.Contains("[x] Hide future tutorials", Session.Key("End"));
+		Assert.DoesNotContain("Hide future tutorials", Session.Key("Return"));
 		Host.Wait(8.5f);
 		Assert.Contains("Round: 2", Host.Screen());
 	}
@@ -30,18 +26,13 @@ public class GuideTests
 		Tutorial tutorial = StartWithoutTutorial();
 		tutorial.ShowTopic(Topics.Offers);
 		Session.Frames();
-		Host.Click("Open the Offers screen");
-		Assert.Contains("Go ahead and accept some clients.", Session.Frames());
-		Host.Key("Return");
-		string screen = Session.Frames();
+		Assert.Contains("Go ahead and accept some clients.", Session.Click("Open the Offers screen"));
+		string screen = Session.Key("Return");
 		Assert.Contains("Go ahead and accept some clients.", screen);
 		Assert.Contains("Please accept more clients", screen);
-		Host.Click("Accept");
-		Session.Frames();
-		Host.Click("Accept");
-		Session.Frames();
-		Host.Key("Return");
-		screen = Session.Frames();
+		Session.Click("Accept");
+		Session.Click("Accept");
+		screen = Session.Key("Return");
 		Assert.DoesNotContain("Tutorial", screen);
 		// The end function closed the Offers screen.
 		Assert.DoesNotContain("[Close]", screen);
@@ -52,28 +43,17 @@ public class GuideTests
 	{
 		Session.NewGame();
 		for (int i = 0; i < 6; i++)
-		{
-			Host.Key("Return");
-			Session.Frames();
-		}
-		Host.Click("Accept");
-		Session.Frames();
-		Host.Click("Accept");
-		Session.Frames();
+			Session.Key("Return");
+		Session.Click("Accept");
+		Session.Click("Accept");
 		for (int i = 0; i < 6; i++)
-		{
-			Host.Key("Return");
-			Session.Frames();
-		}
+			Session.Key("Return");
 		Assert.DoesNotContain("Tutorial", Host.Screen());
 
 		Ledger ledger = Session.Get<Ledger>("_GameManager");
 		ledger.NewTransaction(Currency.Credits, "Test", 100, TransactionType.Income);
 		Assert.Contains("enough Credits for your second ground station", Session.Frames());
-		Host.Click("Hide future tutorials");
-		Session.Frames();
-		Host.Click("Close Tutorial");
-		string screen = Session.Frames();
+		string screen = Session.HideTutorial();
 		Assert.DoesNotContain("Tutorial", screen);
 		Assert.DoesNotContain("Store", screen);
 		ledger.NewTransaction(Currency.Science, "Test", 100, TransactionType.Income);
@@ -86,20 +66,14 @@ public class GuideTests
 		Session.Menu();
 		Host.Type("charname", "Alice");
 		Session.Frames();
-		Host.Click("Play!");
-		Assert.Contains("Events/WelcomeScreen", Session.Frames());
-		Host.Key("Tab");
-		Assert.Contains(">[OK]", Session.Frames());
-		Host.Key("Space");
-		Assert.Contains("Events/NENScreen", Session.Frames());
-		Host.Click("OK");
-		Assert.Contains("Welcome! This tutorial", Session.Frames());
+		Assert.Contains("Events/WelcomeScreen", Session.Click("Play!"));
+		Assert.Contains(">[OK]", Session.Key("Tab"));
+		Assert.Contains("Events/NENScreen", Session.Key("Space"));
+		Assert.Contains("Welcome! This tutorial", Session.Click("OK"));
 
-		UpgradeManager upgrades = Session.Get<UpgradeManager>("_GameManager");
-		upgrades.Purchase((Upgrade)upgrades.GetUpgrades()["in"]);
+		Session.Purchase("in");
 		Assert.Contains("Events/WinScreen", Session.Frames());
-		Host.Click("OK");
-		Assert.Contains("Main Menu", Session.Frames());
+		Assert.Contains("Main Menu", Session.Click("OK"));
 	}
 
 	[Fact]
@@ -111,14 +85,11 @@ public class GuideTests
 		events.ShowEvent(EventScreen.GameEvent.DSN);
 		events.ShowEvent(EventScreen.GameEvent.Failure);
 		Assert.Contains("Events/SNScreen", Session.Frames());
-		Host.Click("OK");
-		Assert.Contains("Events/DSNScreen", Session.Frames());
-		Host.Click("OK");
-		string screen = Session.Frames();
+		Assert.Contains("Events/DSNScreen", Session.Click("OK"));
+		string screen = Session.Click("OK");
 		Assert.Contains("Events/FailureScreen", screen);
 		Assert.Contains("Round: 1", screen);
-		Host.Click("OK");
-		Assert.Contains("Main Menu", Session.Frames());
+		Assert.Contains("Main Menu", Session.Click("OK"));
 	}
 
 	[Fact]
@@ -132,43 +103,31 @@ public class GuideTests
 		};
 		for (int i = 0; i < screens.GetLength(0); i++)
 		{
-			Host.Button(screens[i, 0]);
-			Assert.StartsWith(screens[i, 1] + "\n", Session.Frames().Replace("\r", ""));
-			Host.Button(screens[i, 0]);
-			Assert.DoesNotContain("[Close]", Session.Frames());
+			Assert.StartsWith(screens[i, 1] + "\n", Session.Button(screens[i, 0]).Replace("\r", ""));
+			Assert.DoesNotContain("[Close]", Session.Button(screens[i, 0]));
 		}
 
-		Host.Button("OffersScreen");
-		Session.Frames();
-		Host.Key("Tab");
-		Session.Frames();
-		Host.Key("Tab");
-		Session.Frames();
-		Host.Key("Space");
-		Assert.Contains("Accepted!", Session.Frames());
+		Session.Button("OffersScreen");
+		Session.Key("Tab");
+		Session.Key("Tab");
+		Assert.Contains("Accepted!", Session.Key("Space"));
 		Assert.Single(Session.Get<NearEarthNetwork>("_Networks").GetContracts());
-		Host.Button("StoreScreen");
-		Assert.Contains("[Near Earth Network]  [SN]  [DSN]", Session.Frames());
-		Host.Key("RightArrow");
-		Assert.Contains("[NEN]  [Space Network]  [DSN]", Session.Frames());
-		Host.Key("LeftShift+Tab");
-		Session.Frames();
-		Host.Key("Space");
-		Assert.StartsWith("Research\n", Session.Frames().Replace("\r", ""));
+		Assert.Contains("[Near Earth Network]  [SN]  [DSN]", Session.Button("StoreScreen"));
+		Assert.Contains("[NEN]  [Space Network]  [DSN]", Session.Key("RightArrow"));
+		Session.Key("LeftShift+Tab");
+		Assert.StartsWith("Research\n", Session.Key("Space").Replace("\r", ""));
 	}
 
 	[Fact]
 	public void FocusCyclingWrapsBothWays()
 	{
 		StartWithoutTutorial();
-		Host.Button("OffersScreen");
-		Session.Frames();
+		Session.Button("OffersScreen");
 		string[] steps = { "LeftShift+Tab", "Tab", "LeftShift+Tab", "Tab", "Tab" };
 		string[] focused = { "ClientOfferView2", "close", "ClientOfferView2", "close", "ClientOfferView1" };
 		for (int i = 0; i < steps.Length; i++)
 		{
-			Host.Key(steps[i]);
-			Session.Frames();
+			Session.Key(steps[i]);
 			Assert.Equal(focused[i], GUI.GetNameOfFocusedControl());
 		}
 	}
@@ -195,10 +154,8 @@ public class GuideTests
 		Assert.True(beacon.color == new Color(1, 0.2f, 0.2f, 1));
 		Assert.True(roundBar.pixelInset.width > barWidth);
 
-		Host.Button("OffersScreen");
-		Session.Frames();
-		Host.Click("Accept");
-		Session.Frames();
+		Session.Button("OffersScreen");
+		Session.Click("Accept");
 		Transform sat = Session.Get<NearEarthNetwork>("_Networks").GetContracts()[0].transform;
 		Vector3 satAt = sat.position;
 		GUITexture gauge = Session.Get<GUITexture>("CapacityBar");
@@ -228,10 +185,8 @@ public class GuideTests
 	static Tutorial StartWithoutTutorial()
 	{
 		Session.NewGame();
-		Host.Key("End");
-		Session.Frames();
-		Host.Key("Return");
-		Session.Frames();
+		Session.Key("End");
+		Session.Key("Return");
 		return Session.Get<Tutorial>("_Interface");
 	}
 

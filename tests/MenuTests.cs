@@ -14,16 +14,13 @@ public class MenuTests
 		Assert.DoesNotContain("continue_text", Host.Screen());
 		Host.Wait(4);
 		Assert.Contains("title_text  scan_logo  lorvavex_logo  continue_text", Host.Screen());
-		Host.Key("Space");
-		Assert.Contains("Main Menu", Session.Frames());
-		Host.Click("Quit");
-		Session.Frames();
+		Assert.Contains("Main Menu", Session.Key("Space"));
+		Session.Click("Quit");
 		Assert.True(Host.QuitRequested);
 
 		Session.Menu();
 		Assert.False(Host.QuitRequested);
-		Host.Key("Escape");
-		Session.Frames();
+		Session.Key("Escape");
 		Assert.True(Host.QuitRequested);
 	}
 
@@ -39,10 +36,8 @@ public class MenuTests
 		Host.Type("charname", "Bob;");
 		Assert.Contains("Character name may not contain punctuation.", Session.Frames());
 		Host.Type("charname", "Bob");
-		Host.Click("Engineer");
-		Assert.Contains("*[Engineer]", Session.Frames());
-		Host.Click("Play!");
-		Assert.Contains("Events/WelcomeScreen", Session.Frames());
+		Assert.Contains("*[Engineer]", Session.Click("Engineer"));
+		Assert.Contains("Events/WelcomeScreen", Session.Click("Play!"));
 		Character character = Session.Get<Character>("_GameManager");
 		Assert.Equal("Bob", character.GetName(character.GetCharkey()));
 		Assert.Equal(2, character.GetProf(character.GetCharkey()));
@@ -51,39 +46,19 @@ public class MenuTests
 	[Fact]
 	public void SavedGamesAreListedByNameWithTheirProfileAndResume()
 	{
-		Session.NewGame("Alice");
-		Host.Click("Hide future tutorials");
-		Session.Frames();
-		Host.Click("Close Tutorial");
-		Session.Frames();
+		Session.Play();
 		Host.Wait(8.5f);
 		Character character = Session.Get<Character>("_GameManager");
 		character.SetVictoryCount(character.GetCharkey(), 2);
-		Host.Button("Help");
-		Session.Frames();
-		Host.Click("Return to Main Menu");
-		Session.Frames();
-		Host.Type("charname", "Bob");
-		Host.Click("Mathematician");
-		Session.Frames();
-		Host.Click("Play!");
-		Session.Frames();
-		Host.Click("OK");
-		Session.Frames();
-		Host.Click("OK");
-		Session.Frames();
-		Host.Button("Help");
-		Session.Frames();
-		Host.Click("Return to Main Menu");
-		Assert.Contains("[Alice]\n[Bob]", Session.Frames());
+		Session.ReturnToMenu();
+		Session.Create("Bob", "Mathematician");
+		Assert.Contains("[Alice]\n[Bob]", Session.ReturnToMenu());
 
-		Host.Click("Bob");
-		string bob = Session.Frames();
+		string bob = Session.Click("Bob");
 		Assert.Contains("Profession: Mathematician", bob);
 		Assert.DoesNotContain("Victories", bob);
 		Assert.Contains("[Start new game!]", bob);
-		Host.Click("Alice");
-		string alice = Session.Frames();
+		string alice = Session.Click("Alice");
 		Assert.Contains("Character name: Alice", alice);
 		Assert.Contains("Profession: Scientist", alice);
 		Assert.Contains("Creation time: ", alice);
@@ -91,8 +66,7 @@ public class MenuTests
 		Assert.Contains("Near Earth Network: 8%", alice);
 		Assert.Contains("Research completed: 0%", alice);
 		Assert.Contains("Victories: ★ ★ ", alice);
-		Host.Click("Resume!");
-		Assert.Contains("Round: 2", Session.Frames());
+		Assert.Contains("Round: 2", Session.Click("Resume!"));
 	}
 
 	[Fact]
@@ -103,24 +77,17 @@ public class MenuTests
 		character.CreateChar("Alice", 0, Color.red);
 		character.CreateChar("Bob", 1, Color.blue);
 		Host.Wait(6);
-		Host.Key("Space");
-		Session.Frames();
-		Host.Click("Bob");
-		Session.Frames();
-		Host.Click("Delete");
-		string screen = Session.Frames();
+		Session.Key("Space");
+		Session.Click("Bob");
+		string screen = Session.Click("Delete");
 		Assert.Contains("[Alice]", screen);
 		Assert.DoesNotContain("Bob", screen);
 		Assert.Single(character.Charlist());
 
-		Host.Key("DownArrow");
-		Assert.Contains("Character name: Alice", Session.Frames());
-		Host.Key("Tab");
-		Session.Frames();
-		Host.Key("Tab");
-		Session.Frames();
-		Host.Key("Space");
-		Assert.Contains("There are no saved games.", Session.Frames());
+		Assert.Contains("Character name: Alice", Session.Key("DownArrow"));
+		Session.Key("Tab");
+		Session.Key("Tab");
+		Assert.Contains("There are no saved games.", Session.Key("Space"));
 	}
 
 	[Fact]
@@ -130,25 +97,16 @@ public class MenuTests
 		Host.Type("charname", "Bob");
 		Session.Frames();
 		// Tab twice: the profession; Space steps it.
-		Host.Key("Tab");
-		Session.Frames();
-		Host.Key("Tab");
-		Session.Frames();
-		Host.Key("Space");
-		Assert.Contains("*[Technologist]", Session.Frames());
+		Session.Key("Tab");
+		Session.Key("Tab");
+		Assert.Contains("*[Technologist]", Session.Key("Space"));
 		// Tab: the red slider; the left arrow lowers it.
-		Host.Key("Tab");
-		Session.Frames();
-		Host.Key("LeftArrow");
-		Assert.Contains("<sliderR: 0.9>", Session.Frames());
+		Session.Key("Tab");
+		Assert.Contains("<sliderR: 0.9>", Session.Key("LeftArrow"));
 		// Shift+Tab three times wraps past the first control to Play!.
 		for (int i = 0; i < 3; i++)
-		{
-			Host.Key("LeftShift+Tab");
-			Session.Frames();
-		}
-		Host.Key("Space");
-		Assert.Contains("Events/WelcomeScreen", Session.Frames());
+			Session.Key("LeftShift+Tab");
+		Assert.Contains("Events/WelcomeScreen", Session.Key("Space"));
 		Character character = Session.Get<Character>("_GameManager");
 		Assert.Equal(1, character.GetProf(character.GetCharkey()));
 		Assert.Equal(0.9f, character.GetColor(character.GetCharkey()).r, 3);
@@ -158,24 +116,16 @@ public class MenuTests
 	public void HelpShowsControlsAndTopicsSwitchesFullScreenOpensTheCodexAndReturnsToTheMenu()
 	{
 		Session.NewGame();
-		Host.Button("Help");
-		string help = Session.Frames();
+		string help = Session.Button("Help");
 		Assert.Contains("Keyboard Controls", help);
 		Assert.Contains("Tutorial Topics", help);
-		Host.Click("Full Screen");
-		Assert.Contains("[Windowed]", Session.Frames());
+		Assert.Contains("[Windowed]", Session.Click("Full Screen"));
 		Assert.True(Screen.fullScreen);
-		Host.Click("Windowed");
-		Assert.Contains("[Full Screen]", Session.Frames());
+		Assert.Contains("[Full Screen]", Session.Click("Windowed"));
 		Assert.False(Screen.fullScreen);
-		Host.Click("Capacity");
-		Assert.Contains("The capacity gauge will rise and fall", Session.Frames());
-		Host.Click("Open the Codex");
-		Assert.Contains("Codex", Session.Frames());
-		Host.Button("Help");
-		Session.Frames();
-		Host.Click("Return to Main Menu");
-		string menu = Session.Frames();
+		Assert.Contains("The capacity gauge will rise and fall", Session.Click("Capacity"));
+		Assert.Contains("Codex", Session.Click("Open the Codex"));
+		string menu = Session.ReturnToMenu();
 		Assert.Contains("Main Menu", menu);
 		Assert.Contains("[Alice]", menu);
 	}
@@ -184,22 +134,16 @@ public class MenuTests
 	public void CodexDescribesTheStationsOfEachNetworkAndTheMissions()
 	{
 		Session.NewGame();
-		Host.Button("Codex");
-		Assert.Contains("The Near Earth Network (NEN) provides", Session.Frames());
-		Host.Click("Wallops Ground Station");
-		Assert.Contains("Location: Wallops, Virginia", Session.Frames());
-		Host.Click("SN");
-		string sn = Session.Frames();
+		Assert.Contains("The Near Earth Network (NEN) provides", Session.Button("Codex"));
+		Assert.Contains("Location: Wallops, Virginia", Session.Click("Wallops Ground Station"));
+		string sn = Session.Click("SN");
 		Assert.Contains("Location: White Sands, New Mexico", sn);
 		Assert.Contains("The Space Network (SN) provides", sn);
-		Host.Click("DSN");
-		string dsn = Session.Frames();
+		string dsn = Session.Click("DSN");
 		Assert.Contains("Location: Mojave Desert, California", dsn);
 		Assert.Contains("The Deep Space Network (DSN) provides", dsn);
-		Host.Click("Missions");
-		Session.Frames();
-		Host.Click("Kepler");
-		string kepler = Session.Frames();
+		Session.Click("Missions");
+		string kepler = Session.Click("Kepler");
 		Assert.Contains("Network: Deep Space Network", kepler);
 		Assert.Contains("The Kepler space telescope", kepler);
 	}

@@ -4,37 +4,6 @@ using Xunit;
 
 public class NetworkTests
 {
-	// A new game with the tutorial hidden, so rounds pass and the HUD is free: 50 credits, MILA.
-	static string Play(string profession = "Scientist")
-	{
-		Session.Menu();
-		Host.Type("charname", "Alice");
-		Host.Click(profession);
-		Session.Frames();
-		Host.Click("Play!");
-		Session.Frames();
-		Host.Click("OK");
-		Session.Frames();
-		Host.Click("OK");
-		Session.Frames();
-		Host.Click("Hide future tutorials");
-		Session.Frames();
-		Host.Click("Close Tutorial");
-		return Session.Frames();
-	}
-
-	static string Click(string caption)
-	{
-		Host.Click(caption);
-		return Session.Frames();
-	}
-
-	static string Key(string key)
-	{
-		Host.Key(key);
-		return Session.Frames();
-	}
-
 	static void Hold(int credits, int science)
 	{
 		Ledger ledger = Session.Get<Ledger>("_GameManager");
@@ -53,68 +22,55 @@ public class NetworkTests
 		}
 	}
 
-	static UpgradeManager Upgrades()
-	{
-		return Session.Get<UpgradeManager>("_GameManager");
-	}
-
 	static string IsAvailable(string upgrade)
 	{
-		return Upgrades().IsAvailable((Upgrade)Upgrades().GetUpgrades()[upgrade]);
-	}
-
-	static void Purchase(params string[] upgrades)
-	{
-		foreach (string u in upgrades)
-			Upgrades().Purchase((Upgrade)Upgrades().GetUpgrades()[u]);
+		UpgradeManager upgrades = Session.Get<UpgradeManager>("_GameManager");
+		return upgrades.IsAvailable((Upgrade)upgrades.GetUpgrades()[upgrade]);
 	}
 
 	[Fact]
 	public void StoreSellsUnlockedStationsAndRefusesLockedOrUnaffordableOnes()
 	{
-		Play();
-		Host.Button("StoreScreen");
-		string nen = Session.Frames();
+		Session.Play();
+		string nen = Session.Button("StoreScreen");
 		Assert.Contains("Alaska Satellite Facility", nen);
 		Assert.Contains("LOCKED  LOCKED  Capacity: ---", nen);
 		Assert.Contains("Requires 100 Credits", nen);
 		Assert.DoesNotContain("[100 Credits]", nen);
-		Assert.Contains("This network node is currently locked.", Click("SN"));
-		Assert.Contains("[Go to the Research screen]", Click("DSN"));
-		Click("NEN");
+		Assert.Contains("This network node is currently locked.", Session.Click("SN"));
+		Assert.Contains("[Go to the Research screen]", Session.Click("DSN"));
+		Session.Click("NEN");
 		Hold(150, 0);
-		string bought = Click("100 Credits");
+		string bought = Session.Click("100 Credits");
 		Assert.Contains("Purchased", bought);
 		Assert.Contains("Credits: 50 (-20)", bought);
 		Assert.Contains("0 /\n200", bought);
-		Click("Close");
+		Session.Click("Close");
 
 		Session.Get<GameLoop>("_GameManager").SetNetworkTier(Tier.Tier2);
-		Host.Button("StoreScreen");
-		Session.Frames();
-		Assert.Contains("Requires 800 Credits", Click("SN"));
-		Assert.Contains("This node requires White Sands Complex.", Click("Guam Remote Ground Terminal"));
+		Session.Button("StoreScreen");
+		Assert.Contains("Requires 800 Credits", Session.Click("SN"));
+		Assert.Contains("This node requires White Sands Complex.", Session.Click("Guam Remote Ground Terminal"));
 	}
 
 	[Fact]
 	public void ResearchScreenSaysWhyAnUpgradeIsUnavailableAndBuysIt()
 	{
-		Play();
-		Host.Button("UpgradeScreen");
-		Session.Frames();
+		Session.Play();
+		Session.Button("UpgradeScreen");
 		// The tree starts at Ka-band (column 1, row 1); Antenna Arrays is below it.
-		Assert.Contains("Antenna Arrays", Key("DownArrow"));
+		Assert.Contains("Antenna Arrays", Session.Key("DownArrow"));
 		Assert.Contains("Missing prerequisites", Host.Screen());
-		Assert.Contains("Insufficient resources", Key("UpArrow"));
-		Key("DownArrow");
-		Key("RightArrow");
-		string detector = Key("RightArrow");
+		Assert.Contains("Insufficient resources", Session.Key("UpArrow"));
+		Session.Key("DownArrow");
+		Session.Key("RightArrow");
+		string detector = Session.Key("RightArrow");
 		Assert.Contains("Detector Development", detector);
 		Assert.Contains("Insufficient infrastructure\nBuild more NEN nodes", detector);
 		Own("ASF");
 		Hold(50, 100);
 		Assert.Contains("[Purchase]", Session.Frames());
-		string done = Click("Purchase");
+		string done = Session.Click("Purchase");
 		Assert.Contains("Already Researched", done);
 		Assert.Contains("Credits: 30", done);
 		Assert.Contains("Science: 40", done);
@@ -124,7 +80,7 @@ public class NetworkTests
 	[Fact]
 	public void AvailabilityReportsTheLastFailingCheckPrerequisitesOverInfrastructureOverCost()
 	{
-		Play();
+		Session.Play();
 		Assert.Equal("Insufficient resources", IsAvailable("r2"));
 		Assert.Equal("Insufficient infrastructure\nBuild more NEN nodes", IsAvailable("o1"));
 		Assert.Equal("Missing prerequisites", IsAvailable("r3"));
@@ -135,7 +91,7 @@ public class NetworkTests
 		Hold(1000, 1000);
 		Assert.Equal(string.Empty, IsAvailable("r2"));
 		Assert.Equal("Missing prerequisites", IsAvailable("r3"));
-		Purchase("r1");
+		Session.Purchase("r1");
 		Assert.Equal(string.Empty, IsAvailable("r3"));
 		Assert.Equal(980, Session.Get<Ledger>("_GameManager").GetHoldings(Currency.Credits));
 	}
@@ -143,25 +99,22 @@ public class NetworkTests
 	[Fact]
 	public void UpgradeEffectsScaleLimitsRaiseTheTierUnlockMissionsAndPayTheAutonomousBonus()
 	{
-		Play();
+		Session.Play();
 		GameLoop loop = Session.Get<GameLoop>("_GameManager");
 		ContractLimits limits = Session.Get<ContractLimits>("_GameManager");
-		Purchase("r1", "r3");
+		Session.Purchase("r1", "r3");
 		Assert.Equal(new[] { 24, 48, 96 }, limits.bonusCreditsMin);
 		Assert.Equal(new[] { 16, 24, 32 }, limits.capacityMin);
 		Assert.Equal(Tier.Tier1, loop.GetNetworkTier());
 		Assert.False(Session.Get<Mission>("MissionISS").activated);
-		Purchase("p3");
+		Session.Purchase("p3");
 		Assert.Equal(Tier.Tier2, loop.GetNetworkTier());
 		Assert.True(Session.Get<Mission>("MissionISS").activated);
-		Purchase("r2");
+		Session.Purchase("r2");
 		Assert.Equal(Tier.Tier2, loop.GetNetworkTier());
 
-		Host.Hud("ButtonOffers");
-		Session.Frames();
-		Click("Accept");
-		Click("Close");
-		Purchase("p4");
+		Session.Accept();
+		Session.Purchase("p4");
 		Assert.Equal(Tier.Tier3, loop.GetNetworkTier());
 		Assert.True(Session.Get<Mission>("MissionMRO").activated);
 		Session.Get<NearEarthNetwork>("_Networks").RecordClientIncome();
@@ -173,17 +126,16 @@ public class NetworkTests
 	[Fact]
 	public void DisasterLowersAStationsCapacityAndTheRepairScreenPaysForItsRepair()
 	{
-		Play();
+		Session.Play();
 		Session.Get<Rules>("_GameManager").baseDisasterChance = 100;
 		Host.Wait(8.5f);
 		Assert.Contains("Round: 2", Host.Screen());
 		Assert.Contains("0 /\n75", Host.Screen());
-		Host.Hud("ButtonRepairs");
-		Assert.Contains("Merritt Island Launch Annex  Merritt Island, Florida  Capacity: 75 / 100", Session.Frames());
-		string options = Click("Merritt Island Launch Annex");
+		Assert.Contains("Merritt Island Launch Annex  Merritt Island, Florida  Capacity: 75 / 100", Session.Hud("ButtonRepairs"));
+		string options = Session.Click("Merritt Island Launch Annex");
 		Assert.Contains("Cost: 25 Credits", options);
 		Assert.Contains("Chance: 0%", options);
-		string repaired = Click("Pay for Repair");
+		string repaired = Session.Click("Pay for Repair");
 		Assert.Contains("There are no affected ground stations at this time.", repaired);
 		Assert.Contains("Credits: 15", repaired);
 		Assert.Contains("0 /\n100", repaired);
@@ -192,7 +144,7 @@ public class NetworkTests
 	[Fact]
 	public void DisastersStrikeUndamagedStationsAndFailedGamblesRaiseTheRepairCostUntilNoAttemptIsLeft()
 	{
-		Play("Technologist");
+		Session.Play("Technologist");
 		Rules rules = Session.Get<Rules>("_GameManager");
 		NearEarthNetwork nen = Session.Get<NearEarthNetwork>("_Networks");
 		NearEarthNetworkNode mila = Session.Get<NearEarthNetworkNode>("MILA");
@@ -207,27 +159,24 @@ public class NetworkTests
 		Assert.Equal(75, nen.GetCapacityActual());
 
 		// The chance is a twentieth of the Science plus the Technologist's 50, shown capped at 95.
-		Host.Button("RepairScreen");
-		Session.Frames();
-		Assert.Contains("Chance: 50%", Click("Merritt Island Launch Annex"));
-		Click("Close");
+		Session.Button("RepairScreen");
+		Assert.Contains("Chance: 50%", Session.Click("Merritt Island Launch Annex"));
+		Session.Click("Close");
 		foreach (int cost in new[] { 40, 55, 70, 85, 100 })
 		{
 			Assert.False(mila.GambleOnRepair(-1));
 			Assert.Equal(cost, mila.costToRepair);
 		}
-		Host.Button("RepairScreen");
-		string spent = Session.Frames();
+		string spent = Session.Button("RepairScreen");
 		Assert.Contains("Unable to attempt", spent);
 		Assert.Contains("You do not have enough credits for the repair.", spent);
-		Click("Close");
+		Session.Click("Close");
 
 		Assert.True(mila.GambleOnRepair(100));
 		Assert.Equal(25, mila.costToRepair);
 		Hold(50, 1000);
-		Host.Button("RepairScreen");
-		Assert.Contains("Chance: 95%", Session.Frames());
-		Assert.Contains("There are no affected ground stations at this time.", Click("Attempt to Fix"));
+		Assert.Contains("Chance: 95%", Session.Button("RepairScreen"));
+		Assert.Contains("There are no affected ground stations at this time.", Session.Click("Attempt to Fix"));
 		Assert.Equal(100, nen.GetCapacityActual());
 		Assert.Equal(50, Session.Get<Ledger>("_GameManager").GetHoldings(Currency.Credits));
 	}
@@ -235,40 +184,36 @@ public class NetworkTests
 	[Fact]
 	public void NetworkUnlockPicturesShowOnceAndDeepSpaceStationsAreSoldCountedAndKeptOnResume()
 	{
-		Play();
+		Session.Play();
 		Own("ASF", "MGS", "WGS", "SvalSat", "Esrange", "Inuvik", "Santiago");
 		Hold(5000, 5000);
-		Purchase("o2");
+		Session.Purchase("o2");
 		string sn = Session.Frames();
 		Assert.Contains("Events/SNScreen", sn);
 		Assert.Contains("You have unlocked the Space", sn);
-		Assert.DoesNotContain("Events/", Click("OK"));
-		Purchase("o3", "o4");
+		Assert.DoesNotContain("Events/", Session.Click("OK"));
+		Session.Purchase("o3", "o4");
 		Assert.Contains("Events/DSNScreen", Session.Frames());
-		Assert.DoesNotContain("Events/", Click("OK"));
+		Assert.DoesNotContain("Events/", Session.Click("OK"));
 
-		Host.Button("StoreScreen");
-		Session.Frames();
-		Assert.Contains("Goldstone Deep Space Communications Complex", Click("DSN"));
-		Assert.Contains("Purchased", Click("1000 Credits"));
-		Click("Close");
+		Session.Button("StoreScreen");
+		Assert.Contains("Goldstone Deep Space Communications Complex", Session.Click("DSN"));
+		Assert.Contains("Purchased", Session.Click("1000 Credits"));
+		Session.Click("Close");
 		Assert.Equal("Insufficient infrastructure\nBuild more DSN nodes", IsAvailable("i4"));
 		Own("Madrid", "Canberra");
 		Assert.Equal(string.Empty, IsAvailable("i4"));
-		Purchase("i4");
-		Host.Button("Codex");
-		Session.Frames();
-		Click("Missions");
-		Assert.Contains("Network: Deep Space Network", Click("Kepler"));
+		Session.Purchase("i4");
+		Session.Button("Codex");
+		Session.Click("Missions");
+		Assert.Contains("Network: Deep Space Network", Session.Click("Kepler"));
 		Assert.True(Session.Get<Mission>("MissionKepler").selected);
-		Click("Close");
+		Session.Click("Close");
 
 		Host.Wait(8.5f);
-		Host.Button("Help");
-		Session.Frames();
-		Click("Return to Main Menu");
-		Assert.Contains("Deep Space Network: 100%", Click("Alice"));
-		Assert.DoesNotContain("Events/", Click("Resume!"));
+		Session.ReturnToMenu();
+		Assert.Contains("Deep Space Network: 100%", Session.Click("Alice"));
+		Assert.DoesNotContain("Events/", Session.Click("Resume!"));
 		Assert.DoesNotContain("Events/", Session.Frames());
 		Assert.Equal(3, Session.Get<DeepSpaceNetwork>("_Networks").GetActiveNodes().Length);
 		Assert.Equal(Tier.Tier3, Session.Get<GameLoop>("_GameManager").GetNetworkTier());

@@ -12,54 +12,26 @@ public class RoundTests
 		Assert.Contains("Round: 1", screen);
 		Host.Wait(8.5f);
 		Assert.Contains("Round: 1", Host.Screen());
-		Host.Click("Hide future tutorials");
-		Session.Frames();
-		Host.Click("Close Tutorial");
-		Session.Frames();
+		Session.HideTutorial();
 		Host.Wait(8.5f);
 		Assert.Contains("Round: 2", Host.Screen());
-	}
-
-	/// <summary>
-	/// A new game with the tutorial hidden, so rounds pass.
-	/// </summary>
-	static void Play()
-	{
-		Session.NewGame();
-		Host.Click("Hide future tutorials");
-		Session.Frames();
-		Host.Click("Close Tutorial");
-		Session.Frames();
-	}
-
-	static void Accept()
-	{
-		Host.Hud("ButtonOffers");
-		Session.Frames();
-		Host.Click("Accept");
-		Session.Frames();
-		Host.Click("Close");
-		Session.Frames();
 	}
 
 	[Fact]
 	public void LogShowsEachRoundsEntriesAndPagesBetweenRounds()
 	{
-		Play();
+		Session.Play();
 		Host.Wait(8.5f);
-		Host.Button("LogScreen");
-		string page2 = Session.Frames();
+		string page2 = Session.Button("LogScreen");
 		Assert.Contains("Report for Round 2", page2);
 		Assert.Contains("Near Earth Network Upkeep", page2);
 		Assert.Contains("[Previous]", page2);
-		Host.Click("Previous");
-		string page1 = Session.Frames();
+		string page1 = Session.Click("Previous");
 		Assert.Contains("Report for Round 1", page1);
 		Assert.Contains("Government Income", page1);
 		Assert.DoesNotContain("Upkeep", page1);
 		Assert.Contains("No Science Transactions", page1);
-		Host.Click("Next");
-		Assert.Contains("Report for Round 2", Session.Frames());
+		Assert.Contains("Report for Round 2", Session.Click("Next"));
 		// The open log holds the round.
 		Host.Wait(8.5f);
 		Assert.Contains("Round: 2", Host.Screen());
@@ -68,13 +40,12 @@ public class RoundTests
 	[Fact]
 	public void ResumedGameHasTheSavedRoundHoldingsStationsClientsAndResearch()
 	{
-		Play();
-		Accept();
+		Session.Play();
+		Session.Accept();
 		Ledger ledger = Session.Get<Ledger>("_GameManager");
 		ledger.SetHoldings(Currency.Credits, 300);
 		ledger.SetHoldings(Currency.Science, 300);
-		UpgradeManager um = Session.Get<UpgradeManager>("_GameManager");
-		um.Purchase((Upgrade)um.GetUpgrades()["r1"]);
+		Session.Purchase("r1");
 		Session.Get<NearEarthNetworkNode>("WGS").ActivateQuiet();
 		// Every roll strikes, so one of the two stations is damaged when the round is saved.
 		Session.Get<Rules>("_GameManager").baseDisasterChance = 100;
@@ -90,16 +61,14 @@ public class RoundTests
 		Session.Frames();
 		// Read back from the file, as a restart would.
 		PlayerPrefs.FilePath = PlayerPrefs.FilePath;
-		Host.Click("Alice");
-		Session.Frames();
-		Host.Click("Resume!");
-		string screen = Session.Frames();
+		Session.Click("Alice");
+		string screen = Session.Click("Resume!");
 
 		Assert.Contains("Round: 2", screen);
 		Assert.DoesNotContain("Events/", screen);
 		ledger = Session.Get<Ledger>("_GameManager");
 		nen = Session.Get<NearEarthNetwork>("_Networks");
-		um = Session.Get<UpgradeManager>("_GameManager");
+		UpgradeManager um = Session.Get<UpgradeManager>("_GameManager");
 		Assert.Equal(new[] { credits, science }, new[] { ledger.GetHoldings(Currency.Credits), ledger.GetHoldings(Currency.Science) });
 		Assert.Equal(2, nen.GetActiveNodes().Length);
 		Assert.Single(nen.GetDisasters());
@@ -114,20 +83,17 @@ public class RoundTests
 	[InlineData(false)]
 	public void VictoryOrFailureShowsItsPictureThenTheMenuOffersANewGame(bool victory)
 	{
-		Play();
+		Session.Play();
 		Host.Wait(8.5f);
-		UpgradeManager um = Session.Get<UpgradeManager>("_GameManager");
 		if (victory)
-			um.Purchase((Upgrade)um.GetUpgrades()["in"]);
+			Session.Purchase("in");
 		else
 			// Upkeep of 10 takes the credits below the floor at the round's end.
 			Session.Get<Ledger>("_GameManager").SetHoldings(Currency.Credits, Session.Get<Rules>("_GameManager").minCredits + 5);
 		Host.Wait(8.5f);
 		Assert.Contains(victory ? "Events/WinScreen" : "Events/FailureScreen", Host.Screen());
-		Host.Click("OK");
-		Assert.Contains("Main Menu", Session.Frames());
-		Host.Click("Alice");
-		string profile = Session.Frames();
+		Assert.Contains("Main Menu", Session.Click("OK"));
+		string profile = Session.Click("Alice");
 		Assert.Contains("[Start new game!]", profile);
 		Assert.Equal(victory, profile.Contains("Victories: ★"));
 	}
@@ -171,8 +137,8 @@ public class RoundTests
 	[Fact]
 	public void NoClientIncomeOrBonusWhileOverCapacity()
 	{
-		Play();
-		Accept();
+		Session.Play();
+		Session.Accept();
 		NearEarthNetwork nen = Session.Get<NearEarthNetwork>("_Networks");
 		Ledger ledger = Session.Get<Ledger>("_GameManager");
 		NearEarthNetworkNode mila = Session.Get<NearEarthNetworkNode>("MILA");
@@ -208,7 +174,7 @@ public class RoundTests
 	[Fact]
 	public void SaveLoadTurnsAwayEmptyOrBrokenSaves()
 	{
-		Play();
+		Session.Play();
 		SaveLoad saveLoad = Session.Get<SaveLoad>("_GameManager");
 		Assert.False(saveLoad.Load("missing"));
 		PlayerPrefs.SetString("broken", Convert.ToBase64String(new byte[] { 1, 2, 3 }));
