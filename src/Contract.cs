@@ -77,13 +77,12 @@ public class Contract : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The contract's text; full adds the description, which a restored contract does not have.
+	/// The contract's text; full puts the description, which already begins with the name, in
+	/// place of the name. A restored contract has no description and shows its name.
 	/// </summary>
 	public virtual string Display(bool full)
 	{
-		string txt = name + "\n";
-		if (full && !string.IsNullOrEmpty(description))
-			txt += description + "\n";
+		string txt = (full && !string.IsNullOrEmpty(description) ? description : name) + "\n";
 		txt += "\nCredits per Round: " + creditsPerTurn
 			+ "\nScience per Round: " + sciencePerTurn
 			+ "\nCapacity: " + capacityRequired

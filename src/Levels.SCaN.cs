@@ -29,7 +29,6 @@ public static partial class Levels
 		BuildManagers();
 		BuildInterface();
 
-		Make("Sun", null, new Vector3(-3000, 0, 0)).AddComponent<Light>();
 		// Earth turns under its stations; satellites orbit inside Earth Influence, which stays
 		// still, so only their own orbits move them.
 		GameObject earth = Make("Earth", null, Vector3.zero);

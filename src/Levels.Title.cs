@@ -3,13 +3,11 @@ using UnityEngine;
 public static partial class Levels
 {
 	/// <summary>
-	/// The title level: the camera, the four title pictures TitleScreen fades in, and TitleScreen,
-	/// which goes on to the main menu on any key.
+	/// The title level: the four title pictures TitleScreen fades in, and TitleScreen, which goes
+	/// on to the main menu on any key.
 	/// </summary>
 	static void BuildTitle()
 	{
-		MainCamera(new Vector3(0, 0, -10));
-
 		int w = Screen.width;
 		int h = Screen.height;
 		TitleScreen title = Make("TitleScreen", null, Vector3.zero).AddComponent<TitleScreen>();

@@ -13,17 +13,12 @@ using System.Text.RegularExpressions;
 
 namespace UnityEngine
 {
+	/// <summary>The events the OnGUI passes are run for, and Used.</summary>
 	public enum EventType
 	{
-		MouseDown = 0,
 		MouseUp = 1,
-		MouseDrag = 3,
-		KeyDown = 4,
-		KeyUp = 5,
-		ScrollWheel = 6,
 		Repaint = 7,
 		Layout = 8,
-		Ignore = 11,
 		Used = 12
 	}
 
@@ -103,13 +98,7 @@ namespace UnityEngine
 	/// <summary>A set of named styles.</summary>
 	public class GUISkin : Object
 	{
-		private List<GUIStyle> styles = new List<GUIStyle>();
-
-		public GUIStyle[] customStyles
-		{
-			get { return styles.ToArray(); }
-			set { styles = new List<GUIStyle>(value); }
-		}
+		private readonly List<GUIStyle> styles = new List<GUIStyle>();
 
 		/// <summary>The style of that name (case ignored), made and kept if the skin has none yet.</summary>
 		public GUIStyle GetStyle(string styleName)

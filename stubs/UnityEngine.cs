@@ -84,12 +84,6 @@ namespace UnityEngine
 			for (int i = 0; i < found.Count; i++) result[i] = found[i];
 			return result;
 		}
-
-		public static Object FindObjectOfType(Type type)
-		{
-			List<Object> found = Engine.FindAll(type);
-			return found.Count > 0 ? found[0] : null;
-		}
 	}
 
 	/// <summary>
@@ -183,8 +177,7 @@ namespace UnityEngine
 		public Component AddComponent(Type componentType)
 		{
 			foreach (RequireComponent need in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type t in need.Types())
-					if (GetComponent(t) == null) AddComponent(t);
+				if (GetComponent(need.m_Type0) == null) AddComponent(need.m_Type0);
 			Component c = (Component)Activator.CreateInstance(componentType, true);
 			Engine.Attach(this, c);
 			Engine.TryAwake(c);
@@ -233,11 +226,9 @@ namespace UnityEngine
 			foreach (Transform child in ownTransform.children) child.gameObject.CollectInChildren(type, found);
 		}
 
-		public void SendMessage(string methodName) { Engine.SendMessage(this, methodName, false, null, SendMessageOptions.RequireReceiver); }
+		public void SendMessage(string methodName) { Engine.SendMessage(this, methodName, false, null); }
 
-		public void SendMessage(string methodName, object value) { Engine.SendMessage(this, methodName, true, value, SendMessageOptions.RequireReceiver); }
-
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { Engine.SendMessage(this, methodName, true, value, options); }
+		public void SendMessage(string methodName, object value) { Engine.SendMessage(this, methodName, true, value); }
 
 		/// <summary>The first active scene object with that name (no path).</summary>
 		public static GameObject Find(string name)
@@ -246,12 +237,6 @@ namespace UnityEngine
 				if (go.name == name && go.Live) return go;
 			return null;
 		}
-	}
-
-	public enum SendMessageOptions
-	{
-		RequireReceiver = 0,
-		DontRequireReceiver = 1
 	}
 
 	public enum Space
@@ -288,17 +273,9 @@ namespace UnityEngine
 
 		public T GetComponent<T>() where T : Component { return owner.GetComponent<T>(); }
 
-		public Component GetComponent(string type) { return owner.GetComponent(type); }
-
-		public Component GetComponentInChildren(Type t) { return owner.GetComponentInChildren(t); }
-
 		public Component[] GetComponentsInChildren(Type t) { return owner.GetComponentsInChildren(t); }
 
 		public void SendMessage(string methodName) { owner.SendMessage(methodName); }
-
-		public void SendMessage(string methodName, object value) { owner.SendMessage(methodName, value); }
-
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { owner.SendMessage(methodName, value, options); }
 	}
 
 	/// <summary>A component that can be switched off: no Start, Update, LateUpdate or OnGUI while off.</summary>
@@ -382,8 +359,6 @@ namespace UnityEngine
 			if (newParent != null) newParent.children.Add(this);
 		}
 
-		public int childCount { get { return children.Count; } }
-
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
 		public void Rotate(Vector3 eulerAngles) { Rotate(eulerAngles, Space.Self); }
@@ -420,30 +395,8 @@ namespace UnityEngine
 	public sealed class RequireComponent : Attribute
 	{
 		public Type m_Type0;
-		public Type m_Type1;
-		public Type m_Type2;
 
 		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-
-		public RequireComponent(Type requiredComponent, Type requiredComponent2)
-		{
-			m_Type0 = requiredComponent;
-			m_Type1 = requiredComponent2;
-		}
-
-		public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3)
-		{
-			m_Type0 = requiredComponent;
-			m_Type1 = requiredComponent2;
-			m_Type2 = requiredComponent3;
-		}
-
-		internal IEnumerable<Type> Types()
-		{
-			if (m_Type0 != null) yield return m_Type0;
-			if (m_Type1 != null) yield return m_Type1;
-			if (m_Type2 != null) yield return m_Type2;
-		}
 	}
 
 	/// <summary>What a coroutine may yield to wait on something.</summary>
@@ -480,8 +433,6 @@ namespace UnityEngine
 	/// <summary>Messages from the engine and the scripts, on standard error.</summary>
 	public static class Debug
 	{
-		public static void Log(object message) { Console.Error.WriteLine(message); }
-
 		public static void LogWarning(object message) { Console.Error.WriteLine("Warning: " + message); }
 
 		public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
@@ -497,8 +448,6 @@ namespace UnityEngine
 
 		public static bool GetKey(KeyCode key) { return Engine.keysHeld.Contains(key); }
 
-		public static bool GetKeyUp(KeyCode key) { return Engine.keysUp.Contains(key); }
-
 		/// <summary>By the engine's key names: "return", "end", "escape", "tab", "space", "up", "left shift"...</summary>
 		public static bool GetKeyDown(string name) { return GetKeyDown(Engine.KeyByName(name)); }
 
@@ -513,8 +462,6 @@ namespace UnityEngine
 		public static bool GetButtonDown(string buttonName) { return Engine.buttonsDown.Contains(buttonName); }
 
 		public static bool GetMouseButtonDown(int button) { return button == 0 && Engine.mouseDown; }
-
-		public static bool GetMouseButton(int button) { return button == 0 && Engine.mouseHeld; }
 
 		public static bool GetMouseButtonUp(int button) { return button == 0 && Engine.mouseUp; }
 
@@ -546,18 +493,13 @@ namespace UnityEngine
 			{
 				return new Resolution[]
 				{
-					new Resolution { width = 640, height = 480, refreshRate = 60 },
-					new Resolution { width = 800, height = 600, refreshRate = 60 },
-					new Resolution { width = 1024, height = 768, refreshRate = 60 },
-					new Resolution { width = 1280, height = 1024, refreshRate = 60 },
-					new Resolution { width = 1920, height = 1080, refreshRate = 60 }
+					new Resolution { width = 640, height = 480 },
+					new Resolution { width = 800, height = 600 },
+					new Resolution { width = 1024, height = 768 },
+					new Resolution { width = 1280, height = 1024 },
+					new Resolution { width = 1920, height = 1080 }
 				};
 			}
-		}
-
-		public static Resolution currentResolution
-		{
-			get { return new Resolution { width = screenWidth, height = screenHeight, refreshRate = 60 }; }
 		}
 
 		public static void SetResolution(int width, int height, bool fullscreen)
@@ -576,7 +518,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// A key/value store of ints, floats and strings, written through to FilePath (one line a
+	/// A key/value store of ints and strings, written through to FilePath (one line a
 	/// key: key, type and value, key and value in base64) so it survives a restart.
 	/// </summary>
 	public static class PlayerPrefs
@@ -596,17 +538,11 @@ namespace UnityEngine
 			}
 		}
 
-		// A key missing, or stored as another type, reads as 0, 0 or "".
+		// A key missing, or stored as another type, reads as 0 or "".
 		public static int GetInt(string key)
 		{
 			object v;
 			return store.TryGetValue(key, out v) && v is int ? (int)v : 0;
-		}
-
-		public static float GetFloat(string key)
-		{
-			object v;
-			return store.TryGetValue(key, out v) && v is float ? (float)v : 0f;
 		}
 
 		public static string GetString(string key)
@@ -617,8 +553,6 @@ namespace UnityEngine
 
 		public static void SetInt(string key, int value) { Set(key, value); }
 
-		public static void SetFloat(string key, float value) { Set(key, value); }
-
 		public static void SetString(string key, string value) { Set(key, value ?? string.Empty); }
 
 		public static bool HasKey(string key) { return store.ContainsKey(key); }
@@ -627,14 +561,6 @@ namespace UnityEngine
 		{
 			if (store.Remove(key)) Write();
 		}
-
-		public static void DeleteAll()
-		{
-			store.Clear();
-			Write();
-		}
-
-		public static void Save() { Write(); }
 
 		private static void Set(string key, object value)
 		{
@@ -659,11 +585,6 @@ namespace UnityEngine
 					type = "int";
 					value = ((int)entry.Value).ToString(CultureInfo.InvariantCulture);
 				}
-				else if (entry.Value is float)
-				{
-					type = "float";
-					value = ((float)entry.Value).ToString("R", CultureInfo.InvariantCulture);
-				}
 				else
 				{
 					type = "string";
@@ -683,7 +604,6 @@ namespace UnityEngine
 				string key = Decode(parts[0]);
 				string value = Decode(parts[2]);
 				if (parts[1] == "int") store[key] = int.Parse(value, CultureInfo.InvariantCulture);
-				else if (parts[1] == "float") store[key] = float.Parse(value, CultureInfo.InvariantCulture);
 				else store[key] = value;
 			}
 		}
@@ -708,12 +628,6 @@ namespace UnityEngine
 		{
 			Object asset;
 			return assets.TryGetValue(path, out asset) ? asset : null;
-		}
-
-		public static Object Load(string path, Type systemTypeInstance)
-		{
-			Object asset = Load(path);
-			return !ReferenceEquals(asset, null) && systemTypeInstance.IsInstanceOfType(asset) ? asset : null;
 		}
 	}
 
@@ -741,13 +655,6 @@ namespace UnityEngine
 			}
 			if (Engine.inFrame) Engine.pendingLevel = index;
 			else Engine.LoadLevelNow(index);
-		}
-
-		public static int loadedLevel { get { return Engine.loadedLevel; } }
-
-		public static string loadedLevelName
-		{
-			get { return Engine.loadedLevel < 0 ? string.Empty : Engine.levelNames[Engine.loadedLevel]; }
 		}
 
 		public static bool CanStreamedLevelBeLoaded(string levelName) { return true; }
@@ -937,19 +844,11 @@ namespace UnityEngine
 	{
 		// The renderer this material instance belongs to (see Renderer.materials).
 		internal Renderer owner;
-		private Shader materialShader;
 		private Dictionary<string, Color> colors = new Dictionary<string, Color>();
 
 		public Material(Shader shader)
 		{
-			materialShader = shader;
 			name = shader != null ? shader.name : string.Empty;
-		}
-
-		public Shader shader
-		{
-			get { return materialShader; }
-			set { materialShader = value; }
 		}
 
 		public void SetColor(string propertyName, Color color) { colors[propertyName] = color; }
@@ -1233,7 +1132,6 @@ namespace UnityEngine
 		internal static readonly List<Component> components = new List<Component>();
 		internal static readonly List<string> levelNames = new List<string>();
 		internal static readonly List<Action> levelBuilders = new List<Action>();
-		internal static int loadedLevel = -1;
 		internal static int pendingLevel = -1;
 		internal static bool building;
 		internal static bool inFrame;
@@ -1244,13 +1142,11 @@ namespace UnityEngine
 		// Input of this frame, and what the Host queued for the next.
 		internal static HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
 		internal static HashSet<KeyCode> keysHeld = new HashSet<KeyCode>();
-		internal static HashSet<KeyCode> keysUp = new HashSet<KeyCode>();
 		internal static HashSet<string> buttonsDown = new HashSet<string>();
 		internal static HashSet<KeyCode> pendingDown = new HashSet<KeyCode>();
 		internal static HashSet<KeyCode> pendingHeld = new HashSet<KeyCode>();
 		internal static HashSet<string> pendingButtons = new HashSet<string>();
 		internal static bool mouseDown;
-		internal static bool mouseHeld;
 		internal static bool mouseUp;
 		internal static Vector3 mousePosition = Vector3.zero;
 		internal static GUIElement hudHit;
@@ -1478,7 +1374,7 @@ namespace UnityEngine
 			return value;
 		}
 
-		internal static void SendMessage(GameObject go, string methodName, bool withValue, object value, SendMessageOptions options)
+		internal static void SendMessage(GameObject go, string methodName, bool withValue, object value)
 		{
 			bool received = false;
 			if (go.isActive)
@@ -1492,7 +1388,7 @@ namespace UnityEngine
 					Invoke(c, m, m.GetParameters().Length == 1 ? new object[] { value } : null);
 				}
 			}
-			if (!received && options == SendMessageOptions.RequireReceiver)
+			if (!received)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 
@@ -1629,7 +1525,6 @@ namespace UnityEngine
 		internal static void LoadLevelNow(int index)
 		{
 			ClearScene();
-			loadedLevel = index;
 			building = true;
 			try
 			{
@@ -1658,19 +1553,17 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			ClearScene();
-			loadedLevel = -1;
 			pendingLevel = -1;
 			frameCount = 0;
 			time = 0;
 			quitRequested = false;
 			keysDown.Clear();
 			keysHeld.Clear();
-			keysUp.Clear();
 			buttonsDown.Clear();
 			pendingDown.Clear();
 			pendingHeld.Clear();
 			pendingButtons.Clear();
-			mouseDown = mouseHeld = mouseUp = false;
+			mouseDown = mouseUp = false;
 			mousePosition = Vector3.zero;
 			mouseActions.Clear();
 			releaseNext = false;
@@ -1766,8 +1659,6 @@ namespace UnityEngine
 
 		private static void BeginInput()
 		{
-			keysUp = new HashSet<KeyCode>(keysHeld);
-			keysUp.ExceptWith(pendingHeld);
 			keysDown = pendingDown;
 			keysHeld = pendingHeld;
 			buttonsDown = pendingButtons;
@@ -1785,7 +1676,6 @@ namespace UnityEngine
 				// The frame after a press: the button comes up where it went down.
 				releaseNext = false;
 				mouseUp = true;
-				mouseHeld = false;
 			}
 			else
 			{
@@ -1840,7 +1730,6 @@ namespace UnityEngine
 		private static void Press(GameObject target, Vector3 at)
 		{
 			mouseDown = true;
-			mouseHeld = true;
 			mousePosition = at;
 			pressedObject = target;
 			releaseNext = true;
