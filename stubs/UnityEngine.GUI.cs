@@ -41,24 +41,13 @@ namespace UnityEngine
 	/// <summary>What a control shows: a text or a picture.</summary>
 	public class GUIContent
 	{
-		private string contentText = string.Empty;
-		private Texture contentImage;
+		public GUIContent(string text) { this.text = text; }
 
-		public GUIContent(string text) { contentText = text; }
+		public GUIContent(Texture image) { this.image = image; }
 
-		public GUIContent(Texture image) { contentImage = image; }
+		public string text { get; set; } = string.Empty;
 
-		public string text
-		{
-			get { return contentText; }
-			set { contentText = value; }
-		}
-
-		public Texture image
-		{
-			get { return contentImage; }
-			set { contentImage = value; }
-		}
+		public Texture image { get; set; }
 	}
 
 	/// <summary>A named look. A string converts to the current skin's style of that name.</summary>
@@ -68,15 +57,9 @@ namespace UnityEngine
 		private const float CharWidth = 7f;
 		private const float LineHeight = 16f;
 
-		private string styleName = string.Empty;
-
 		public GUIStyle() {}
 
-		public string name
-		{
-			get { return styleName; }
-			set { styleName = value; }
-		}
+		public string name { get; set; } = string.Empty;
 
 		/// <summary>The size the content takes: its longest line and its number of lines, or its picture's size.</summary>
 		public Vector2 CalcSize(GUIContent content)

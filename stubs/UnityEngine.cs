@@ -20,14 +20,9 @@ namespace UnityEngine
 	/// </summary>
 	public class Object
 	{
-		private string objectName = string.Empty;
 		internal bool destroyed;
 
-		public virtual string name
-		{
-			get { return objectName; }
-			set { objectName = value; }
-		}
+		public virtual string name { get; set; } = string.Empty;
 
 		private static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
 
@@ -98,7 +93,6 @@ namespace UnityEngine
 		// A prefab or a registered resource: kept out of the scene, never updated or found.
 		internal bool isAsset;
 		private readonly Transform ownTransform;
-		private string objectTag = "Untagged";
 
 		public GameObject(string name)
 		{
@@ -110,11 +104,7 @@ namespace UnityEngine
 
 		public Transform transform { get { return ownTransform; } }
 
-		public string tag
-		{
-			get { return objectTag; }
-			set { objectTag = value; }
-		}
+		public string tag { get; set; } = "Untagged";
 
 		public bool active
 		{
@@ -281,13 +271,7 @@ namespace UnityEngine
 	/// <summary>A component that can be switched off: no Start, Update, LateUpdate or OnGUI while off.</summary>
 	public class Behaviour : Component
 	{
-		internal bool isEnabled = true;
-
-		public bool enabled
-		{
-			get { return isEnabled; }
-			set { isEnabled = value; }
-		}
+		public bool enabled { get; set; } = true;
 	}
 
 	/// <summary>
@@ -308,18 +292,13 @@ namespace UnityEngine
 	/// </summary>
 	public class Transform : Component, IEnumerable
 	{
-		internal Vector3 localPos = Vector3.zero;
 		internal Quaternion localRot = Quaternion.identity;
 		internal Transform parentTransform;
 		internal readonly List<Transform> children = new List<Transform>();
 
 		internal Transform() {}
 
-		public Vector3 localPosition
-		{
-			get { return localPos; }
-			set { localPos = value; }
-		}
+		public Vector3 localPosition { get; set; } = Vector3.zero;
 
 		public Quaternion localRotation
 		{
@@ -329,8 +308,8 @@ namespace UnityEngine
 
 		public Vector3 position
 		{
-			get { return parentTransform == null ? localPos : parentTransform.rotation * localPos + parentTransform.position; }
-			set { localPos = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * (value - parentTransform.position); }
+			get { return parentTransform == null ? localPosition : parentTransform.rotation * localPosition + parentTransform.position; }
+			set { localPosition = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * (value - parentTransform.position); }
 		}
 
 		public Quaternion rotation
@@ -474,17 +453,12 @@ namespace UnityEngine
 	{
 		internal static int screenWidth = 1024;
 		internal static int screenHeight = 768;
-		internal static bool isFullScreen;
 
 		public static int width { get { return screenWidth; } }
 
 		public static int height { get { return screenHeight; } }
 
-		public static bool fullScreen
-		{
-			get { return isFullScreen; }
-			set { isFullScreen = value; }
-		}
+		public static bool fullScreen { get; set; }
 
 		/// <summary>The full-screen modes, lowest first as the engine lists them.</summary>
 		public static Resolution[] resolutions
@@ -506,14 +480,14 @@ namespace UnityEngine
 		{
 			screenWidth = width;
 			screenHeight = height;
-			isFullScreen = fullscreen;
+			fullScreen = fullscreen;
 		}
 
 		internal static void Reset()
 		{
 			screenWidth = 1024;
 			screenHeight = 768;
-			isFullScreen = false;
+			fullScreen = false;
 		}
 	}
 
@@ -687,20 +661,9 @@ namespace UnityEngine
 
 	public class Light : Behaviour
 	{
-		private Color lightColor = Color.white;
-		private float lightIntensity = 1f;
+		public Color color { get; set; } = Color.white;
 
-		public Color color
-		{
-			get { return lightColor; }
-			set { lightColor = value; }
-		}
-
-		public float intensity
-		{
-			get { return lightIntensity; }
-			set { lightIntensity = value; }
-		}
+		public float intensity { get; set; } = 1f;
 	}
 
 	public class Camera : Behaviour
@@ -715,7 +678,7 @@ namespace UnityEngine
 				foreach (Object o in Engine.FindAll(typeof(Camera)))
 				{
 					Camera c = (Camera)o;
-					if (!c.isEnabled) continue;
+					if (!c.enabled) continue;
 					if (c.owner.tag == "MainCamera") return c;
 					if (named == null && c.owner.name == "Main Camera") named = c;
 					if (first == null) first = c;
@@ -743,58 +706,25 @@ namespace UnityEngine
 
 	public class GUIText : GUIElement
 	{
-		private string shown = string.Empty;
-
-		public string text
-		{
-			get { return shown; }
-			set { shown = value; }
-		}
+		public string text { get; set; } = string.Empty;
 	}
 
 	public class GUITexture : GUIElement
 	{
-		private Texture shownTexture;
+		public Texture texture { get; set; }
+
 		// The engine's default tint: half grey, half transparent.
-		private Color tint = new Color(0.5f, 0.5f, 0.5f, 0.5f);
-		private Rect inset;
-
-		public Texture texture
-		{
-			get { return shownTexture; }
-			set { shownTexture = value; }
-		}
-
-		public Color color
-		{
-			get { return tint; }
-			set { tint = value; }
-		}
+		public Color color { get; set; } = new Color(0.5f, 0.5f, 0.5f, 0.5f);
 
 		/// <summary>Placement in screen pixels, from the bottom left, offset by the object's position.</summary>
-		public Rect pixelInset
-		{
-			get { return inset; }
-			set { inset = value; }
-		}
+		public Rect pixelInset { get; set; }
 	}
 
 	public class Texture : Object
 	{
-		private int pixelWidth;
-		private int pixelHeight;
+		public virtual int width { get; set; }
 
-		public virtual int width
-		{
-			get { return pixelWidth; }
-			set { pixelWidth = value; }
-		}
-
-		public virtual int height
-		{
-			get { return pixelHeight; }
-			set { pixelHeight = value; }
-		}
+		public virtual int height { get; set; }
 	}
 
 	public class Texture2D : Texture
@@ -869,28 +799,13 @@ namespace UnityEngine
 	/// </summary>
 	public class Renderer : Component
 	{
-		private bool isEnabled = true;
 		private Material[] shared = { new Material(Shader.Find("Diffuse")) };
-		private bool castsShadows = true;
-		private bool receivesShadows = true;
 
-		public bool enabled
-		{
-			get { return isEnabled; }
-			set { isEnabled = value; }
-		}
+		public bool enabled { get; set; } = true;
 
-		public bool castShadows
-		{
-			get { return castsShadows; }
-			set { castsShadows = value; }
-		}
+		public bool castShadows { get; set; } = true;
 
-		public bool receiveShadows
-		{
-			get { return receivesShadows; }
-			set { receivesShadows = value; }
-		}
+		public bool receiveShadows { get; set; } = true;
 
 		public Material material
 		{
@@ -923,30 +838,19 @@ namespace UnityEngine
 
 	public class TrailRenderer : Renderer
 	{
-		private float trailTime = 5f;
-
 		/// <summary>How long, in seconds, the trail lasts.</summary>
-		public float time
-		{
-			get { return trailTime; }
-			set { trailTime = value; }
-		}
+		public float time { get; set; } = 5f;
 	}
 
 	public class LineRenderer : Renderer
 	{
-		private bool worldSpace = true;
 		private readonly List<Vector3> points = new List<Vector3> { Vector3.zero, Vector3.zero };
 		private float startWidth = 1f;
 		private float endWidth = 1f;
 		private Color startColor = Color.white;
 		private Color endColor = Color.white;
 
-		public bool useWorldSpace
-		{
-			get { return worldSpace; }
-			set { worldSpace = value; }
-		}
+		public bool useWorldSpace { get; set; } = true;
 
 		public void SetWidth(float start, float end)
 		{
@@ -969,26 +873,14 @@ namespace UnityEngine
 
 	public class TextMesh : Component
 	{
-		private string shown = string.Empty;
-
-		public string text
-		{
-			get { return shown; }
-			set { shown = value; }
-		}
+		public string text { get; set; } = string.Empty;
 	}
 
 	public class Collider : Component {}
 
 	public class SphereCollider : Collider
 	{
-		private float sphereRadius = 0.5f;
-
-		public float radius
-		{
-			get { return sphereRadius; }
-			set { sphereRadius = value; }
-		}
+		public float radius { get; set; } = 0.5f;
 	}
 
 	/// <summary>
@@ -1096,13 +988,13 @@ namespace UnityEngine
 			foreach (Component c in Engine.components)
 			{
 				GUITexture t = c as GUITexture;
-				if (t != null && t.isEnabled && t.owner.Live && t.texture != null && t.color.a > 0) pictures.Add(t.texture.name);
+				if (t != null && t.enabled && t.owner.Live && t.texture != null && t.color.a > 0) pictures.Add(t.texture.name);
 			}
 			if (pictures.Count > 0) lines.Add("Pictures: " + string.Join("  ", pictures));
 			foreach (Component c in Engine.components)
 			{
 				GUIText g = c as GUIText;
-				if (g != null && g.isEnabled && g.owner.Live && !string.IsNullOrEmpty(g.text)) lines.Add(g.text);
+				if (g != null && g.enabled && g.owner.Live && !string.IsNullOrEmpty(g.text)) lines.Add(g.text);
 			}
 			return string.Join("\n", lines);
 		}
@@ -1310,7 +1202,7 @@ namespace UnityEngine
 			List<KeyValuePair<Component, Component>> pairs = new List<KeyValuePair<Component, Component>>();
 			GameObject root = CopyTree(source, null, map, pairs);
 			root.name = source.name + "(Clone)";
-			root.transform.localPos = placed ? position : source.transform.position;
+			root.transform.localPosition = placed ? position : source.transform.position;
 			root.transform.localRot = placed ? rotation : source.transform.rotation;
 			foreach (KeyValuePair<Component, Component> pair in pairs) CopyFields(pair.Key, pair.Value, map);
 			foreach (KeyValuePair<Component, Component> pair in pairs) TryAwake(pair.Value);
@@ -1324,7 +1216,7 @@ namespace UnityEngine
 			copy.tag = source.tag;
 			map[source] = copy;
 			map[source.transform] = copy.transform;
-			copy.transform.localPos = source.transform.localPos;
+			copy.transform.localPosition = source.transform.localPosition;
 			copy.transform.localRot = source.transform.localRot;
 			copy.transform.SetParentKeepLocal(parent);
 			foreach (Component c in source.components.ToArray())
@@ -1346,7 +1238,7 @@ namespace UnityEngine
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					f.SetValue(to, Remap(f.GetValue(from), map));
 			Behaviour b = from as Behaviour;
-			if (b != null) ((Behaviour)to).isEnabled = b.isEnabled;
+			if (b != null) ((Behaviour)to).enabled = b.enabled;
 		}
 
 		private static object Remap(object value, Dictionary<Object, Object> map)
@@ -1615,7 +1507,7 @@ namespace UnityEngine
 				foreach (Component c in components.ToArray())
 				{
 					MonoBehaviour mb = c as MonoBehaviour;
-					if (mb == null || !mb.awoken || mb.started || mb.destroyed || !mb.isEnabled || !mb.owner.Live) continue;
+					if (mb == null || !mb.awoken || mb.started || mb.destroyed || !mb.enabled || !mb.owner.Live) continue;
 					mb.started = true;
 					startedAny = true;
 					IEnumerator routine = Call(mb, "Start") as IEnumerator;
@@ -1634,7 +1526,7 @@ namespace UnityEngine
 		internal static bool Runs(Component c)
 		{
 			MonoBehaviour mb = c as MonoBehaviour;
-			return mb != null && mb.started && !mb.destroyed && mb.isEnabled && mb.owner.Live;
+			return mb != null && mb.started && !mb.destroyed && mb.enabled && mb.owner.Live;
 		}
 
 		private static void MouseMessage(GameObject go, string methodName)
