@@ -256,6 +256,7 @@ public class ClientOfferScreen : MonoBehaviour, UIScreen {
                 Object.Destroy(o.satObject);
             }
         }
+        offers = new Offer[maxOffers]; // a slot past a lowered number of offers is emptied too
         for(int i = 0; i < numberOfOffers; i++) {
             go = clientGenerator.Generate(tier); // creates a random client based on the current network tier
             go.transform.parent = clientCameras[i].transform; // attaches the client to the associated offer camera

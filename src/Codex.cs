@@ -632,26 +632,26 @@ public class Codex : MonoBehaviour, UIScreen
 		dsnComponents = dsn.GetComponents();
 		
 		// Only an empty selection gets a default, so the user's choice is kept across open and
-		// close. Index 0 assumes the array is not empty; an empty array passes the null check.
-		if(!selectedNENComponent && nenComponents != null)
+		// close. An empty array leaves the selection empty.
+		if(!selectedNENComponent && nenComponents != null && nenComponents.Length > 0)
 		{
 			selectedNENComponent = nenComponents[0];
 			selectedNENComponentIndex = 0;
 		}
 		
-		if(!selectedSNComponent && snComponents != null)
+		if(!selectedSNComponent && snComponents != null && snComponents.Length > 0)
 		{
 			selectedSNComponent = snComponents[0];
 			selectedSNComponentIndex = 0;
 		}
 		
-		if(!selectedDSNComponent && dsnComponents != null)
+		if(!selectedDSNComponent && dsnComponents != null && dsnComponents.Length > 0)
 		{
 			selectedDSNComponent = dsnComponents[0];
 			selectedDSNComponentIndex = 0;
 		}
 		
-		if(!selectedMission && missions != null)
+		if(!selectedMission && missions != null && missions.Length > 0)
 		{
 			selectedMission = missions[0];
 			selectedMissionIndex = 0;

@@ -177,7 +177,7 @@ public class ContractManagementScreen : MonoBehaviour, UIScreen{
 					else{
 						GUI.color = temp.sat.color;
 						GUILayout.Label(" ███████████");
-						GUI.color = Color.white;
+						GUI.color = new Color(1,1,1,alpha);
 					}
 					fill = !fill;
 				GUILayout.EndHorizontal();

@@ -159,8 +159,8 @@ public class HelpScreen : MonoBehaviour, UIScreen {
 			if (GUILayout.Button("Full Screen", GUILayout.MaxWidth(200))) {
 				// We'll take the lowest resolution available for full screen
 				Resolution[] resolutions = Screen.resolutions;
-				// This takes the last entry of Screen.resolutions.
-				int lowestResIndex = resolutions.Length-1;
+				// Screen.resolutions is sorted from the lowest, so this takes its first entry.
+				int lowestResIndex = 0;
 				Screen.SetResolution(resolutions[lowestResIndex].width, resolutions[lowestResIndex].height, true);
 				(gameObject.GetComponent(typeof(Interface)) as Interface).Resize();
 			}

@@ -163,13 +163,13 @@ using KeyCode       = UnityEngine.KeyCode;
 			} else if (Input.GetButtonDown ("RepairScreen")) {
 				Toggle (repairScreen);
 			} else if (Input.GetButtonDown ("UpgradeScreen")) {
-				// Hotkeys also play the matching button's click animation. The capacity check used
-				// for mouse clicks is not applied here.
+				// Hotkeys also play the matching button's click animation. Offers and contract
+				// screens open only with capacity, as for mouse clicks.
 				upgradeClickable.StartCoroutine (upgradeClickable.Click());
 				Toggle (upgradeScreen );
 			} else if (Input.GetButtonDown ("OffersScreen")) {
 				offersClickable.StartCoroutine (offersClickable.Click());
-				Toggle (clientOfferScreen);
+				if (nen.GetCapacityActual() > 0) Toggle (clientOfferScreen);
 			} else if (Input.GetButtonDown ("StoreScreen")) {
 				storeClickable.StartCoroutine (storeClickable.Click());
 				Toggle (storeScreen);
@@ -178,7 +178,7 @@ using KeyCode       = UnityEngine.KeyCode;
 				Toggle (logScreen);
 			} else if (Input.GetButtonDown ("ManagementScreen")) {
 				contractManagementClickable.StartCoroutine (contractManagementClickable.Click());
-				Toggle (contractManagementScreen);
+				if (nen.GetCapacityActual() > 0) Toggle (contractManagementScreen);
 			} else if (Input.GetButtonDown ("Help")) {
 				Toggle (helpScreen);
 			} else if (Input.GetButtonDown ("Codex")) {

@@ -318,6 +318,7 @@ public partial class MainMenu : MonoBehaviour
 		{
 			this.charGridInt = -1;
 			this.alpha = 0;
+			this.StartCoroutine_Auto(this.UpdateControlNames());
 		}
 		GUILayout.Space(20f);
 		GUILayout.Box("Saved games", "TitleBox", new GUILayoutOption[0]);
@@ -344,6 +345,7 @@ public partial class MainMenu : MonoBehaviour
 				{
 					this.charGridInt = i;
 					this.alpha = 0;
+					this.StartCoroutine_Auto(this.UpdateControlNames());
 				}
 			}
 		}
@@ -379,9 +381,9 @@ public partial class MainMenu : MonoBehaviour
 				GUILayout.Label("Choose a profession. Your profession represents your character's background and grants an in-game bonus.", new GUILayoutOption[0]);
 				GUILayout.Space(10f);
 				GUILayout.BeginHorizontal(new GUILayoutOption[0]);
+				GUI.SetNextControlName("profession");
 				this.profGridInt = GUILayout.SelectionGrid(this.profGridInt, this.profs, 1, "Toggle", new GUILayoutOption[0]);
 				GUILayout.Space(40f);
-				GUI.SetNextControlName("profession");
 				GUILayout.Label(this.profDescriptions[this.profGridInt], new GUILayoutOption[0]);
 				GUILayout.EndHorizontal();
 				GUILayout.Space(20f);
@@ -541,8 +543,9 @@ public partial class MainMenu : MonoBehaviour
 	{
 		if (this.charGridInt == -1)
 		{
-			// An empty name does nothing here, matching the guard on the Play! button.
-			if (Extensions.get_length(this.charname) <= 0)
+			// An empty or punctuated name, or a full list of saves, does nothing here, matching the
+			// guards on the Play! button.
+			if (Extensions.get_length(this.charname) <= 0 || this.charname.Contains(".") || this.charname.Contains(";") || this.charname.Contains("\\") || Extensions.get_length(this.charkeys) >= this.maxChars)
 			{
 				return;
 			}

@@ -129,10 +129,8 @@ public class RepairScreen : MonoBehaviour, UIScreen {
 							} else {
 								GUILayout.BeginHorizontal("Label");
 							}
-							// A station without its own picture keeps the last image shown, which
-							// starts as the inspector's default.
-							antennaImg = (disaster.img1) ? disaster.img1 : antennaImg;
-							GUILayout.Box(antennaImg, GUILayout.Width(100), GUILayout.Height(100));
+							// A station without its own picture shows the inspector's default.
+							GUILayout.Box((disaster.img1) ? disaster.img1 : antennaImg, GUILayout.Width(100), GUILayout.Height(100));
 							GUILayout.Space(5);
 								GUILayout.BeginVertical();
 									GUILayout.Box(disaster.nodeName);
@@ -234,8 +232,8 @@ public class RepairScreen : MonoBehaviour, UIScreen {
 	}
 	
 	private void Gamble (NearEarthNetworkNode node) {
-		// The uncapped sum is passed, so the odds used here can exceed the 95 shown in the label.
-		if (node.GambleOnRepair(sciChance + profChance)) {
+		// The sum is capped at 95, as shown in the label.
+		if (node.GambleOnRepair(Mathf.Min(sciChance + profChance, 95))) {
 			ledger.NewTransaction(Currency.Credits, node.name + " Repairs", 0, TransactionType.Outgo);
 			nen.Repair(node);
 			disasters = nen.GetDisasters();
@@ -249,6 +247,8 @@ public class RepairScreen : MonoBehaviour, UIScreen {
 	
 	public void ShowWindow () {
 		disasters = nen.GetDisasters();
+		// The list may have shrunk since the last opening, so a selection past its end is dropped.
+		if (selectionIndex >= disasters.Length) selectionIndex = -1;
 		// Science may have changed since the last opening, so the chance is worked out again on
 		// each show.
 		sciChance = Mathf.Min(Mathf.FloorToInt((100 * ledger.GetHoldings(Currency.Science)) / 2000), 95);

@@ -237,15 +237,15 @@ public partial class StoreScreen : MonoBehaviour, UIScreen
                 }
                 else
                 {
-                    // Purchased nodes are drawn grey; white is set again afterwards so the
-                    // following rows are not tinted.
+                    // Purchased nodes are drawn grey; white at the list's fade is set again
+                    // afterwards so the following rows are neither tinted nor opaque.
                     if (node.activated)
                         GUI.color = Color.gray;
                     GUILayout.Box(node.nodeName);
                     GUILayout.Label(node.loc);
                     GUILayout.Label(Runtime.RuntimeServices.op_Addition("Capacity: ", node.capacityNominal));
                     if (node.activated)
-                        GUI.color = Color.white;
+                        GUI.color = new Color(1, 1, 1, alphaV);
                 }
                 GUILayout.EndVertical();
 
@@ -301,7 +301,7 @@ public partial class StoreScreen : MonoBehaviour, UIScreen
                     GUILayout.Box(node.shortName);
                     GUILayout.Label(node.loc);
                     if (node.activated)
-                        GUI.color = Color.white;
+                        GUI.color = new Color(1, 1, 1, alphaV);
                 }
                 GUILayout.EndVertical();
                 
@@ -348,7 +348,7 @@ public partial class StoreScreen : MonoBehaviour, UIScreen
                     GUILayout.Box(node.shortName);
                     GUILayout.Label(node.loc);
                     if (node.activated)
-                        GUI.color = Color.white;
+                        GUI.color = new Color(1, 1, 1, alphaV);
                 }
                 GUILayout.EndVertical();
                 
@@ -919,7 +919,7 @@ public partial class StoreScreen : MonoBehaviour, UIScreen
     /// Rebuilds the list of keyboard-focusable control names for the current tab and selection.
     /// "close" is always first; at most one of "research" or "purchase" follows, mirroring the
     /// buttons ProcessWindow draws. An SN node whose prerequisite station is not activated leaves
-    /// only "close", because the early yield break skips the final focus step entirely.
+    /// only "close".
     /// </summary>
     private System.Collections.IEnumerator RebuildControlNames()
     {
@@ -945,13 +945,10 @@ public partial class StoreScreen : MonoBehaviour, UIScreen
                         controlNames[controlNames.length] = "research";
                     else if (ledger.GetHoldings(Currency.Credits) >= selectedSNComponent.cost)
                     {
-                        // These prerequisite checks return before controlIndex is reset and before
-                        // controlNeedsFocus is set, so the previous controlIndex stays in effect
-                        // against a list that now holds only "close".
                         if (selectedSNComponent.prereq == "GRGT" && !grgt.activated)
-                            yield break;
+                            break;
                         if (selectedSNComponent.prereq == "WSGT" && !whiteSands.activated)
-                            yield break;
+                            break;
                         controlNames[controlNames.length] = "purchase";
                     }
                 }

@@ -36,9 +36,9 @@ public class Transmitter : MonoBehaviour {
   if (!activated) return;
   
   foreach (Receiver r in receivers) {
-   if (!r.activated) continue;
-   // Once linked, the transmitter only tracks that one receiver until the line of sight is
-   // blocked.
+   if (!r.activated) { if (r == link) { BreakLink(); HideCommLine(); } continue; }
+   // Once linked, the transmitter only tracks that one receiver until it is switched off or the
+   // line of sight is blocked.
    if (link) {
     if (r != link) continue;
     // A Linecast hit on the receiver layer anywhere between the ends counts as blocked.
@@ -66,9 +66,9 @@ public class Transmitter : MonoBehaviour {
  public void BreakLink() {
   if (link) {
 	Transmitter t = link.transform.parent.GetComponent(typeof(Transmitter)) as Transmitter;
+	link = null;
 	if(t) t.Deactivate();
   }
-  link = null;
  }
  
  public void DrawCommLine(Vector3 t, Vector3 r) {

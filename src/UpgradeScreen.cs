@@ -340,10 +340,9 @@ public class UpgradeScreen : MonoBehaviour, UIScreen
 					}
 					else if (GUILayout.Button(upgrade2.name))
 					{
-						// Picking a requirement here does not rebuild the control list, so
-						// keyboard "purchase" availability may still reflect the previous
-						// selection.
 						selection = upgrade2;
+						selectionIndex = new Vector2((float)(upgrade2.treeCol - 1), (float)(upgrade2.treeRow - 1));
+						upgradeScreen.RebuildControlNames();
 					}
 					len++;
 				}
@@ -476,9 +475,9 @@ public class UpgradeScreen : MonoBehaviour, UIScreen
 			scrollPosR.y = scrollPosR.y + 80f;
 		}
 		selection = (Upgrade)RuntimeServices.Coerce(((Array)selectionItems[(int)selectionIndex.x])[(int)selectionIndex.y], typeof(Upgrade));
-		// Recurses in the same direction until a filled cell is found; with no upgrades at all
-		// this would never end.
-		if (UnityRuntimeServices.Equals(selection, null))
+		// Arrow keys recurse in the same direction until a filled cell is found; with no upgrades
+		// at all this would never end. The scroll keys leave an empty cell unselected.
+		if (UnityRuntimeServices.Equals(selection, null) && keyCode != KeyCode.Minus && keyCode != KeyCode.Equals)
 		{
 			upgradeScreen.MoveSelection(dir);
 		}

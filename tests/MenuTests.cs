@@ -35,6 +35,10 @@ public class MenuTests
 		Assert.Contains("Character name may not contain punctuation.", Session.Frames());
 		Host.Type("charname", "Bob;");
 		Assert.Contains("Character name may not contain punctuation.", Session.Frames());
+		// Nor does Play! reached with the keys.
+		for (int i = 0; i < 6; i++)
+			Session.Key("Tab");
+		Assert.Contains("Character name may not contain punctuation.", Session.Key("Space"));
 		Host.Type("charname", "Bob");
 		Assert.Contains("*[Engineer]", Session.Click("Engineer"));
 		Assert.Contains("Events/WelcomeScreen", Session.Click("Play!"));
@@ -85,6 +89,13 @@ public class MenuTests
 		Assert.Single(character.Charlist());
 
 		Assert.Contains("Character name: Alice", Session.Key("DownArrow"));
+		// After a click on New game the keys move through the new-game form, not Delete.
+		Session.Click("New game");
+		Session.Key("Tab");
+		Session.Key("Tab");
+		Assert.Contains("*[Technologist]", Session.Key("Space"));
+		Assert.Single(character.Charlist());
+		Session.Key("DownArrow");
 		Session.Key("Tab");
 		Session.Key("Tab");
 		Assert.Contains("There are no saved games.", Session.Key("Space"));

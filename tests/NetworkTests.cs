@@ -51,6 +51,14 @@ public class NetworkTests
 		Session.Button("StoreScreen");
 		Assert.Contains("Requires 800 Credits", Session.Click("SN"));
 		Assert.Contains("This node requires White Sands Complex.", Session.Click("Guam Remote Ground Terminal"));
+		// From a focused purchase the keys move to a node that can't be bought yet; Space then does nothing.
+		Hold(1000, 0);
+		Session.Click("White Sands Complex");
+		Session.Key("Tab");
+		Assert.Contains(">[800 Credits]", Session.Key("Tab"));
+		Assert.Contains("This node requires White Sands Complex.", Session.Key("DownArrow"));
+		Assert.Contains("This node requires White Sands Complex.", Session.Key("Space"));
+		Assert.DoesNotContain("Error:", Session.Errors());
 	}
 
 	[Fact]
@@ -174,10 +182,21 @@ public class NetworkTests
 
 		Assert.True(mila.GambleOnRepair(100));
 		Assert.Equal(25, mila.costToRepair);
+		// At the 95 shown an attempt now and then fails: the draw is 0 to 99.
 		Hold(50, 1000);
 		Assert.Contains("Chance: 95%", Session.Button("RepairScreen"));
-		Assert.Contains("There are no affected ground stations at this time.", Session.Click("Attempt to Fix"));
-		Assert.Equal(100, nen.GetCapacityActual());
+		Session.Click("Close");
+		for (int i = 0; i < 400 && mila.costToRepair == 25; i++)
+		{
+			if (!mila.disaster)
+				nen.CheckForDisaster();
+			Session.Button("RepairScreen");
+			Session.Click("Merritt Island Launch Annex");
+			if (Session.Click("Attempt to Fix").Contains("There are no affected ground stations at this time."))
+				Assert.Equal(100, nen.GetCapacityActual());
+			Session.Click("Close");
+		}
+		Assert.Equal(40, mila.costToRepair);
 		Assert.Equal(50, Session.Get<Ledger>("_GameManager").GetHoldings(Currency.Credits));
 	}
 

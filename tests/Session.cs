@@ -13,10 +13,12 @@ using Xunit;
 public static class Session
 {
 	static bool registered;
+	static StringWriter errors;
 
 	public static void Start()
 	{
 		Host.Reset();
+		Console.SetError(errors = new StringWriter());
 		PlayerPrefs.FilePath = Path.GetTempFileName();
 		if (!registered)
 		{
@@ -151,6 +153,14 @@ public static class Session
 		UpgradeManager upgrades = Get<UpgradeManager>("_GameManager");
 		foreach (string key in keys)
 			upgrades.Purchase((Upgrade)upgrades.GetUpgrades()[key]);
+	}
+
+	/// <summary>
+	/// What the scripts and the host wrote to standard error since the start.
+	/// </summary>
+	public static string Errors()
+	{
+		return errors.ToString();
 	}
 
 	public static T Get<T>(string objectName) where T : Component
