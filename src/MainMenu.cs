@@ -145,20 +145,20 @@ public partial class MainMenu : MonoBehaviour
 			{
 				return;
 			}
-			object obj = this.controlNames[this.controlIndex];
-			if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(obj, "play"))
+			object controlName = this.controlNames[this.controlIndex];
+			if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(controlName, "play"))
 			{
 				this.Play();
 			}
-			else if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(obj, "new game"))
+			else if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(controlName, "new game"))
 			{
 				this.charGridInt = -1;
 			}
-			else if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(obj, "delete"))
+			else if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(controlName, "delete"))
 			{
 				this.Delete();
 			}
-			else if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(obj, "profession"))
+			else if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(controlName, "profession"))
 			{
 				// This cycles through the four professions, so it has to match the length of
 				// profs.
@@ -167,10 +167,10 @@ public partial class MainMenu : MonoBehaviour
 		}
 		else if (Input.GetKeyDown(KeyCode.UpArrow))
 		{
-			int num = this.charGridInt;
+			int previousGridInt = this.charGridInt;
 			// Up stops at -1, the "New game" slot above the saves.
 			this.charGridInt = ((this.charGridInt - 1 < -1) ? (-1) : (this.charGridInt - 1));
-			if (num != this.charGridInt)
+			if (previousGridInt != this.charGridInt)
 			{
 				// Changing the selection restarts the fade and rebuilds the focus list for the new
 				// mode.
@@ -180,11 +180,11 @@ public partial class MainMenu : MonoBehaviour
 		}
 		else if (Input.GetKeyDown(KeyCode.DownArrow))
 		{
-			int num2 = this.charGridInt;
+			int previousGridInt = this.charGridInt;
 			// Down stops at the last save. With no saves the length is 0 and the index stays at
 			// -1.
 			this.charGridInt = ((this.charGridInt + 1 >= Extensions.get_length(this.charnames)) ? (Extensions.get_length(this.charnames) - 1) : (this.charGridInt + 1));
-			if (num2 != this.charGridInt)
+			if (previousGridInt != this.charGridInt)
 			{
 				this.alpha = 0;
 				this.StartCoroutine_Auto(this.UpdateControlNames());
@@ -196,8 +196,8 @@ public partial class MainMenu : MonoBehaviour
 			{
 				return;
 			}
-			object obj2 = this.controlNames[this.controlIndex];
-			if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(obj2, "sliderR"))
+			object controlName = this.controlNames[this.controlIndex];
+			if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(controlName, "sliderR"))
 			{
 				// Keyboard steps are 0.1. Clamping matches the slider range of 0.2 to 1, so the
 				// network colour is never darker than 0.2 in any channel.
@@ -207,7 +207,7 @@ public partial class MainMenu : MonoBehaviour
 					this.charColor.r = 1f;
 				}
 			}
-			else if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(obj2, "sliderG"))
+			else if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(controlName, "sliderG"))
 			{
 				this.charColor.g = this.charColor.g + 0.1f;
 				if (!(this.charColor.g <= 1f))
@@ -215,7 +215,7 @@ public partial class MainMenu : MonoBehaviour
 					this.charColor.g = 1f;
 				}
 			}
-			else if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(obj2, "sliderB"))
+			else if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(controlName, "sliderB"))
 			{
 				this.charColor.b = this.charColor.b + 0.1f;
 				if (!(this.charColor.b <= 1f))
@@ -230,8 +230,8 @@ public partial class MainMenu : MonoBehaviour
 			{
 				return;
 			}
-			object obj3 = this.controlNames[this.controlIndex];
-			if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(obj3, "sliderR"))
+			object controlName = this.controlNames[this.controlIndex];
+			if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(controlName, "sliderR"))
 			{
 				// The lower clamp of 0.2 matches the HorizontalSlider minimum.
 				this.charColor.r = this.charColor.r - 0.1f;
@@ -240,7 +240,7 @@ public partial class MainMenu : MonoBehaviour
 					this.charColor.r = 0.2f;
 				}
 			}
-			else if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(obj3, "sliderG"))
+			else if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(controlName, "sliderG"))
 			{
 				this.charColor.g = this.charColor.g - 0.1f;
 				if (!(this.charColor.g >= 0.2f))
@@ -248,7 +248,7 @@ public partial class MainMenu : MonoBehaviour
 					this.charColor.g = 0.2f;
 				}
 			}
-			else if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(obj3, "sliderB"))
+			else if (Boo.Lang.Runtime.RuntimeServices.EqualityOperator(controlName, "sliderB"))
 			{
 				this.charColor.b = this.charColor.b - 0.1f;
 				if (!(this.charColor.b >= 0.2f))
@@ -283,9 +283,9 @@ public partial class MainMenu : MonoBehaviour
 			}
 			else
 			{
-				string text = (string)Boo.Lang.Runtime.RuntimeServices.Coerce(this.controlNames[this.controlIndex], typeof(string));
-				GUI.FocusControl(text);
-				if (GUI.GetNameOfFocusedControl() == text)
+				string controlName = (string)Boo.Lang.Runtime.RuntimeServices.Coerce(this.controlNames[this.controlIndex], typeof(string));
+				GUI.FocusControl(controlName);
+				if (GUI.GetNameOfFocusedControl() == controlName)
 				{
 					this.cycleFocus = false;
 				}
@@ -419,16 +419,16 @@ public partial class MainMenu : MonoBehaviour
 			GUILayout.Box("Resume saved game", "TitleBox", new GUILayoutOption[0]);
 			if (Extensions.get_length(this.charkeys) > 0)
 			{
-				string text2 = this.charkeys[this.charGridInt];
+				string charkey = this.charkeys[this.charGridInt];
 				GUILayout.Space(10f);
 				GUILayout.Label(Boo.Lang.Runtime.RuntimeServices.op_Addition("Character name: ", this.charnames[this.charGridInt]), new GUILayoutOption[0]);
-				GUILayout.Label(Boo.Lang.Runtime.RuntimeServices.op_Addition("Profession: ", this.profs[this.character.GetProf(text2)]), new GUILayoutOption[0]);
+				GUILayout.Label(Boo.Lang.Runtime.RuntimeServices.op_Addition("Profession: ", this.profs[this.character.GetProf(charkey)]), new GUILayoutOption[0]);
 				GUILayout.BeginHorizontal(new GUILayoutOption[0]);
 				GUILayout.Label("Color:", new GUILayoutOption[]
 				{
 					GUILayout.Width(40f)
 				});
-				GUI.color = this.character.GetColor(text2);
+				GUI.color = this.character.GetColor(charkey);
 				GUILayout.Label("██████████████████████████████████", new GUILayoutOption[0]);
 				// Restoring white with the current alpha keeps the rest of the page fading with
 				// it.
@@ -436,32 +436,32 @@ public partial class MainMenu : MonoBehaviour
 				GUILayout.EndHorizontal();
 				GUILayout.Space(10f);
 				GUILayout.BeginHorizontal(new GUILayoutOption[0]);
-				GUILayout.Label(Boo.Lang.Runtime.RuntimeServices.op_Addition("Creation time: ", this.character.GetCreationDate(text2)), new GUILayoutOption[0]);
+				GUILayout.Label(Boo.Lang.Runtime.RuntimeServices.op_Addition("Creation time: ", this.character.GetCreationDate(charkey)), new GUILayoutOption[0]);
 				GUI.SetNextControlName("delete");
 				if (GUILayout.Button("Delete", new GUILayoutOption[0]))
 				{
 					this.Delete();
 				}
 				GUILayout.EndHorizontal();
-				GUILayout.Label(Boo.Lang.Runtime.RuntimeServices.op_Addition("Last played: ", this.character.GetLast(text2)), new GUILayoutOption[0]);
+				GUILayout.Label(Boo.Lang.Runtime.RuntimeServices.op_Addition("Last played: ", this.character.GetLast(charkey)), new GUILayoutOption[0]);
 				GUILayout.Space(10f);
-				GUILayout.Label($"Near Earth Network: {this.character.GetNENPercent(text2)}%", new GUILayoutOption[0]);
-				GUILayout.Label($"Space Network: {this.character.GetSNPercent(text2)}%", new GUILayoutOption[0]);
-				GUILayout.Label($"Deep Space Network: {this.character.GetDSNPercent(text2)}%", new GUILayoutOption[0]);
+				GUILayout.Label($"Near Earth Network: {this.character.GetNENPercent(charkey)}%", new GUILayoutOption[0]);
+				GUILayout.Label($"Space Network: {this.character.GetSNPercent(charkey)}%", new GUILayoutOption[0]);
+				GUILayout.Label($"Deep Space Network: {this.character.GetDSNPercent(charkey)}%", new GUILayoutOption[0]);
 				GUILayout.Space(10f);
-				GUILayout.Label($"Research completed: {this.character.GetUpgradesPercent(text2)}%", new GUILayoutOption[0]);
-				int victoryCount = this.character.GetVictoryCount(text2);
+				GUILayout.Label($"Research completed: {this.character.GetUpgradesPercent(charkey)}%", new GUILayoutOption[0]);
+				int victoryCount = this.character.GetVictoryCount(charkey);
 				if (victoryCount > 0)
 				{
-					string text3 = "Victories: ";
+					string victoryText = "Victories: ";
 					// One star is added per victory. With 3 victories the text is "Victories: ★ ★
 					// ★ ".
 					for (int j = 0; j < victoryCount; j++)
 					{
-						text3 = Boo.Lang.Runtime.RuntimeServices.op_Addition(text3, "★ ");
+						victoryText = Boo.Lang.Runtime.RuntimeServices.op_Addition(victoryText, "★ ");
 					}
 					GUILayout.Space(10f);
-					GUILayout.Label(text3, new GUILayoutOption[0]);
+					GUILayout.Label(victoryText, new GUILayoutOption[0]);
 				}
 			}
 			else
@@ -502,14 +502,14 @@ public partial class MainMenu : MonoBehaviour
 		else if (Extensions.get_length(this.charkeys) > 0)
 		{
 			GUI.SetNextControlName("play");
-			string text4 = "Resume!";
+			string playLabel = "Resume!";
 			// An empty stored save string means the character exists but has never saved a game,
 			// so the button starts a new game instead of resuming.
 			if (PlayerPrefs.GetString(this.character.GetSavekey(this.charkeys[this.charGridInt])) == string.Empty)
 			{
-				text4 = "Start new game!";
+				playLabel = "Start new game!";
 			}
-			if (GUILayout.Button(text4, new GUILayoutOption[0]))
+			if (GUILayout.Button(playLabel, new GUILayoutOption[0]))
 			{
 				this.Play();
 			}
@@ -517,9 +517,9 @@ public partial class MainMenu : MonoBehaviour
 		GUILayout.Space(10f);
 		// Alpha goes back to 1 so the next GUI pass, and anything drawn outside this page, is
 		// fully opaque.
-		Color color3 = GUI.color;
-		color3.a = 1f;
-		GUI.color = color3;
+		Color opaqueColor = GUI.color;
+		opaqueColor.a = 1f;
+		GUI.color = opaqueColor;
 		GUILayout.EndArea();
 		GUILayout.EndArea();
 		GUI.SetNextControlName("deselect");
@@ -532,8 +532,8 @@ public partial class MainMenu : MonoBehaviour
 	{
 		// This needs charGridInt to be a valid save index. The refreshed list resets it to -1, so
 		// the view returns to the creation form.
-		string text = this.charkeys[this.charGridInt];
-		this.character.DeleteChar(text);
+		string charkey = this.charkeys[this.charGridInt];
+		this.character.DeleteChar(charkey);
 		this.UpdateCharlist();
 		this.alpha = 0;
 		this.StartCoroutine_Auto(this.UpdateControlNames());
