@@ -76,12 +76,10 @@ public partial class EventScreen : MonoBehaviour, UIScreen
 	{
 		skin = !skin ? (Resources.Load("Skins/NetworkKingNew") as GUISkin) : skin;
 		style = skin.GetStyle("Event");
-		int num = Screen.width;
-		int num2 = width;
 		checked
 		{
 			// Centres the window horizontally; on a 1280-pixel-wide screen x = 640 - 256 = 384.
-			x = num / 2 - num2 / 2;
+			x = Screen.width / 2 - width / 2;
 			y = 40;
 			eventWindow = new Rect(x, y, width, height);
 			// Puts the OK button in the window's bottom-right corner, padding pixels in from both
@@ -112,9 +110,8 @@ public partial class EventScreen : MonoBehaviour, UIScreen
 			if (!(alpha >= 1f) && Event.current.type == EventType.Repaint)
 			{
 				alpha += Time.deltaTime * fade;
-				float a = alpha;
 				Color color = GUI.color;
-				color.a = a;
+				color.a = alpha;
 				GUI.color = color;
 			}
 			GUI.Box(eventWindow, content, style);
@@ -134,53 +131,46 @@ public partial class EventScreen : MonoBehaviour, UIScreen
 
 	public virtual void ShowEvent(GameEvent @event)
 	{
-		GameEvent gameEvent = @event;
 		// Every branch queues a hash holding "content" and, if there is a follow-up, "function";
 		// any other event value queues nothing.
-		if (gameEvent == GameEvent.Intro)
+		if (@event == GameEvent.Intro)
 		{
-			Array array = events;
 			Hash hash = new Hash();
-			((Hashtable)hash).Add("content", new GUIContent((Texture)Resources.Load("Events/WelcomeScreen")));
-			array.Add(hash);
+			hash.Add("content", new GUIContent((Texture)Resources.Load("Events/WelcomeScreen")));
+			events.Add(hash);
 		}
-		else if (gameEvent == GameEvent.NEN)
+		else if (@event == GameEvent.NEN)
 		{
-			Array array2 = events;
 			Hash hash = new Hash();
-			((Hashtable)hash).Add("content", new GUIContent((Texture)Resources.Load("Events/NENScreen")));
-			((Hashtable)hash).Add("function", new EventCallback(() => (GetComponent(typeof(Tutorial)) as Tutorial).Begin()));
-			array2.Add(hash);
+			hash.Add("content", new GUIContent((Texture)Resources.Load("Events/NENScreen")));
+			hash.Add("function", new EventCallback(() => (GetComponent(typeof(Tutorial)) as Tutorial).Begin()));
+			events.Add(hash);
 		}
-		else if (gameEvent == GameEvent.SN)
+		else if (@event == GameEvent.SN)
 		{
-			Array array3 = events;
 			Hash hash = new Hash();
-			((Hashtable)hash).Add("content", new GUIContent((Texture)Resources.Load("Events/SNScreen")));
-			array3.Add(hash);
+			hash.Add("content", new GUIContent((Texture)Resources.Load("Events/SNScreen")));
+			events.Add(hash);
 		}
-		else if (gameEvent == GameEvent.DSN)
+		else if (@event == GameEvent.DSN)
 		{
-			Array array4 = events;
 			Hash hash = new Hash();
-			((Hashtable)hash).Add("content", new GUIContent((Texture)Resources.Load("Events/DSNScreen")));
-			array4.Add(hash);
+			hash.Add("content", new GUIContent((Texture)Resources.Load("Events/DSNScreen")));
+			events.Add(hash);
 		}
-		else if (gameEvent == GameEvent.Victory)
+		else if (@event == GameEvent.Victory)
 		{
-			Array array5 = events;
 			Hash hash = new Hash();
-			((Hashtable)hash).Add("content", new GUIContent((Texture)Resources.Load("Events/WinScreen")));
-			((Hashtable)hash).Add("function", new EventCallback(() => Application.LoadLevel("MainMenu")));
-			array5.Add(hash);
+			hash.Add("content", new GUIContent((Texture)Resources.Load("Events/WinScreen")));
+			hash.Add("function", new EventCallback(() => Application.LoadLevel("MainMenu")));
+			events.Add(hash);
 		}
-		else if (gameEvent == GameEvent.Failure)
+		else if (@event == GameEvent.Failure)
 		{
-			Array array6 = events;
 			Hash hash = new Hash();
-			((Hashtable)hash).Add("content", new GUIContent((Texture)Resources.Load("Events/FailureScreen")));
-			((Hashtable)hash).Add("function", new EventCallback(() => Application.LoadLevel("MainMenu")));
-			array6.Add(hash);
+			hash.Add("content", new GUIContent((Texture)Resources.Load("Events/FailureScreen")));
+			hash.Add("function", new EventCallback(() => Application.LoadLevel("MainMenu")));
+			events.Add(hash);
 		}
 		// Only the first queued event opens the window; later ones wait in the queue until OK pops
 		// them.
@@ -249,11 +239,9 @@ public partial class EventScreen : MonoBehaviour, UIScreen
 
 	public virtual void ResizeWindow()
 	{
-		int num = Screen.width;
-		int num2 = width;
 		checked
 		{
-			x = num / 2 - num2 / 2;
+			x = Screen.width / 2 - width / 2;
 			y = 40;
 			eventWindow = new Rect(x, y, width, height);
 			buttonRect = new Rect(x + width - buttonW - padding, y + height - buttonH - padding, buttonW, buttonH);
