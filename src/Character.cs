@@ -16,25 +16,25 @@ public class Character : MonoBehaviour
         return PlayerPrefs.HasKey(k);
     }
 
-    public virtual void CreateChar(string n, int prof, Color c)
+    public virtual void CreateChar(string charname, int prof, Color color)
     {
         // '.' would clash with the field suffixes, and ';' is the charlist delimiter. Names
         // containing either are silently ignored.
-        if (!n.Contains(".") && !n.Contains(";"))
+        if (!charname.Contains(".") && !charname.Contains(";"))
         {
             // The key is the name plus the creation minute. Creating the same name twice within
             // one minute gives an existing key, so nothing is written.
-            string s = DateTime.Now.ToString("yyyy/MM/dd HH:mm");
-            string key = RuntimeServices.op_Addition(RuntimeServices.op_Addition(n, " "), s);
+            string timestamp = DateTime.Now.ToString("yyyy/MM/dd HH:mm");
+            string key = RuntimeServices.op_Addition(RuntimeServices.op_Addition(charname, " "), timestamp);
             if (!CharkeyExists(key))
             {
-                PlayerPrefs.SetString(key, s);
+                PlayerPrefs.SetString(key, timestamp);
                 // A new character immediately becomes the active one.
                 PlayerPrefs.SetString(".charkey", key);
-                PlayerPrefs.SetString(RuntimeServices.op_Addition(key, ".name"), n);
+                PlayerPrefs.SetString(RuntimeServices.op_Addition(key, ".name"), charname);
                 PlayerPrefs.SetInt(RuntimeServices.op_Addition(key, ".prof"), prof);
-                PlayerPrefs.SetString(RuntimeServices.op_Addition(key, ".last"), s);
-                SetColor(key, c);
+                PlayerPrefs.SetString(RuntimeServices.op_Addition(key, ".last"), timestamp);
+                SetColor(key, color);
                 PlayerPrefs.SetInt(RuntimeServices.op_Addition(key, ".nenPercent"), 8);
                 PlayerPrefs.SetInt(RuntimeServices.op_Addition(key, ".snPercent"), 0);
                 PlayerPrefs.SetInt(RuntimeServices.op_Addition(key, ".dsnPercent"), 0);
@@ -128,13 +128,13 @@ public class Character : MonoBehaviour
         }
     }
 
-    private void SetColor(string k, Color c)
+    private void SetColor(string k, Color color)
     {
         // The format is "r;g;b" with alpha omitted, which is the layout GetColor parses.
         PlayerPrefs.SetString(RuntimeServices.op_Addition(k, ".color"),
             RuntimeServices.op_Addition(
-                RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition((object) c.r, ";"), (object) c.g),
-                    ";"), (object) c.b));
+                RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition((object) color.r, ";"), (object) color.g),
+                    ";"), (object) color.b));
     }
 
     public virtual string GetCharkey()
@@ -178,24 +178,24 @@ public class Character : MonoBehaviour
         return PlayerPrefs.GetInt(RuntimeServices.op_Addition(k, ".upgradesPercent"));
     }
 
-    public virtual void SetNENPercent(string k, int i)
+    public virtual void SetNENPercent(string k, int percent)
     {
-        PlayerPrefs.SetInt(RuntimeServices.op_Addition(k, ".nenPercent"), i);
+        PlayerPrefs.SetInt(RuntimeServices.op_Addition(k, ".nenPercent"), percent);
     }
 
-    public virtual void SetSNPercent(string k, int i)
+    public virtual void SetSNPercent(string k, int percent)
     {
-        PlayerPrefs.SetInt(RuntimeServices.op_Addition(k, ".snPercent"), i);
+        PlayerPrefs.SetInt(RuntimeServices.op_Addition(k, ".snPercent"), percent);
     }
 
-    public virtual void SetDSNPercent(string k, int i)
+    public virtual void SetDSNPercent(string k, int percent)
     {
-        PlayerPrefs.SetInt(RuntimeServices.op_Addition(k, ".dsnPercent"), i);
+        PlayerPrefs.SetInt(RuntimeServices.op_Addition(k, ".dsnPercent"), percent);
     }
 
-    public virtual void SetUpgradesPercent(string k, int i)
+    public virtual void SetUpgradesPercent(string k, int percent)
     {
-        PlayerPrefs.SetInt(RuntimeServices.op_Addition(k, ".upgradesPercent"), i);
+        PlayerPrefs.SetInt(RuntimeServices.op_Addition(k, ".upgradesPercent"), percent);
     }
 
     public virtual int GetVictoryCount(string k)
@@ -203,8 +203,8 @@ public class Character : MonoBehaviour
         return PlayerPrefs.GetInt(RuntimeServices.op_Addition(k, ".victoryCount"));
     }
 
-    public virtual void SetVictoryCount(string k, int i)
+    public virtual void SetVictoryCount(string k, int count)
     {
-        PlayerPrefs.SetInt(RuntimeServices.op_Addition(k, ".victoryCount"), i);
+        PlayerPrefs.SetInt(RuntimeServices.op_Addition(k, ".victoryCount"), count);
     }
 }

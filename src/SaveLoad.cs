@@ -18,17 +18,17 @@ public class SaveLoad : MonoBehaviour {
 
     // Find the main systems used to build the save data
     public void Awake() {
-        GameObject g = GameObject.Find("_GameManager");
-        GameObject i = GameObject.Find("_Interface");
-        GameObject n = GameObject.Find("_Networks");
-        ledger = (Ledger) g.GetComponent(typeof(Ledger));
-        loop = (GameLoop) g.GetComponent(typeof(GameLoop));
-        upgrades = (UpgradeManager) g.GetComponent(typeof(UpgradeManager));
-        character = (Character) g.GetComponent(typeof(Character));
-        gui = (Interface) i.GetComponent(typeof(Interface));
-        nen = (NearEarthNetwork) n.GetComponent(typeof(NearEarthNetwork));
-        sn = (SpaceNetwork) n.GetComponent(typeof(SpaceNetwork));
-        dsn = (DeepSpaceNetwork) n.GetComponent(typeof(DeepSpaceNetwork));
+        GameObject manager = GameObject.Find("_GameManager");
+        GameObject interfaceObject = GameObject.Find("_Interface");
+        GameObject networks = GameObject.Find("_Networks");
+        ledger = (Ledger) manager.GetComponent(typeof(Ledger));
+        loop = (GameLoop) manager.GetComponent(typeof(GameLoop));
+        upgrades = (UpgradeManager) manager.GetComponent(typeof(UpgradeManager));
+        character = (Character) manager.GetComponent(typeof(Character));
+        gui = (Interface) interfaceObject.GetComponent(typeof(Interface));
+        nen = (NearEarthNetwork) networks.GetComponent(typeof(NearEarthNetwork));
+        sn = (SpaceNetwork) networks.GetComponent(typeof(SpaceNetwork));
+        dsn = (DeepSpaceNetwork) networks.GetComponent(typeof(DeepSpaceNetwork));
     }
 
     // Save the player's game progress
