@@ -6,57 +6,62 @@ using System.Collections.Generic;
 public partial class UpgradeManager : MonoBehaviour
 {
     /// <summary>
-    /// Holds the credit multiplier that the bt and bu generators read on every MoveNext.
+    /// Holds the credit multiplier that the ScaledCreditsMin and ScaledCreditsMax generators read
+    /// on every MoveNext.
     /// </summary>
     [Serializable]
-    internal class bo
+    internal class CreditsScope
     {
-        internal float hs;
+        internal float multiplier;
     }
 
     /// <summary>
-    /// Holds the science multiplier that the bv and bw generators read on every MoveNext.
+    /// Holds the science multiplier that the ScaledScienceMin and ScaledScienceMax generators read
+    /// on every MoveNext.
     /// </summary>
     [Serializable]
-    internal class bp
+    internal class ScienceScope
     {
-        internal float ht;
+        internal float multiplier;
     }
 
     /// <summary>
-    /// Holds the bonus credit multiplier that the bx and bz generators read on every MoveNext.
+    /// Holds the bonus credit multiplier that the ScaledBonusCreditsMin and ScaledBonusCreditsMax
+    /// generators read on every MoveNext.
     /// </summary>
     [Serializable]
-    internal class bq
+    internal class BonusCreditsScope
     {
-        internal float hu;
+        internal float multiplier;
     }
 
     /// <summary>
-    /// Holds the bonus science multiplier that the ca and cb generators read on every MoveNext.
+    /// Holds the bonus science multiplier that the ScaledBonusScienceMin and ScaledBonusScienceMax
+    /// generators read on every MoveNext.
     /// </summary>
     [Serializable]
-    internal class br
+    internal class BonusScienceScope
     {
-        internal float hv;
+        internal float multiplier;
     }
 
     /// <summary>
-    /// Holds the capacity multiplier that the cd and ce generators read on every MoveNext.
+    /// Holds the capacity multiplier that the ScaledCapacityMin and ScaledCapacityMax generators
+    /// read on every MoveNext.
     /// </summary>
     [Serializable]
-    internal class bs
+    internal class CapacityScope
     {
-        internal float hw;
+        internal float multiplier;
     }
 
     [Serializable]
-    internal sealed partial class bt : Boo.Lang.GenericGenerator<int>
+    internal sealed partial class ScaledCreditsMin : Boo.Lang.GenericGenerator<int>
     {
-        internal UpgradeManager.bo scope;
+        internal UpgradeManager.CreditsScope scope;
         internal UpgradeManager owner;
 
-        public bt(UpgradeManager.bo scope, UpgradeManager owner)
+        public ScaledCreditsMin(UpgradeManager.CreditsScope scope, UpgradeManager owner)
         {
             this.scope = scope;
             this.owner = owner;
@@ -68,22 +73,22 @@ public partial class UpgradeManager : MonoBehaviour
         }
 
         /// <summary>
-        /// Yields every creditsMin entry multiplied by scope.hs and rounded to a whole number. The
-        /// stored values are left untouched.
+        /// Yields every creditsMin entry multiplied by scope.multiplier and rounded to a whole
+        /// number. The stored values are left untouched.
         /// </summary>
         [Serializable]
         internal class Enumerator : IEnumerator<int>, IDisposable, ICloneable
         {
-            private UpgradeManager.bo scope;
+            private UpgradeManager.CreditsScope scope;
             private UpgradeManager owner;
             private IEnumerator<int> source;
             private int current;
 
             /// <summary>
             /// The multiplier is read through scope on every MoveNext, not copied here. A change to
-            /// scope.hs during enumeration affects the values that have not been read yet.
+            /// scope.multiplier during enumeration affects the values that have not been read yet.
             /// </summary>
-            public Enumerator(UpgradeManager.bo scope, UpgradeManager owner)
+            public Enumerator(UpgradeManager.CreditsScope scope, UpgradeManager owner)
             {
                 this.scope = scope;
                 this.owner = owner;
@@ -121,7 +126,7 @@ public partial class UpgradeManager : MonoBehaviour
                     // Mathf.RoundToInt rounds halves to the nearest even number, so with a
                     // multiplier of 1.5 a stored 1 gives 2 (1.5), 3 gives 4 (4.5) and 5 gives 8
                     // (7.5). Values are not truncated and the result is not clamped.
-                    current = Mathf.RoundToInt(source.Current * scope.hs);
+                    current = Mathf.RoundToInt(source.Current * scope.multiplier);
                     return true;
                 }
                 // When the stored range is empty, MoveNext returns false on the first call, and
@@ -148,12 +153,12 @@ public partial class UpgradeManager : MonoBehaviour
     }
 
     [Serializable]
-    internal sealed partial class bu : Boo.Lang.GenericGenerator<int>
+    internal sealed partial class ScaledCreditsMax : Boo.Lang.GenericGenerator<int>
     {
-        internal UpgradeManager.bo scope;
+        internal UpgradeManager.CreditsScope scope;
         internal UpgradeManager owner;
 
-        public bu(UpgradeManager.bo scope, UpgradeManager owner)
+        public ScaledCreditsMax(UpgradeManager.CreditsScope scope, UpgradeManager owner)
         {
             this.scope = scope;
             this.owner = owner;
@@ -165,19 +170,19 @@ public partial class UpgradeManager : MonoBehaviour
         }
 
         /// <summary>
-        /// Yields every creditsMax entry multiplied by scope.hs. This is the same multiplier as
-        /// creditsMin, so the minimum and maximum scale together. If hs is negative, the scaled
-        /// minimum can end up above the scaled maximum.
+        /// Yields every creditsMax entry multiplied by scope.multiplier. This is the same
+        /// multiplier as creditsMin, so the minimum and maximum scale together. If the multiplier
+        /// is negative, the scaled minimum can end up above the scaled maximum.
         /// </summary>
         [Serializable]
         internal class Enumerator : IEnumerator<int>, IDisposable, ICloneable
         {
-            private UpgradeManager.bo scope;
+            private UpgradeManager.CreditsScope scope;
             private UpgradeManager owner;
             private IEnumerator<int> source;
             private int current;
 
-            public Enumerator(UpgradeManager.bo scope, UpgradeManager owner)
+            public Enumerator(UpgradeManager.CreditsScope scope, UpgradeManager owner)
             {
                 this.scope = scope;
                 this.owner = owner;
@@ -206,7 +211,7 @@ public partial class UpgradeManager : MonoBehaviour
                 {
                     // The rounding matches the minimum side. A range of 1 to 3 at 1.5 becomes 2 to
                     // 4.
-                    current = Mathf.RoundToInt(source.Current * scope.hs);
+                    current = Mathf.RoundToInt(source.Current * scope.multiplier);
                     return true;
                 }
                 return false;
@@ -226,12 +231,12 @@ public partial class UpgradeManager : MonoBehaviour
     }
 
     [Serializable]
-    internal sealed partial class bv : Boo.Lang.GenericGenerator<int>
+    internal sealed partial class ScaledScienceMin : Boo.Lang.GenericGenerator<int>
     {
-        internal UpgradeManager.bp scope;
+        internal UpgradeManager.ScienceScope scope;
         internal UpgradeManager owner;
 
-        public bv(UpgradeManager.bp scope, UpgradeManager owner)
+        public ScaledScienceMin(UpgradeManager.ScienceScope scope, UpgradeManager owner)
         {
             this.scope = scope;
             this.owner = owner;
@@ -243,18 +248,18 @@ public partial class UpgradeManager : MonoBehaviour
         }
 
         /// <summary>
-        /// Yields every scienceMin entry multiplied by scope.ht and rounded. The science ranges use
-        /// a different multiplier from the credit ranges.
+        /// Yields every scienceMin entry multiplied by scope.multiplier and rounded. The science
+        /// ranges use a different multiplier from the credit ranges.
         /// </summary>
         [Serializable]
         internal class Enumerator : IEnumerator<int>, IDisposable, ICloneable
         {
             private UpgradeManager owner;
-            private UpgradeManager.bp scope;
+            private UpgradeManager.ScienceScope scope;
             private IEnumerator<int> source;
             private int current;
 
-            public Enumerator(UpgradeManager owner, UpgradeManager.bp scope)
+            public Enumerator(UpgradeManager owner, UpgradeManager.ScienceScope scope)
             {
                 this.owner = owner;
                 this.scope = scope;
@@ -283,7 +288,7 @@ public partial class UpgradeManager : MonoBehaviour
                 {
                     // The float product is rounded per element. If the product is outside the int
                     // range, RoundToInt does not produce a meaningful value.
-                    current = Mathf.RoundToInt(source.Current * scope.ht);
+                    current = Mathf.RoundToInt(source.Current * scope.multiplier);
                     return true;
                 }
                 return false;
@@ -303,12 +308,12 @@ public partial class UpgradeManager : MonoBehaviour
     }
 
     [Serializable]
-    internal sealed partial class bw : Boo.Lang.GenericGenerator<int>
+    internal sealed partial class ScaledScienceMax : Boo.Lang.GenericGenerator<int>
     {
-        internal UpgradeManager.bp scope;
+        internal UpgradeManager.ScienceScope scope;
         internal UpgradeManager owner;
 
-        public bw(UpgradeManager.bp scope, UpgradeManager owner)
+        public ScaledScienceMax(UpgradeManager.ScienceScope scope, UpgradeManager owner)
         {
             this.scope = scope;
             this.owner = owner;
@@ -320,17 +325,17 @@ public partial class UpgradeManager : MonoBehaviour
         }
 
         /// <summary>
-        /// Yields every scienceMax entry multiplied by scope.ht, paired with scienceMin.
+        /// Yields every scienceMax entry multiplied by scope.multiplier, paired with scienceMin.
         /// </summary>
         [Serializable]
         internal class Enumerator : IEnumerator<int>, IDisposable, ICloneable
         {
             private UpgradeManager owner;
-            private UpgradeManager.bp scope;
+            private UpgradeManager.ScienceScope scope;
             private IEnumerator<int> source;
             private int current;
 
-            public Enumerator(UpgradeManager owner, UpgradeManager.bp scope)
+            public Enumerator(UpgradeManager owner, UpgradeManager.ScienceScope scope)
             {
                 this.owner = owner;
                 this.scope = scope;
@@ -357,7 +362,7 @@ public partial class UpgradeManager : MonoBehaviour
             {
                 if (source.MoveNext())
                 {
-                    current = Mathf.RoundToInt(source.Current * scope.ht);
+                    current = Mathf.RoundToInt(source.Current * scope.multiplier);
                     return true;
                 }
                 return false;
@@ -377,12 +382,12 @@ public partial class UpgradeManager : MonoBehaviour
     }
 
     [Serializable]
-    internal sealed partial class bx : Boo.Lang.GenericGenerator<int>
+    internal sealed partial class ScaledBonusCreditsMin : Boo.Lang.GenericGenerator<int>
     {
-        internal UpgradeManager.bq scope;
+        internal UpgradeManager.BonusCreditsScope scope;
         internal UpgradeManager owner;
 
-        public bx(UpgradeManager.bq scope, UpgradeManager owner)
+        public ScaledBonusCreditsMin(UpgradeManager.BonusCreditsScope scope, UpgradeManager owner)
         {
             this.scope = scope;
             this.owner = owner;
@@ -394,18 +399,18 @@ public partial class UpgradeManager : MonoBehaviour
         }
 
         /// <summary>
-        /// Yields every bonusCreditsMin entry multiplied by scope.hu, which is read through the bq
-        /// scope.
+        /// Yields every bonusCreditsMin entry multiplied by scope.multiplier, which is read through
+        /// the BonusCreditsScope.
         /// </summary>
         [Serializable]
         internal class Enumerator : IEnumerator<int>, IDisposable, ICloneable
         {
-            private UpgradeManager.bq scope;
+            private UpgradeManager.BonusCreditsScope scope;
             private UpgradeManager owner;
             private IEnumerator<int> source;
             private int current;
 
-            public Enumerator(UpgradeManager.bq scope, UpgradeManager owner)
+            public Enumerator(UpgradeManager.BonusCreditsScope scope, UpgradeManager owner)
             {
                 this.scope = scope;
                 this.owner = owner;
@@ -432,7 +437,7 @@ public partial class UpgradeManager : MonoBehaviour
             {
                 if (source.MoveNext())
                 {
-                    current = Mathf.RoundToInt(source.Current * scope.hu);
+                    current = Mathf.RoundToInt(source.Current * scope.multiplier);
                     return true;
                 }
                 return false;
@@ -452,12 +457,12 @@ public partial class UpgradeManager : MonoBehaviour
     }
 
     [Serializable]
-    internal sealed partial class bz : Boo.Lang.GenericGenerator<int>
+    internal sealed partial class ScaledBonusCreditsMax : Boo.Lang.GenericGenerator<int>
     {
-        internal UpgradeManager.bq scope;
+        internal UpgradeManager.BonusCreditsScope scope;
         internal UpgradeManager owner;
 
-        public bz(UpgradeManager.bq scope, UpgradeManager owner)
+        public ScaledBonusCreditsMax(UpgradeManager.BonusCreditsScope scope, UpgradeManager owner)
         {
             this.scope = scope;
             this.owner = owner;
@@ -469,17 +474,18 @@ public partial class UpgradeManager : MonoBehaviour
         }
 
         /// <summary>
-        /// Yields every bonusCreditsMax entry multiplied by scope.hu, paired with bonusCreditsMin.
+        /// Yields every bonusCreditsMax entry multiplied by scope.multiplier, paired with
+        /// bonusCreditsMin.
         /// </summary>
         [Serializable]
         internal class Enumerator : IEnumerator<int>, IDisposable, ICloneable
         {
             private UpgradeManager owner;
-            private UpgradeManager.bq scope;
+            private UpgradeManager.BonusCreditsScope scope;
             private IEnumerator<int> source;
             private int current;
 
-            public Enumerator(UpgradeManager owner, UpgradeManager.bq scope)
+            public Enumerator(UpgradeManager owner, UpgradeManager.BonusCreditsScope scope)
             {
                 this.owner = owner;
                 this.scope = scope;
@@ -506,7 +512,7 @@ public partial class UpgradeManager : MonoBehaviour
             {
                 if (source.MoveNext())
                 {
-                    current = Mathf.RoundToInt(source.Current * scope.hu);
+                    current = Mathf.RoundToInt(source.Current * scope.multiplier);
                     return true;
                 }
                 return false;
@@ -526,12 +532,12 @@ public partial class UpgradeManager : MonoBehaviour
     }
 
     [Serializable]
-    internal sealed partial class ca : Boo.Lang.GenericGenerator<int>
+    internal sealed partial class ScaledBonusScienceMin : Boo.Lang.GenericGenerator<int>
     {
-        internal UpgradeManager.br scope;
+        internal UpgradeManager.BonusScienceScope scope;
         internal UpgradeManager owner;
 
-        public ca(UpgradeManager.br scope, UpgradeManager owner)
+        public ScaledBonusScienceMin(UpgradeManager.BonusScienceScope scope, UpgradeManager owner)
         {
             this.scope = scope;
             this.owner = owner;
@@ -543,18 +549,18 @@ public partial class UpgradeManager : MonoBehaviour
         }
 
         /// <summary>
-        /// Yields every bonusScienceMin entry multiplied by scope.hv, which is read through the br
-        /// scope.
+        /// Yields every bonusScienceMin entry multiplied by scope.multiplier, which is read through
+        /// the BonusScienceScope.
         /// </summary>
         [Serializable]
         internal class Enumerator : IEnumerator<int>, IDisposable, ICloneable
         {
             private UpgradeManager owner;
-            private UpgradeManager.br scope;
+            private UpgradeManager.BonusScienceScope scope;
             private IEnumerator<int> source;
             private int current;
 
-            public Enumerator(UpgradeManager owner, UpgradeManager.br scope)
+            public Enumerator(UpgradeManager owner, UpgradeManager.BonusScienceScope scope)
             {
                 this.owner = owner;
                 this.scope = scope;
@@ -581,7 +587,7 @@ public partial class UpgradeManager : MonoBehaviour
             {
                 if (source.MoveNext())
                 {
-                    current = Mathf.RoundToInt(source.Current * scope.hv);
+                    current = Mathf.RoundToInt(source.Current * scope.multiplier);
                     return true;
                 }
                 return false;
@@ -601,12 +607,12 @@ public partial class UpgradeManager : MonoBehaviour
     }
 
     [Serializable]
-    internal sealed partial class cb : Boo.Lang.GenericGenerator<int>
+    internal sealed partial class ScaledBonusScienceMax : Boo.Lang.GenericGenerator<int>
     {
-        internal UpgradeManager.br scope;
+        internal UpgradeManager.BonusScienceScope scope;
         internal UpgradeManager owner;
 
-        public cb(UpgradeManager.br scope, UpgradeManager owner)
+        public ScaledBonusScienceMax(UpgradeManager.BonusScienceScope scope, UpgradeManager owner)
         {
             this.scope = scope;
             this.owner = owner;
@@ -618,17 +624,18 @@ public partial class UpgradeManager : MonoBehaviour
         }
 
         /// <summary>
-        /// Yields every bonusScienceMax entry multiplied by scope.hv, paired with bonusScienceMin.
+        /// Yields every bonusScienceMax entry multiplied by scope.multiplier, paired with
+        /// bonusScienceMin.
         /// </summary>
         [Serializable]
         internal class Enumerator : IEnumerator<int>, IDisposable, ICloneable
         {
             private UpgradeManager owner;
-            private UpgradeManager.br scope;
+            private UpgradeManager.BonusScienceScope scope;
             private IEnumerator<int> source;
             private int current;
 
-            public Enumerator(UpgradeManager owner, UpgradeManager.br scope)
+            public Enumerator(UpgradeManager owner, UpgradeManager.BonusScienceScope scope)
             {
                 this.owner = owner;
                 this.scope = scope;
@@ -655,7 +662,7 @@ public partial class UpgradeManager : MonoBehaviour
             {
                 if (source.MoveNext())
                 {
-                    current = Mathf.RoundToInt(source.Current * scope.hv);
+                    current = Mathf.RoundToInt(source.Current * scope.multiplier);
                     return true;
                 }
                 return false;
@@ -675,12 +682,12 @@ public partial class UpgradeManager : MonoBehaviour
     }
 
     [Serializable]
-    internal sealed partial class cd : Boo.Lang.GenericGenerator<int>
+    internal sealed partial class ScaledCapacityMin : Boo.Lang.GenericGenerator<int>
     {
-        internal UpgradeManager.bs scope;
+        internal UpgradeManager.CapacityScope scope;
         internal UpgradeManager owner;
 
-        public cd(UpgradeManager.bs scope, UpgradeManager owner)
+        public ScaledCapacityMin(UpgradeManager.CapacityScope scope, UpgradeManager owner)
         {
             this.scope = scope;
             this.owner = owner;
@@ -692,18 +699,18 @@ public partial class UpgradeManager : MonoBehaviour
         }
 
         /// <summary>
-        /// Yields every capacityMin entry multiplied by scope.hw and rounded. A multiplier below
-        /// 0.5 can round a stored 1 down to 0.
+        /// Yields every capacityMin entry multiplied by scope.multiplier and rounded. A multiplier
+        /// below 0.5 can round a stored 1 down to 0.
         /// </summary>
         [Serializable]
         internal class Enumerator : IEnumerator<int>, IDisposable, ICloneable
         {
-            private UpgradeManager.bs scope;
+            private UpgradeManager.CapacityScope scope;
             private UpgradeManager owner;
             private IEnumerator<int> source;
             private int current;
 
-            public Enumerator(UpgradeManager.bs scope, UpgradeManager owner)
+            public Enumerator(UpgradeManager.CapacityScope scope, UpgradeManager owner)
             {
                 this.scope = scope;
                 this.owner = owner;
@@ -730,7 +737,7 @@ public partial class UpgradeManager : MonoBehaviour
             {
                 if (source.MoveNext())
                 {
-                    current = Mathf.RoundToInt(source.Current * scope.hw);
+                    current = Mathf.RoundToInt(source.Current * scope.multiplier);
                     return true;
                 }
                 return false;
@@ -750,12 +757,12 @@ public partial class UpgradeManager : MonoBehaviour
     }
 
     [Serializable]
-    internal sealed partial class ce : Boo.Lang.GenericGenerator<int>
+    internal sealed partial class ScaledCapacityMax : Boo.Lang.GenericGenerator<int>
     {
-        internal UpgradeManager.bs scope;
+        internal UpgradeManager.CapacityScope scope;
         internal UpgradeManager owner;
 
-        public ce(UpgradeManager.bs scope, UpgradeManager owner)
+        public ScaledCapacityMax(UpgradeManager.CapacityScope scope, UpgradeManager owner)
         {
             this.scope = scope;
             this.owner = owner;
@@ -767,17 +774,17 @@ public partial class UpgradeManager : MonoBehaviour
         }
 
         /// <summary>
-        /// Yields every capacityMax entry multiplied by scope.hw, paired with capacityMin.
+        /// Yields every capacityMax entry multiplied by scope.multiplier, paired with capacityMin.
         /// </summary>
         [Serializable]
         internal class Enumerator : IEnumerator<int>, IDisposable, ICloneable
         {
             private UpgradeManager owner;
-            private UpgradeManager.bs scope;
+            private UpgradeManager.CapacityScope scope;
             private IEnumerator<int> source;
             private int current;
 
-            public Enumerator(UpgradeManager owner, UpgradeManager.bs scope)
+            public Enumerator(UpgradeManager owner, UpgradeManager.CapacityScope scope)
             {
                 this.owner = owner;
                 this.scope = scope;
@@ -806,7 +813,7 @@ public partial class UpgradeManager : MonoBehaviour
                 {
                     // At 0.4, a stored 1 gives 0 and a stored 2 gives 1 (0.8 rounds up), so small
                     // capacities can collapse to zero.
-                    current = Mathf.RoundToInt(source.Current * scope.hw);
+                    current = Mathf.RoundToInt(source.Current * scope.multiplier);
                     return true;
                 }
                 return false;
