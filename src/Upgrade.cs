@@ -31,12 +31,12 @@ public class Upgrade
     public Texture2D img;
     public Texture2D imgDim;
 
-    public Upgrade(String n, int cc, int cs, Tier t, int tr, int tc)
+    public Upgrade(String name, int costCredits, int costScience, Tier tier, int treeRow, int treeCol)
     {
-        this.name        = n;
-        this.costCredits = cc;
-        this.costScience = cs;
-        this.tier = t;
+        this.name        = name;
+        this.costCredits = costCredits;
+        this.costScience = costScience;
+        this.tier = tier;
         
         // Initialize an empty array.
         this.reqs = new String[]{};
@@ -48,8 +48,8 @@ public class Upgrade
         this.effect = () => { };
             
         this.img = null;
-        this.treeRow = tr;
-        this.treeCol = tc;
+        this.treeRow = treeRow;
+        this.treeCol = treeCol;
     }
 
     /// <summary>

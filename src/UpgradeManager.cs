@@ -76,10 +76,10 @@ public void Awake () {
 
   // GameObject.Find returns null if the named object is absent. Every component lookup below
   // assumes these objects and components exist in the scene.
-  GameObject netwk = GameObject.Find("_Networks");
-  nen = netwk.GetComponent<NearEarthNetwork>();
-  sn = netwk.GetComponent<SpaceNetwork>();
-  dsn = netwk.GetComponent<DeepSpaceNetwork>();
+  GameObject networks = GameObject.Find("_Networks");
+  nen = networks.GetComponent<NearEarthNetwork>();
+  sn = networks.GetComponent<SpaceNetwork>();
+  dsn = networks.GetComponent<DeepSpaceNetwork>();
 
   limits = gameObject.GetComponent<ContractLimits>();
   rules = gameObject.GetComponent<Rules>();
@@ -389,10 +389,10 @@ public string IsAvailable (Upgrade upgrade) {
    
   Contract[] contracts = nen.GetContracts();
   
-  foreach (Contract c in contracts) {
+  foreach (Contract contract in contracts) {
 	// These values use RoundToInt, unlike the truncating limits above. For example, 7 * 0.8 = 5.6
 	// becomes 6 here but would become 5 in the limits.
-	c.capacityRequired = Mathf.RoundToInt(c.capacityRequired * p);
+	contract.capacityRequired = Mathf.RoundToInt(contract.capacityRequired * p);
   }
   
   // Used capacity must be recalculated after the contracts shrink, or it keeps the old totals.
@@ -401,14 +401,14 @@ public string IsAvailable (Upgrade upgrade) {
  
  private void ScaleGroundCapacityByDecimalPercent(float p) {
   NearEarthNetworkNode[] nodes = nen.GetComponents();
-  foreach (NearEarthNetworkNode n in nodes) {
+  foreach (NearEarthNetworkNode node in nodes) {
 	// Nominal capacity is rounded. For example, 13 * 1.2 = 15.6 becomes 16.
-	n.capacityNominal = Mathf.RoundToInt(n.capacityNominal * p);
+	node.capacityNominal = Mathf.RoundToInt(node.capacityNominal * p);
 	// Actual capacity is rebuilt from the new nominal value so that a station under a disaster
 	// stays attenuated instead of jumping to full capacity.
-	n.capacityActual = n.disaster
-	 ? rules.DisasterAttenuate(n.capacityNominal)
-	 : n.capacityNominal;
+	node.capacityActual = node.disaster
+	 ? rules.DisasterAttenuate(node.capacityNominal)
+	 : node.capacityNominal;
   }
   // Network capacity totals are recalculated only after every node is updated.
   nen.CalcCapacity();
@@ -417,7 +417,7 @@ public string IsAvailable (Upgrade upgrade) {
  private void ScaleUpkeepByDecimalPercent(float p) {
   NearEarthNetworkNode[] nodes = nen.GetComponents();
   // For example, upkeep 5 * 0.8 = 4. Small values can stall, since 1 * 0.8 rounds back to 1.
-  foreach (NearEarthNetworkNode n in nodes) n.upkeep = Mathf.RoundToInt(n.upkeep * p);
+  foreach (NearEarthNetworkNode node in nodes) node.upkeep = Mathf.RoundToInt(node.upkeep * p);
   // Expected income depends on upkeep, so it is refreshed after the change.
   nen.CalcExpectedIncome();
  }
