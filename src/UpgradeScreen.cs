@@ -142,13 +142,13 @@ public class UpgradeScreen : MonoBehaviour, UIScreen
 		mouseShield = (GUITexture)GameObject.Find("MouseShield").GetComponent(typeof(GUITexture));
 		controlNames = new Array { "close" };
 		selectionItems = new Array();
-		int len = 0;
+		int col = 0;
 		// Builds a TREE_WIDTH by TREE_HEIGHT grid indexed [column][row]; empty cells stay null and
 		// keyboard movement skips them.
-		while (len < TREE_WIDTH)
+		while (col < TREE_WIDTH)
 		{
-			selectionItems[len] = new Array(TREE_HEIGHT);
-			len++;
+			selectionItems[col] = new Array(TREE_HEIGHT);
+			col++;
 		}
 		IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(upgrades);
 		try
@@ -156,11 +156,11 @@ public class UpgradeScreen : MonoBehaviour, UIScreen
 			while (enumerator.MoveNext())
 			{
 				DictionaryEntry dictionaryEntry = (DictionaryEntry)enumerator.Current;
-				Upgrade upgrade = (Upgrade)RuntimeServices.Coerce(((dictionaryEntry)).Value, typeof(Upgrade));
+				Upgrade upgrade = (Upgrade)RuntimeServices.Coerce(dictionaryEntry.Value, typeof(Upgrade));
 				// treeCol and treeRow are 1-based and must lie in 1..7 and 1..6, or the grid
 				// lookup goes out of range.
-				Array arr2 = (Array)selectionItems[upgrade.treeCol - 1];
-				arr2[upgrade.treeRow - 1] = upgrade;
+				Array column = (Array)selectionItems[upgrade.treeCol - 1];
+				column[upgrade.treeRow - 1] = upgrade;
 				UnityRuntimeServices.Update(enumerator, dictionaryEntry);
 			}
 		}
@@ -188,7 +188,6 @@ public class UpgradeScreen : MonoBehaviour, UIScreen
 
 	public virtual void ProcessWindow(int id)
 	{
-		UpgradeScreen upgradeScreen = this;
 		// Alpha only advances on Repaint, so the fade runs once per frame and not once per GUI
 		// event.
 		if (!(alpha >= 1f) && Event.current.type == EventType.Repaint)
@@ -209,10 +208,10 @@ public class UpgradeScreen : MonoBehaviour, UIScreen
 			}
 			else
 			{
-				object obj = (controlNames)[controlIndex];
-				string text = (string)RuntimeServices.Coerce(obj, typeof(string));
-				GUI.FocusControl(text);
-				if (GUI.GetNameOfFocusedControl() == text)
+				object control = controlNames[controlIndex];
+				string controlName = (string)RuntimeServices.Coerce(control, typeof(string));
+				GUI.FocusControl(controlName);
+				if (GUI.GetNameOfFocusedControl() == controlName)
 				{
 					controlNeedsFocus = false;
 				}
@@ -255,7 +254,7 @@ public class UpgradeScreen : MonoBehaviour, UIScreen
 				{
 					selection = upgrade;
 					selectionIndex = new Vector2((float)(upgrade.treeCol - 1), (float)(upgrade.treeRow - 1));
-					upgradeScreen.RebuildControlNames();
+					RebuildControlNames();
 					// Consumes the click so the full-size deselect button drawn later in the same
 					// group does not also fire and clear the selection.
 					Event.current.Use();
@@ -279,7 +278,7 @@ public class UpgradeScreen : MonoBehaviour, UIScreen
 		if (GUI.Button(new Rect(0f, 0f, (float)leftGroupWidth, (float)groupHeight), string.Empty, "Label"))
 		{
 			selection = null;
-			upgradeScreen.RebuildControlNames();
+			RebuildControlNames();
 		}
 		GUI.EndGroup();
 		GUI.BeginGroup(rightGroupRect);
@@ -326,25 +325,25 @@ public class UpgradeScreen : MonoBehaviour, UIScreen
 			if (selection.reqs.Length > 0)
 			{
 				GUILayout.Box("Requirements", "TitleBoxLeft");
-				int len = 0;
+				int i = 0;
 				string[] reqs = selection.reqs;
-				int num4 = reqs.Length;
-				while (len < num4)
+				int reqCount = reqs.Length;
+				while (i < reqCount)
 				{
 					// Each requirement id must be a key in upgrades; a missing key would fail on
 					// the active check.
-					Upgrade upgrade2 = (Upgrade)RuntimeServices.Coerce(upgrades[reqs[len]], typeof(Upgrade));
-					if (upgrade2.active)
+					Upgrade required = (Upgrade)RuntimeServices.Coerce(upgrades[reqs[i]], typeof(Upgrade));
+					if (required.active)
 					{
-						GUILayout.Box(upgrade2.name, "BoxLeft");
+						GUILayout.Box(required.name, "BoxLeft");
 					}
-					else if (GUILayout.Button(upgrade2.name))
+					else if (GUILayout.Button(required.name))
 					{
-						selection = upgrade2;
-						selectionIndex = new Vector2((float)(upgrade2.treeCol - 1), (float)(upgrade2.treeRow - 1));
-						upgradeScreen.RebuildControlNames();
+						selection = required;
+						selectionIndex = new Vector2((float)(required.treeCol - 1), (float)(required.treeRow - 1));
+						RebuildControlNames();
 					}
-					len++;
+					i++;
 				}
 			}
 		}
@@ -379,19 +378,18 @@ public class UpgradeScreen : MonoBehaviour, UIScreen
 
 	public virtual void ShowWindow()
 	{
-		UpgradeScreen upgradeScreen = this;
 		// The mouse shield covers the window area so clicks on the window do not reach the game
 		// world behind it.
 		mouseShield.pixelInset = Interface.GUIToTextureRect(upgradeWindow);
-		((Behaviour)mouseShield).enabled = true;
+		mouseShield.enabled = true;
 		showWindow = true;
-		upgradeScreen.RebuildControlNames();
+		RebuildControlNames();
 		loop.PauseForScreen();
 	}
 
 	public virtual void HideWindow()
 	{
-		((Behaviour)mouseShield).enabled = false;
+		mouseShield.enabled = false;
 		showWindow = false;
 		// Resetting alpha makes the window fade in again the next time it opens.
 		alpha = 0;
@@ -443,65 +441,62 @@ public class UpgradeScreen : MonoBehaviour, UIScreen
 
 	public virtual void MoveSelection(KeyCode dir)
 	{
-		UpgradeScreen upgradeScreen = this;
 		if (!showWindow)
 		{
 			return;
 		}
-		KeyCode keyCode = dir;
-		if (keyCode == KeyCode.UpArrow)
+		if (dir == KeyCode.UpArrow)
 		{
 			// Arrow keys wrap around the grid edges; up from row 0 goes to row 5.
 			selectionIndex.y = ((selectionIndex.y - 1f >= 0f) ? (selectionIndex.y - 1f) : (TREE_HEIGHT - 1));
 		}
-		else if (keyCode == KeyCode.DownArrow)
+		else if (dir == KeyCode.DownArrow)
 		{
 			selectionIndex.y = (selectionIndex.y + 1f) % TREE_HEIGHT;
 		}
-		else if (keyCode == KeyCode.LeftArrow)
+		else if (dir == KeyCode.LeftArrow)
 		{
 			selectionIndex.x = ((selectionIndex.x - 1f >= 0f) ? (selectionIndex.x - 1f) : (TREE_WIDTH - 1));
 		}
-		else if (keyCode == KeyCode.RightArrow)
+		else if (dir == KeyCode.RightArrow)
 		{
 			selectionIndex.x = (selectionIndex.x + 1f) % TREE_WIDTH;
 		}
-		else if (keyCode == KeyCode.Minus)
+		else if (dir == KeyCode.Minus)
 		{
 			scrollPosR.y = 0f;
 		}
-		else if (keyCode == KeyCode.Equals)
+		else if (dir == KeyCode.Equals)
 		{
 			scrollPosR.y = scrollPosR.y + 80f;
 		}
 		selection = (Upgrade)RuntimeServices.Coerce(((Array)selectionItems[(int)selectionIndex.x])[(int)selectionIndex.y], typeof(Upgrade));
 		// Arrow keys recurse in the same direction until a filled cell is found; with no upgrades
 		// at all this would never end. The scroll keys leave an empty cell unselected.
-		if (UnityRuntimeServices.Equals(selection, null) && keyCode != KeyCode.Minus && keyCode != KeyCode.Equals)
+		if (UnityRuntimeServices.Equals(selection, null) && dir != KeyCode.Minus && dir != KeyCode.Equals)
 		{
-			upgradeScreen.MoveSelection(dir);
+			MoveSelection(dir);
 		}
 		else
 		{
-			upgradeScreen.RebuildControlNames();
+			RebuildControlNames();
 		}
 	}
 
 	public virtual void ActivateControl()
 	{
-		UpgradeScreen upgradeScreen = this;
 		if (!showWindow || controlIndex == -1)
 		{
 			return;
 		}
-		object obj = controlNames[controlIndex];
-		if (RuntimeServices.EqualityOperator(obj, "close"))
+		object control = controlNames[controlIndex];
+		if (RuntimeServices.EqualityOperator(control, "close"))
 		{
 			HideWindow();
 		}
 		else
 		{
-			if (!RuntimeServices.EqualityOperator(obj, "purchase"))
+			if (!RuntimeServices.EqualityOperator(control, "purchase"))
 			{
 				return;
 			}
@@ -510,7 +505,7 @@ public class UpgradeScreen : MonoBehaviour, UIScreen
 			if (um.IsAvailable(selection) == string.Empty && !selection.active)
 			{
 				um.Purchase(selection);
-				upgradeScreen.RebuildControlNames();
+				RebuildControlNames();
 			}
 		}
 	}
