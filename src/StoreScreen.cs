@@ -137,7 +137,6 @@ public partial class StoreScreen : MonoBehaviour, UIScreen
 
     public virtual void ProcessWindow(int id)
     {
-        StoreScreen self_ = this;
         // Fade is applied only during Repaint so alpha advances once per frame rather than once
         // per GUI event. With fadeTime 1, fade is 1 per second, so alpha goes from 0 to 1 in about
         // one second.
@@ -227,8 +226,8 @@ public partial class StoreScreen : MonoBehaviour, UIScreen
                 GUILayout.Space(5);
 
                 GUILayout.BeginVertical();
-                // An NEN node is locked by its own tier. SN nodes need tier 1 and DSN nodes need
-                // tier 2, regardless of the node.
+                // An NEN node is locked by its own tier. SN nodes need Tier2 and DSN nodes need
+                // Tier3, regardless of the node.
                 if (networkTier < node.tier)
                 {
                     GUILayout.Box("LOCKED");
@@ -261,7 +260,7 @@ public partial class StoreScreen : MonoBehaviour, UIScreen
                     alphaR = 0;
                     if (node.activated)
                         node.Select();
-                    StartCoroutine(self_.RebuildControlNames());
+                    StartCoroutine(RebuildControlNames());
                 }
             }
         }
@@ -283,7 +282,7 @@ public partial class StoreScreen : MonoBehaviour, UIScreen
                 GUILayout.Space(5);
                 
                 GUILayout.BeginVertical();
-                if ((int) networkTier < 1)
+                if (networkTier < Tier.Tier2)
                 {
                     GUILayout.Box("LOCKED");
                     GUILayout.Label("LOCKED");
@@ -314,7 +313,7 @@ public partial class StoreScreen : MonoBehaviour, UIScreen
                     alphaR = 0;
                     if (node.activated)
                         node.Select();
-                    StartCoroutine(self_.RebuildControlNames());
+                    StartCoroutine(RebuildControlNames());
                 }
             }
         }
@@ -336,7 +335,7 @@ public partial class StoreScreen : MonoBehaviour, UIScreen
                 GUILayout.Space(5);
                 
                 GUILayout.BeginVertical();
-                if ((int) networkTier < 2)
+                if (networkTier < Tier.Tier3)
                 {
                     GUILayout.Box("LOCKED");
                     GUILayout.Label("LOCKED");
@@ -361,7 +360,7 @@ public partial class StoreScreen : MonoBehaviour, UIScreen
                     alphaR = 0;
                     if (node.activated)
                         node.Select();
-                    StartCoroutine(self_.RebuildControlNames());
+                    StartCoroutine(RebuildControlNames());
                 }
             }
         }
@@ -397,7 +396,7 @@ public partial class StoreScreen : MonoBehaviour, UIScreen
                     // keyboard focus can reach it.
                     GUI.SetNextControlName("research");
                     if (GUILayout.Button("Go to the Research screen"))
-                        (((Component) gameObject.GetComponent(typeof(Interface))) as Interface).Show(upgradeScreen);
+                        (gameObject.GetComponent(typeof(Interface)) as Interface).Show(upgradeScreen);
                     GUILayout.FlexibleSpace();
                 }
                 else
@@ -405,9 +404,9 @@ public partial class StoreScreen : MonoBehaviour, UIScreen
                     GUILayout.Box(selectedNENComponent.nodeName, "TitleBox");
                     GUILayout.Space(10);
                     Texture2D img2 = selectedNENComponent.img2;
-                    Texture2D img1 = selectedNENComponent.img3;
+                    Texture2D img3 = selectedNENComponent.img3;
                     Texture2D leftImg = !img2 ? antennaImg : img2;
-                    Texture2D rightImg = !img1 ? antennaImg : img1;
+                    Texture2D rightImg = !img3 ? antennaImg : img3;
                     GUILayout.BeginHorizontal();
                     GUILayout.Box(leftImg, GUILayout.Width(160), GUILayout.Height(160));
                     GUILayout.FlexibleSpace();
@@ -452,7 +451,7 @@ public partial class StoreScreen : MonoBehaviour, UIScreen
         {
             if (selectedSNComponent)
             {
-                if ((int) networkTier < 1)
+                if (networkTier < Tier.Tier2)
                 {
                     GUILayout.Box("LOCKED", "TitleBox");
                     GUILayout.Space(10);
@@ -460,7 +459,7 @@ public partial class StoreScreen : MonoBehaviour, UIScreen
                     GUILayout.Space(10);
                     GUI.SetNextControlName("research");
                     if (GUILayout.Button("Go to the Research screen"))
-                        (((Component) gameObject.GetComponent(typeof(Interface))) as Interface).Show(upgradeScreen);
+                        (gameObject.GetComponent(typeof(Interface)) as Interface).Show(upgradeScreen);
                     GUILayout.FlexibleSpace();
                 }
                 else if (selectedSNComponent.prereq == "WSGT" && !whiteSands.activated)
@@ -482,9 +481,9 @@ public partial class StoreScreen : MonoBehaviour, UIScreen
                     GUILayout.Box(selectedSNComponent.nodeName, "TitleBox");
                     GUILayout.Space(10);
                     Texture2D img2 = selectedSNComponent.img2;
-                    Texture2D img1 = selectedSNComponent.img3;
+                    Texture2D img3 = selectedSNComponent.img3;
                     Texture2D leftImg = !img2 ? antennaImg : img2;
-                    Texture2D rightImg = !img1 ? antennaImg : img1;
+                    Texture2D rightImg = !img3 ? antennaImg : img3;
                     GUILayout.BeginHorizontal();
                     GUILayout.Box(leftImg, GUILayout.Width(160), GUILayout.Height(160));
                     GUILayout.FlexibleSpace();
@@ -526,7 +525,7 @@ public partial class StoreScreen : MonoBehaviour, UIScreen
         {
             if (selectedDSNComponent)
             {
-                if ((int) networkTier < 2)
+                if (networkTier < Tier.Tier3)
                 {
                     GUILayout.Box("LOCKED", "TitleBox");
                     GUILayout.Space(10);
@@ -534,7 +533,7 @@ public partial class StoreScreen : MonoBehaviour, UIScreen
                     GUILayout.Space(10);
                     GUI.SetNextControlName("research");
                     if (GUILayout.Button("Go to the Research screen"))
-                        (((Component) gameObject.GetComponent(typeof(Interface))) as Interface).Show(upgradeScreen);
+                        (gameObject.GetComponent(typeof(Interface)) as Interface).Show(upgradeScreen);
                     GUILayout.FlexibleSpace();
                 }
                 else
@@ -542,9 +541,9 @@ public partial class StoreScreen : MonoBehaviour, UIScreen
                     GUILayout.Box(selectedDSNComponent.nodeName, "TitleBox");
                     GUILayout.Space(10);
                     Texture2D img2 = selectedDSNComponent.img2;
-                    Texture2D img1 = selectedDSNComponent.img3;
+                    Texture2D img3 = selectedDSNComponent.img3;
                     Texture2D leftImg = !img2 ? antennaImg : img2;
-                    Texture2D rightImg = !img1 ? antennaImg : img1;
+                    Texture2D rightImg = !img3 ? antennaImg : img3;
                     GUILayout.BeginHorizontal();
                     GUILayout.Box(leftImg, GUILayout.Width(160), GUILayout.Height(160));
                     GUILayout.FlexibleSpace();
@@ -604,7 +603,6 @@ public partial class StoreScreen : MonoBehaviour, UIScreen
     /// </summary>
     public virtual void SelectTab(StoreScreen.Tabs t)
     {
-        StoreScreen self_ = this;
         if (currentTab == t)
         {
             return;
@@ -642,7 +640,7 @@ public partial class StoreScreen : MonoBehaviour, UIScreen
         }
         currentTab = t;
         alphaV = 0;
-        StartCoroutine(self_.RebuildControlNames());
+        StartCoroutine(RebuildControlNames());
     }
 
     /// <summary>
@@ -652,28 +650,26 @@ public partial class StoreScreen : MonoBehaviour, UIScreen
     /// </summary>
     public virtual void Purchase()
     {
-        StoreScreen self_ = this;
-        StoreScreen.Tabs tab = currentTab;
-        if (tab == StoreScreen.Tabs.NEN)
+        if (currentTab == StoreScreen.Tabs.NEN)
         {
             selectedNENComponent.Activate();
             ledger.NewTransaction(Currency.Credits, selectedNENComponent.name, selectedNENComponent.cost, TransactionType.Outgo);
             notifier.Notify(Runtime.RuntimeServices.op_Addition("Purchased ", selectedNENComponent.nodeName));
         }
-        else if (tab == StoreScreen.Tabs.SN)
+        else if (currentTab == StoreScreen.Tabs.SN)
         {
             selectedSNComponent.Activate();
             ledger.NewTransaction(Currency.Credits, selectedSNComponent.name, selectedSNComponent.cost, TransactionType.Outgo);
             notifier.Notify(Runtime.RuntimeServices.op_Addition("Purchased ", selectedSNComponent.nodeName));
         }
-        else if (tab == StoreScreen.Tabs.DSN)
+        else if (currentTab == StoreScreen.Tabs.DSN)
         {
             selectedDSNComponent.Activate();
             ledger.NewTransaction(Currency.Credits, selectedDSNComponent.name, selectedDSNComponent.cost, TransactionType.Outgo);
             notifier.Notify(Runtime.RuntimeServices.op_Addition("Purchased ", selectedDSNComponent.nodeName));
         }
 
-        StartCoroutine(self_.RebuildControlNames());
+        StartCoroutine(RebuildControlNames());
     }
 
     /// <summary>
@@ -683,7 +679,6 @@ public partial class StoreScreen : MonoBehaviour, UIScreen
     /// </summary>
     public virtual void ShowWindow()
     {
-        StoreScreen self_ = this;
         networkTier = gameLoop.GetNetworkTier();
         nenComponents = nen.GetComponents();
         snComponents = sn.GetComponents();
@@ -709,7 +704,7 @@ public partial class StoreScreen : MonoBehaviour, UIScreen
         mouseShield.pixelInset = Interface.GUIToTextureRect(storeWindow);
         mouseShield.enabled = true;
         showWindow = true;
-        StartCoroutine(self_.RebuildControlNames());
+        StartCoroutine(RebuildControlNames());
         // The game stays paused while the store is open; HideWindow resumes it. Show and hide must
         // stay paired.
         gameLoop.PauseForScreen();
@@ -773,7 +768,6 @@ public partial class StoreScreen : MonoBehaviour, UIScreen
 
     public virtual void MoveSelection(KeyCode dir)
     {
-        StoreScreen self_ = this;
 
         switch (dir)
         {
@@ -781,8 +775,8 @@ public partial class StoreScreen : MonoBehaviour, UIScreen
             {
                 // Clamped at the first and last tabs, with no wraparound. SelectTab already
                 // rebuilds the control names, so this starts a second rebuild.
-                SelectTab(currentTab - 1 >= 0 ? (StoreScreen.Tabs) (currentTab - 1) : (StoreScreen.Tabs) (0));
-                StartCoroutine(self_.RebuildControlNames());
+                SelectTab(currentTab - 1 >= 0 ? currentTab - 1 : StoreScreen.Tabs.NEN);
+                StartCoroutine(RebuildControlNames());
                 break;
             }
             case KeyCode.RightArrow:
@@ -790,8 +784,8 @@ public partial class StoreScreen : MonoBehaviour, UIScreen
                 // Depends on the Tabs values being 0..n-1 in declaration order.
                 int last = System.Enum.GetNames(typeof(StoreScreen.Tabs)).Length;
 
-                SelectTab((int) currentTab + 1 >= last ? (StoreScreen.Tabs) (last - 1) : (StoreScreen.Tabs) (currentTab + 1));
-                StartCoroutine(self_.RebuildControlNames());
+                SelectTab((int) currentTab + 1 >= last ? (StoreScreen.Tabs) (last - 1) : currentTab + 1);
+                StartCoroutine(RebuildControlNames());
                 break;
             }
             case KeyCode.UpArrow:
@@ -833,7 +827,7 @@ public partial class StoreScreen : MonoBehaviour, UIScreen
                     }
                     default: break;
                 }
-                StartCoroutine(self_.RebuildControlNames());
+                StartCoroutine(RebuildControlNames());
                 break;
             }
             case KeyCode.DownArrow:
@@ -874,7 +868,7 @@ public partial class StoreScreen : MonoBehaviour, UIScreen
                     }
                     default: break;
                 }
-                StartCoroutine(self_.RebuildControlNames());
+                StartCoroutine(RebuildControlNames());
                 break;
             }
             case KeyCode.Minus:
@@ -911,7 +905,7 @@ public partial class StoreScreen : MonoBehaviour, UIScreen
         }
         else if (Runtime.RuntimeServices.EqualityOperator(control, "research"))
         {
-            (((Component) gameObject.GetComponent(typeof(Interface))) as Interface).Show(upgradeScreen);
+            (gameObject.GetComponent(typeof(Interface)) as Interface).Show(upgradeScreen);
         }
     }
 
@@ -941,7 +935,7 @@ public partial class StoreScreen : MonoBehaviour, UIScreen
             {
                 if (!selectedSNComponent.activated)
                 {
-                    if ((int) networkTier < 1)
+                    if (networkTier < Tier.Tier2)
                         controlNames[controlNames.length] = "research";
                     else if (ledger.GetHoldings(Currency.Credits) >= selectedSNComponent.cost)
                     {
@@ -958,7 +952,7 @@ public partial class StoreScreen : MonoBehaviour, UIScreen
             {
                 if (!selectedDSNComponent.activated)
                 {
-                    if ((int) networkTier < 2)
+                    if (networkTier < Tier.Tier3)
                         controlNames[controlNames.length] = "research";
                     else if (ledger.GetHoldings(Currency.Credits) >= selectedDSNComponent.cost)
                         controlNames[controlNames.length] = "purchase";
