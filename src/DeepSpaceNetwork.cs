@@ -33,9 +33,9 @@ public class DeepSpaceNetwork : MonoBehaviour
 	{
 		// Copies into a growable array and back, so each install allocates a new array one element
 		// longer.
-		Array array = new Array(activeNodes);
-		array.Add(n);
-		activeNodes = (DeepSpaceNetworkNode[])array.ToBuiltin(typeof(DeepSpaceNetworkNode));
+		Array nodeList = new Array(activeNodes);
+		nodeList.Add(n);
+		activeNodes = (DeepSpaceNetworkNode[])nodeList.ToBuiltin(typeof(DeepSpaceNetworkNode));
 	}
 
 	public void Start()
@@ -50,46 +50,42 @@ public class DeepSpaceNetwork : MonoBehaviour
 	/// </summary>
 	public virtual string[] SaveNodes()
 	{
-		DeepSpaceNetworkNode[] array = activeNodes;
-		Array array2 = new Array();
-		DeepSpaceNetworkNode[] array3 = array;
-		int num = 0;
-		int num2 = array3.Length;
-		while (num < num2)
+		Array ids = new Array();
+		int i = 0;
+		int nodeCount = activeNodes.Length;
+		while (i < nodeCount)
 		{
-			array2.Add(array3[num].dsnnodeID.ToString());
-			num = checked(num + 1);
+			ids.Add(activeNodes[i].dsnnodeID.ToString());
+			i = checked(i + 1);
 		}
-		return (string[])array2.ToBuiltin(typeof(string));
+		return (string[])ids.ToBuiltin(typeof(string));
 	}
 
 	public virtual void LoadNodes(string[] nodes)
 	{
-		string[] array = nodes;
-		int num = 0;
-		int length = array.Length;
-		while (num < length)
+		int i = 0;
+		int idCount = nodes.Length;
+		while (i < idCount)
 		{
-			int num2 = 0;
-			DeepSpaceNetworkNode[] array2 = components;
-			int num3 = array2.Length;
-			while (num2 < num3)
+			int j = 0;
+			int nodeCount = components.Length;
+			while (j < nodeCount)
 			{
 				// Only the first node with a matching id is taken; ids that match nothing are
 				// skipped silently.
-				if (array2[num2].dsnnodeID.ToString() == array[num])
+				if (components[j].dsnnodeID.ToString() == nodes[i])
 				{
 					// Nodes already activated are skipped, so loading the same list twice does not
 					// activate them again.
-					if (!array2[num2].activated)
+					if (!components[j].activated)
 					{
-						array2[num2].ActivateQuiet();
+						components[j].ActivateQuiet();
 					}
 					break;
 				}
-				num2 = checked(num2 + 1);
+				j = checked(j + 1);
 			}
-			num = checked(num + 1);
+			i = checked(i + 1);
 		}
 	}
 
@@ -101,20 +97,19 @@ public class DeepSpaceNetwork : MonoBehaviour
 
 	public virtual void HighlightNodes(bool highlight)
 	{
-		DeepSpaceNetworkNode[] array = activeNodes;
-		int num = 0;
-		int length = array.Length;
-		while (num < length)
+		int i = 0;
+		int nodeCount = activeNodes.Length;
+		while (i < nodeCount)
 		{
 			if (highlight)
 			{
-				array[num].Highlight(true);
+				activeNodes[i].Highlight(true);
 			}
 			else
 			{
-				array[num].Highlight(false);
+				activeNodes[i].Highlight(false);
 			}
-			num = checked(num + 1);
+			i = checked(i + 1);
 		}
 	}
 }
