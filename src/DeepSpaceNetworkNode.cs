@@ -80,7 +80,7 @@ public class DeepSpaceNetworkNode : MonoBehaviour, Selectable {
   // ever spawned per selection.
   if (activated && !selected) {
    selected = true;
-   selector.Select(this as Selectable);
+   selector.Select(this);
   
    selectionIndicator = (GameObject)Instantiate(selectionPrefab, _transform.position, Quaternion.identity);
    selectionIndicator.transform.parent = _transform;

@@ -18,7 +18,7 @@ public class HQ : MonoBehaviour, Selectable {
   // A second Select while selected does nothing, so only one indicator is spawned.
   if (!selected) {
    selected = true;
-   selector.Select(this as Selectable);
+   selector.Select(this);
    
    selectionIndicator = (GameObject)Instantiate(selectionPrefab, _transform.position, Quaternion.identity);
    selectionIndicator.transform.parent = _transform;

@@ -51,7 +51,7 @@ public class Mission : MonoBehaviour, Selectable {
   // Locked or already selected missions do nothing, so only one indicator is spawned per selection.
   if (activated && !selected) {
    selected = true;
-   selector.Select(this as Selectable);
+   selector.Select(this);
    
    selectionIndicator = (GameObject)Instantiate(selectionPrefab, _transform.position, Quaternion.identity);
    selectionIndicator.transform.parent = _transform;

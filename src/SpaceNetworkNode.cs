@@ -84,7 +84,7 @@ public partial class SpaceNetworkNode : MonoBehaviour, Selectable {
   // ever spawned per selection.
   if (activated && !selected) {
    selected = true;
-   selector.Select(this as Selectable);
+   selector.Select(this);
   
    selectionIndicator = (GameObject)Instantiate(selectionPrefab, _transform.position, Quaternion.identity);
    selectionIndicator.transform.parent = _transform;

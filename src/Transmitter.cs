@@ -17,11 +17,11 @@ public class Transmitter : MonoBehaviour {
   _transform = transform;
   // Only receivers that exist at Start are collected; ones created later are never linked.
   receivers = FindObjectsOfType(typeof(Receiver)) as Receiver[];
-  List<Receiver> a = new List<Receiver>();
+  List<Receiver> matching = new List<Receiver>();
   foreach (Receiver r in receivers) {
-   if (r.Network() == network) a.Add(r);
+   if (r.Network() == network) matching.Add(r);
   }
-  receivers = a.ToArray();
+  receivers = matching.ToArray();
   
   lineRenderer = (LineRenderer)gameObject.AddComponent("LineRenderer");
   lineRenderer.enabled = false;
