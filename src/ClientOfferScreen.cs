@@ -18,12 +18,12 @@ public class ClientOfferScreen : MonoBehaviour, UIScreen {
         public RenderTexture view;
 
         public static Offer Create (GameObject satObject, RenderTexture view) {
-            Offer o = new Offer();
-            o.satObject = satObject;
-            o.contract = (Contract) satObject.GetComponent(typeof(Contract));
-            o.view = view;
+            Offer offer = new Offer();
+            offer.satObject = satObject;
+            offer.contract = (Contract) satObject.GetComponent(typeof(Contract));
+            offer.view = view;
             
-            return o;
+            return offer;
         }
 
         public virtual Contract Accept() {
@@ -80,16 +80,16 @@ public class ClientOfferScreen : MonoBehaviour, UIScreen {
         StartCoroutine(RebuildControlNames());
     }
 
-    public void UpdateNumOffers(int i) {
-        if(i < 1 || i > maxOffers) { // security check
-            i = 2;
+    public void UpdateNumOffers(int count) {
+        if(count < 1 || count > maxOffers) { // security check
+            count = 2;
         }
-        this.numberOfOffers = i;
+        this.numberOfOffers = count;
         this.CreateOffer(loop.GetNetworkTier());
         if(numberOfOffers == 2) {
-            this.width = ((230 + 14) * 2) + 12;
+            this.width = ((offerViewWidth + 14) * 2) + 12;
         } else if(numberOfOffers == 3) {
-            this.width = ((230 + 13) * 3) + 12;
+            this.width = ((offerViewWidth + 13) * 3) + 12;
         }
         x = UnityEngine.Screen.width - width - 5;
         offerWindow = new Rect(x, y, width, height);
@@ -127,23 +127,23 @@ public class ClientOfferScreen : MonoBehaviour, UIScreen {
         GUILayout.BeginVertical();
         GUILayout.BeginHorizontal();
         // loops round the number of offers and creates the window for each
-        foreach(Offer o in offers) {
-            if(o == null) {
+        foreach(Offer offer in offers) {
+            if(offer == null) {
                 break;
             }
-            Contract c = o.contract;
+            Contract contract = offer.contract;
             GUILayout.BeginVertical(GUILayout.Width(offerViewWidth)); // sets a fixed width for the offer - Note: this cannot be the width of the parent window but the width of the offer
             // draw the view on the offer box
-            GUILayout.Box(o.view, GUILayout.MaxWidth(offerViewWidth), GUILayout.MaxHeight(offerViewHeight));
+            GUILayout.Box(offer.view, GUILayout.MaxWidth(offerViewWidth), GUILayout.MaxHeight(offerViewHeight));
             // write the description for the window
-            GUILayout.Label(c.description, GUILayout.MaxWidth(offerViewWidth), GUILayout.MinHeight(50));
+            GUILayout.Label(contract.description, GUILayout.MaxWidth(offerViewWidth), GUILayout.MinHeight(50));
             // mark the title
-            GUILayout.Box(c.name, "TitleBox");
+            GUILayout.Box(contract.name, "TitleBox");
             GUILayout.BeginHorizontal();
             GUILayout.Space(padding);
             GUILayout.Label("Credits per Round:");
             GUILayout.FlexibleSpace();
-            GUILayout.Label(c.creditsPerTurn.ToString());
+            GUILayout.Label(contract.creditsPerTurn.ToString());
             GUILayout.Space(padding);
             GUILayout.EndHorizontal();
             // Science reward for completing this client award
@@ -151,7 +151,7 @@ public class ClientOfferScreen : MonoBehaviour, UIScreen {
             GUILayout.Space(padding);
             GUILayout.Label("Science per Round:");
             GUILayout.FlexibleSpace();
-            GUILayout.Label(c.sciencePerTurn.ToString());
+            GUILayout.Label(contract.sciencePerTurn.ToString());
             GUILayout.Space(padding);
             GUILayout.EndHorizontal();
 
@@ -160,10 +160,10 @@ public class ClientOfferScreen : MonoBehaviour, UIScreen {
             GUILayout.Space(padding);
             GUILayout.Label("Capacity Requirement:");
             GUILayout.FlexibleSpace();
-            if(c.capacityRequired > nearEarthNetwork.GetCapacityFree() && !o.accepted) { // if there is not enough capacity for the client the text turns red - this does not prevent acceptance
+            if(contract.capacityRequired > nearEarthNetwork.GetCapacityFree() && !offer.accepted) { // if there is not enough capacity for the client the text turns red - this does not prevent acceptance
                 GUI.color = new Color(0.74f, 0.20f, 0.2f, alpha);
             }
-            GUILayout.Label(c.capacityRequired.ToString());
+            GUILayout.Label(contract.capacityRequired.ToString());
             GUI.color = new Color(1,1,1,alpha);
             GUILayout.Space(padding);
             GUILayout.EndHorizontal();
@@ -173,24 +173,24 @@ public class ClientOfferScreen : MonoBehaviour, UIScreen {
             GUILayout.Space(padding);
             GUILayout.Label("Contract Duration:");
             GUILayout.FlexibleSpace();
-            GUILayout.Label(c.contractDuration.ToString());
+            GUILayout.Label(contract.contractDuration.ToString());
             GUILayout.Space(padding);
             GUILayout.EndHorizontal();
 
             // bonus credit or science per turn for a fixed number of turns
             GUILayout.BeginHorizontal();
             GUILayout.Space(padding);
-            GUILayout.Label("Contract Bonus:   (" + c.bonusCurrency.ToString() + ")"); // displays either Credits or Science - more customisable
+            GUILayout.Label("Contract Bonus:   (" + contract.bonusCurrency.ToString() + ")"); // displays either Credits or Science - more customisable
             GUILayout.FlexibleSpace();
-            GUILayout.Label(c.bonusAmount.ToString());
+            GUILayout.Label(contract.bonusAmount.ToString());
             GUILayout.Space(padding);
             GUILayout.EndHorizontal();
             GUILayout.FlexibleSpace();
             // if there is an available accept button to add the client into active service
-            if(!o.accepted) { 
-                GUI.SetNextControlName(o.view.name);
+            if(!offer.accepted) { 
+                GUI.SetNextControlName(offer.view.name);
                 if(GUILayout.Button("Accept")) {
-                    Contract duplicateContract = o.Accept();
+                    Contract duplicateContract = offer.Accept();
                     nearEarthNetwork.Enlist(duplicateContract);
                     StartCoroutine(RebuildControlNames());
                 }
@@ -250,10 +250,9 @@ public class ClientOfferScreen : MonoBehaviour, UIScreen {
     public void CreateOffer(Tier tier) {
         // remove any existing clients
         GameObject go = null;
-        Contract c = null;
-        foreach(Offer o in offers) {
-            if(o != null) {
-                Object.Destroy(o.satObject);
+        foreach(Offer offer in offers) {
+            if(offer != null) {
+                Object.Destroy(offer.satObject);
             }
         }
         offers = new Offer[maxOffers]; // a slot past a lowered number of offers is emptied too
@@ -262,7 +261,6 @@ public class ClientOfferScreen : MonoBehaviour, UIScreen {
             go.transform.parent = clientCameras[i].transform; // attaches the client to the associated offer camera
             go.transform.localPosition = new Vector3(0f, 0f, 3f); // localPositions removes any rotation otherwise the starting point is often in space
             go.transform.rotation = Quaternion.Euler(35, Random.value*360, 0); // gives random rotation so the view looks different each turn
-            c = (Contract) go.GetComponent(typeof(Contract));
             offers[i] = Offer.Create(go, clientViews[i]);
         }
     }

@@ -96,7 +96,6 @@ public class Codex : MonoBehaviour, UIScreen
 	{
 		GameObject gm = GameObject.Find("_GameManager");
 		GameObject networksContainer = GameObject.Find("_Networks");
-		GameObject interfaceObj = GameObject.Find("_Interface");
 		
 		gameLoop = (GameLoop)gm.GetComponent(typeof(GameLoop));
 		
@@ -112,14 +111,14 @@ public class Codex : MonoBehaviour, UIScreen
 		x = (Screen.width - (width + 5));
 		y = 40;
 		
-		codexWindow = new Rect(x, y, (float)width, (float)height);
+		codexWindow = new Rect(x, y, width, height);
 		// Both panes share one outer size: 750 wide and 500 high with padding 20 gives each pane
 		// 750/2 - 40 = 335 px wide. The left pane starts below the tab strip (y = 50, height 430);
 		// the right one starts at the top (y = 20, height 460).
-		verso = new Rect((float)padding, (float)(padding + tabHeight), (float)(width / 2 - padding * 2), (float)(height - padding * 2 - tabHeight));
-		recto = new Rect((float)(width / 2 + padding), (float)padding, (float)(width / 2 - padding * 2), (float)(height - padding * 2));
+		verso = new Rect(padding, padding + tabHeight, width / 2 - padding * 2, height - padding * 2 - tabHeight);
+		recto = new Rect(width / 2 + padding, padding, width / 2 - padding * 2, height - padding * 2);
 		
-		tabs = new Rect((float)padding, (float)padding, (float)(width / 2 - padding * 2), (float)tabHeight);
+		tabs = new Rect(padding, padding, width / 2 - padding * 2, tabHeight);
 		
 		
 		mouseShield = (GUITexture)GameObject.Find("MouseShield").GetComponent(typeof(GUITexture));
@@ -216,22 +215,22 @@ public class Codex : MonoBehaviour, UIScreen
 		{
 			for(int i = 0; i < nenComponents.Length; i++)
 			{
-				NearEarthNetworkNode comp = nenComponents[i];
+				NearEarthNetworkNode node = nenComponents[i];
 				
 				if(i == selectedNENComponentIndex)
 					GUILayout.BeginHorizontal("BoxGoldBorder");
 				else
 					GUILayout.BeginHorizontal("Label");
 				
-				Texture2D tmpTex = comp.img1;
-				// The explicit Texture2D cast runs Unity's object bool test, so an unassigned or
-				// destroyed texture falls back to antennaImg.
-				Texture2D img = ((Texture2D) tmpTex ? tmpTex : antennaImg);
+				Texture2D thumbnail = node.img1;
+				// Unity's object bool test makes an unassigned or destroyed texture fall back to
+				// antennaImg.
+				Texture2D img = (thumbnail ? thumbnail : antennaImg);
 				GUILayout.Box(img, GUILayout.Width(100), GUILayout.Height(100));
 				GUILayout.Space(5);
 					GUILayout.BeginVertical();
-					GUILayout.Box(comp.nodeName);
-					GUILayout.Label(comp.loc);
+					GUILayout.Box(node.nodeName);
+					GUILayout.Label(node.loc);
 					GUILayout.EndVertical();
 				GUILayout.EndHorizontal();
 				
@@ -240,12 +239,12 @@ public class Codex : MonoBehaviour, UIScreen
 				// nothing. The left-hand check stops GUI.Button from being called for that row.
 				if(selectedNENComponentIndex != i && GUI.Button(GUILayoutUtility.GetLastRect(), "", "Label"))
 				{
-					selectedNENComponent = comp;
+					selectedNENComponent = node;
 					selectedNENComponentIndex = i;
 					alphaR = 0;
 					
-					if(comp.activated)
-						comp.Select();
+					if(node.activated)
+						node.Select();
 					
 					// Each selection change resets focus, so keyboard cycling starts again from
 					// nothing.
@@ -258,31 +257,31 @@ public class Codex : MonoBehaviour, UIScreen
 		{
 			for(int i = 0; i < snComponents.Length; i++)
 			{
-				SpaceNetworkNode comp = snComponents[i];
+				SpaceNetworkNode node = snComponents[i];
 				
 				if(i == selectedSNComponentIndex)
 					GUILayout.BeginHorizontal("BoxGoldBorder");
 				else
 					GUILayout.BeginHorizontal("Label");
 				
-				Texture2D tmpTex = comp.img1;
-				Texture2D img = ((Texture2D) tmpTex ? tmpTex : antennaImg);
+				Texture2D thumbnail = node.img1;
+				Texture2D img = (thumbnail ? thumbnail : antennaImg);
 				GUILayout.Box(img, GUILayout.Width(100), GUILayout.Height(100));
 				GUILayout.Space(5);
 					GUILayout.BeginVertical();
-					GUILayout.Box(comp.shortName);
-					GUILayout.Label(comp.loc);
+					GUILayout.Box(node.shortName);
+					GUILayout.Label(node.loc);
 					GUILayout.EndVertical();
 				GUILayout.EndHorizontal();
 				
 				if(selectedSNComponentIndex != i && GUI.Button(GUILayoutUtility.GetLastRect(), "", "Label"))
 				{
-					selectedSNComponent = comp;
+					selectedSNComponent = node;
 					selectedSNComponentIndex = i;
 					alphaR = 0;
 					
-					if(comp.activated)
-						comp.Select();
+					if(node.activated)
+						node.Select();
 					
 					StartCoroutine(RebuildControlNames());
 				}
@@ -293,31 +292,31 @@ public class Codex : MonoBehaviour, UIScreen
 		{
 			for(int i = 0; i < dsnComponents.Length; i++)
 			{
-				DeepSpaceNetworkNode comp = dsnComponents[i];
+				DeepSpaceNetworkNode node = dsnComponents[i];
 				
 				if(i == selectedDSNComponentIndex)
 					GUILayout.BeginHorizontal("BoxGoldBorder");
 				else
 					GUILayout.BeginHorizontal("Label");
 				
-				Texture2D tmpTex = comp.img1;
-				Texture2D img = ((Texture2D) tmpTex ? tmpTex : antennaImg);
+				Texture2D thumbnail = node.img1;
+				Texture2D img = (thumbnail ? thumbnail : antennaImg);
 				GUILayout.Box(img, GUILayout.Width(100), GUILayout.Height(100));
 				GUILayout.Space(5);
 					GUILayout.BeginVertical();
-					GUILayout.Box(comp.shortName);
-					GUILayout.Label(comp.loc);
+					GUILayout.Box(node.shortName);
+					GUILayout.Label(node.loc);
 					GUILayout.EndVertical();
 				GUILayout.EndHorizontal();
 				
 				if(selectedDSNComponentIndex != i && GUI.Button(GUILayoutUtility.GetLastRect(), "", "Label"))
 				{
-					selectedDSNComponent = comp;
+					selectedDSNComponent = node;
 					selectedDSNComponentIndex = i;
 					alphaR = 0;
 					
-					if(comp.activated)
-						comp.Select();
+					if(node.activated)
+						node.Select();
 					
 					StartCoroutine(RebuildControlNames());
 				}
@@ -328,31 +327,31 @@ public class Codex : MonoBehaviour, UIScreen
 		{
 			for(int i = 0; i < missions.Length; i++)
 			{
-				Mission comp = missions[i];
+				Mission mission = missions[i];
 				
 				if(i == selectedMissionIndex)
 					GUILayout.BeginHorizontal("BoxGoldBorder");
 				else
 					GUILayout.BeginHorizontal("Label");
 				
-				Texture2D tmpTex = comp.img1;
-				Texture2D img = ((Texture2D) tmpTex ? tmpTex : antennaImg);
+				Texture2D thumbnail = mission.img1;
+				Texture2D img = (thumbnail ? thumbnail : antennaImg);
 				GUILayout.Box(img, GUILayout.Width(100), GUILayout.Height(100));
 				GUILayout.Space(5);
 					GUILayout.BeginVertical();
-					GUILayout.Box(comp.missionName);
-					GUILayout.Label(comp.network);
+					GUILayout.Box(mission.missionName);
+					GUILayout.Label(mission.network);
 					GUILayout.EndVertical();
 				GUILayout.EndHorizontal();
 				
 				if(selectedMissionIndex != i && GUI.Button(GUILayoutUtility.GetLastRect(), "", "Label"))
 				{
-					selectedMission = comp;
+					selectedMission = mission;
 					selectedMissionIndex = i;
 					alphaR = 0;
 					
-					if(comp.activated)
-						comp.Select();
+					if(mission.activated)
+						mission.Select();
 					
 					StartCoroutine(RebuildControlNames());
 				}
@@ -382,15 +381,15 @@ public class Codex : MonoBehaviour, UIScreen
 					GUILayout.Box(selectedNENComponent.nodeName, "TitleBox");
 					GUILayout.Space(10);
 					
-					Texture2D tmpTex1 = selectedNENComponent.img2;
-					Texture2D img1 = ((Texture2D) tmpTex1 ? tmpTex1 : antennaImg);
-					Texture2D tmpTex11 = selectedNENComponent.img3;
-					Texture2D img11 = ((Texture2D) tmpTex11 ? tmpTex11 : antennaImg);
+					Texture2D picture2 = selectedNENComponent.img2;
+					Texture2D leftImg = (picture2 ? picture2 : antennaImg);
+					Texture2D picture3 = selectedNENComponent.img3;
+					Texture2D rightImg = (picture3 ? picture3 : antennaImg);
 					
 					GUILayout.BeginHorizontal();
-					GUILayout.Box(img1, GUILayout.Width(160), GUILayout.Height(160));
+					GUILayout.Box(leftImg, GUILayout.Width(160), GUILayout.Height(160));
 					GUILayout.FlexibleSpace();
-					GUILayout.Box(img11, GUILayout.Width(160), GUILayout.Height(160));
+					GUILayout.Box(rightImg, GUILayout.Width(160), GUILayout.Height(160));
 					GUILayout.EndHorizontal();
 					
 					GUILayout.Space(10);
@@ -422,15 +421,15 @@ public class Codex : MonoBehaviour, UIScreen
 					GUILayout.Box(selectedSNComponent.nodeName, "TitleBox");
 					GUILayout.Space(10);
 					
-					Texture2D tmpTex1 = selectedSNComponent.img2;
-					Texture2D img1 = ((Texture2D) tmpTex1 ? tmpTex1 : antennaImg);
-					Texture2D tmpTex11 = selectedSNComponent.img3;
-					Texture2D img11 = ((Texture2D) tmpTex11 ? tmpTex11 : antennaImg);
+					Texture2D picture2 = selectedSNComponent.img2;
+					Texture2D leftImg = (picture2 ? picture2 : antennaImg);
+					Texture2D picture3 = selectedSNComponent.img3;
+					Texture2D rightImg = (picture3 ? picture3 : antennaImg);
 					
 					GUILayout.BeginHorizontal();
-					GUILayout.Box(img1, GUILayout.Width(160), GUILayout.Height(160));
+					GUILayout.Box(leftImg, GUILayout.Width(160), GUILayout.Height(160));
 					GUILayout.FlexibleSpace();
-					GUILayout.Box(img11, GUILayout.Width(160), GUILayout.Height(160));
+					GUILayout.Box(rightImg, GUILayout.Width(160), GUILayout.Height(160));
 					GUILayout.EndHorizontal();
 					
 					GUILayout.Space(10);
@@ -462,15 +461,15 @@ public class Codex : MonoBehaviour, UIScreen
 					GUILayout.Box(selectedDSNComponent.nodeName, "TitleBox");
 					GUILayout.Space(10);
 					
-					Texture2D tmpTex1 = selectedDSNComponent.img2;
-					Texture2D img1 = ((Texture2D) tmpTex1 ? tmpTex1 : antennaImg);
-					Texture2D tmpTex11 = selectedDSNComponent.img3;
-					Texture2D img11 = ((Texture2D) tmpTex11 ? tmpTex11 : antennaImg);
+					Texture2D picture2 = selectedDSNComponent.img2;
+					Texture2D leftImg = (picture2 ? picture2 : antennaImg);
+					Texture2D picture3 = selectedDSNComponent.img3;
+					Texture2D rightImg = (picture3 ? picture3 : antennaImg);
 					
 					GUILayout.BeginHorizontal();
-					GUILayout.Box(img1, GUILayout.Width(160), GUILayout.Height(160));
+					GUILayout.Box(leftImg, GUILayout.Width(160), GUILayout.Height(160));
 					GUILayout.FlexibleSpace();
-					GUILayout.Box(img11, GUILayout.Width(160), GUILayout.Height(160));
+					GUILayout.Box(rightImg, GUILayout.Width(160), GUILayout.Height(160));
 					GUILayout.EndHorizontal();
 					
 					GUILayout.Space(10);
@@ -503,15 +502,15 @@ public class Codex : MonoBehaviour, UIScreen
 					GUILayout.Box(selectedMission.missionName, "TitleBox");
 					GUILayout.Space(10);
 					
-					Texture2D tmpTex1 = selectedMission.img2;
-					Texture2D img1 = ((Texture2D) tmpTex1 ? tmpTex1 : antennaImg);
-					Texture2D tmpTex11 = selectedMission.img3;
-					Texture2D img11 = ((Texture2D) tmpTex11 ? tmpTex11 : antennaImg);
+					Texture2D picture2 = selectedMission.img2;
+					Texture2D leftImg = (picture2 ? picture2 : antennaImg);
+					Texture2D picture3 = selectedMission.img3;
+					Texture2D rightImg = (picture3 ? picture3 : antennaImg);
 					
 					GUILayout.BeginHorizontal();
-					GUILayout.Box(img1, GUILayout.Width(160), GUILayout.Height(160));
+					GUILayout.Box(leftImg, GUILayout.Width(160), GUILayout.Height(160));
 					GUILayout.FlexibleSpace();
-					GUILayout.Box(img11, GUILayout.Width(160), GUILayout.Height(160));
+					GUILayout.Box(rightImg, GUILayout.Width(160), GUILayout.Height(160));
 					GUILayout.EndHorizontal();
 					
 					GUILayout.Space(10);
@@ -544,9 +543,9 @@ public class Codex : MonoBehaviour, UIScreen
 			
 			// Puts the window-wide alpha back so the controls drawn after this area do not keep
 			// the right pane's partial transparency.
-			Color tempColor2 = GUI.color;
-			tempColor2.a = alpha;
-			GUI.color = tempColor2;
+			Color windowColor = GUI.color;
+			windowColor.a = alpha;
+			GUI.color = windowColor;
 			
 		GUILayout.EndArea();
 		
@@ -560,13 +559,13 @@ public class Codex : MonoBehaviour, UIScreen
 	/// The active tab gets its full name and the gold border; the others show the short name with a
 	/// normal button style.
 	/// </summary>
-	public void SelectTab(Tabs t)
+	public void SelectTab(Tabs tab)
 	{
 		// Reselecting the current tab skips the fade reset and the focus rebuild.
-		if(currentTab == t)
+		if(currentTab == tab)
 			return;
 		
-		switch(t)
+		switch(tab)
 		{
 			case Tabs.NEN:
 				nenLabel = "Near Earth Network";
@@ -620,7 +619,7 @@ public class Codex : MonoBehaviour, UIScreen
 				break;
 		}
 		
-		currentTab = t;
+		currentTab = tab;
 		alphaV = 0;
 		StartCoroutine(RebuildControlNames());
 	}
@@ -693,7 +692,7 @@ public class Codex : MonoBehaviour, UIScreen
 		x = (Screen.width - (width + 5));
 		y = 40;
 		
-		codexWindow = new Rect(x, y, (float)width, (float)height);
+		codexWindow = new Rect(x, y, width, height);
 		
 		if(showWindow)
 		{
@@ -856,11 +855,11 @@ public class Codex : MonoBehaviour, UIScreen
 		if(controlIndex == -1)
 			return;
 
-		object c = controlNames[controlIndex];
+		object ctrlName = controlNames[controlIndex];
 		
 		// object.Equals compares the boxed string by value, so matching the name does not depend
 		// on reference equality.
-		if(object.Equals(c, "close"))
+		if(object.Equals(ctrlName, "close"))
 			HideWindow();
 	}
 	

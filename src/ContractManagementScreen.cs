@@ -82,9 +82,9 @@ public class ContractManagementScreen : MonoBehaviour, UIScreen{
 				// Focus may not take on the first pass after controlNames changes, so
 				// controlNeedsFocus stays true until GetNameOfFocusedControl confirms it and the
 				// next OnGUI pass retries.
-				string temp = controlNames[controlIndex] as string;
-				GUI.FocusControl(temp);
-				if(GUI.GetNameOfFocusedControl() == temp) controlNeedsFocus = false;
+				string ctrlName = controlNames[controlIndex];
+				GUI.FocusControl(ctrlName);
+				if(GUI.GetNameOfFocusedControl() == ctrlName) controlNeedsFocus = false;
 			}
 		}
 		
@@ -143,27 +143,27 @@ public class ContractManagementScreen : MonoBehaviour, UIScreen{
 			
 			bool fill = true;
 			for(int i = 0; i < contracts.Length; i++){
-				Contract temp = contracts[i];
+				Contract contract = contracts[i];
 			
 				// Row style alternates between Label and Box to stripe the rows.
 				GUILayout.BeginHorizontal(fill?"Label":"Box",GUILayout.Height(30));
-					if(!temp.sat.selected && GUILayout.Button(temp.name,GUILayout.Width(nameColumnWidth))){
-						temp.sat.Select();
+					if(!contract.sat.selected && GUILayout.Button(contract.name,GUILayout.Width(nameColumnWidth))){
+						contract.sat.Select();
 						currentContractIndex = i;
-						currentContractName = temp.name;
+						currentContractName = contract.name;
 						StartCoroutine(RebuildControlNames());
 					}
-					if(temp.sat.selected) GUILayout.Box(temp.name,"BoxGoldBorder",GUILayout.Width(nameColumnWidth),GUILayout.Height(22));
-					GUILayout.Label("    " + temp.capacityRequired,GUILayout.Width(columnWidth));
-					GUILayout.Label("    " + temp.creditsPerTurn,GUILayout.Width(columnWidth));
-					GUILayout.Label("    " + temp.sciencePerTurn,GUILayout.Width(columnWidth));
-					GUILayout.Label("  " + temp.bonusAmount + " " + temp.bonusCurrency,GUILayout.Width(columnWidth));
-					GUILayout.Label("    " + (temp.contractDuration-temp.turnsFlown),GUILayout.Width(columnWidth));
-					if(temp.sat.selected){
-						GUI.contentColor = temp.sat.color;
+					if(contract.sat.selected) GUILayout.Box(contract.name,"BoxGoldBorder",GUILayout.Width(nameColumnWidth),GUILayout.Height(22));
+					GUILayout.Label("    " + contract.capacityRequired,GUILayout.Width(columnWidth));
+					GUILayout.Label("    " + contract.creditsPerTurn,GUILayout.Width(columnWidth));
+					GUILayout.Label("    " + contract.sciencePerTurn,GUILayout.Width(columnWidth));
+					GUILayout.Label("  " + contract.bonusAmount + " " + contract.bonusCurrency,GUILayout.Width(columnWidth));
+					GUILayout.Label("    " + (contract.contractDuration-contract.turnsFlown),GUILayout.Width(columnWidth));
+					if(contract.sat.selected){
+						GUI.contentColor = contract.sat.color;
 						GUI.SetNextControlName("terminate");
 						if(GUILayout.Button("Decommission")){
-							nen.Terminate(temp,Satellite.TerminationType.Decommission);
+							nen.Terminate(contract,Satellite.TerminationType.Decommission);
 							currentContractIndex = -1;
 							currentContractName = string.Empty;
 							currentContracts = nen.GetContracts();
@@ -175,7 +175,7 @@ public class ContractManagementScreen : MonoBehaviour, UIScreen{
 						GUI.contentColor = Color.white;
 					}
 					else{
-						GUI.color = temp.sat.color;
+						GUI.color = contract.sat.color;
 						GUILayout.Label(" ███████████");
 						GUI.color = new Color(1,1,1,alpha);
 					}
@@ -184,10 +184,10 @@ public class ContractManagementScreen : MonoBehaviour, UIScreen{
 				
 				// Invisible button over the whole row's rect makes a click anywhere on an
 				// unselected row select it, not only on the name button.
-				if(!temp.sat.selected && GUI.Button(GUILayoutUtility.GetLastRect(),"","Label")){
-					temp.sat.Select();
+				if(!contract.sat.selected && GUI.Button(GUILayoutUtility.GetLastRect(),"","Label")){
+					contract.sat.Select();
 					currentContractIndex = i;
-					currentContractName = temp.name;
+					currentContractName = contract.name;
 					StartCoroutine(RebuildControlNames());
 				}
 			}

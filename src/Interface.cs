@@ -97,7 +97,7 @@ using KeyCode       = UnityEngine.KeyCode;
 			nen                    = (NearEarthNetwork)GameObject.Find("_Networks").GetComponent (typeof (NearEarthNetwork));
 			// Registers this component so the network can call OnNENCapacityUpdated when capacity
 			// changes.
-			nen.RegisterForNotifications ( (Component)this );
+			nen.RegisterForNotifications ( this );
 			// No screen is open at start, so OnGUI draws nothing and Toggle opens rather than
 			// closes the first screen.
 			activeScreen           = null;
@@ -138,15 +138,15 @@ using KeyCode       = UnityEngine.KeyCode;
 					}
 					
 					// comparing on name because GameObject.Find doesn't work sometimes.
-					string cname = interfaceClicked.name;
+					string clickedName = interfaceClicked.name;
 					// Offers and contract screens open only when the network has capacity above
 					// zero.
-					if (cname == "ButtonOffers")          { if (nen.GetCapacityActual() > 0) Toggle (clientOfferScreen); }
-					else if (cname == "ButtonStore")      Toggle (storeScreen);
-					else if (cname == "ButtonLog")        Toggle (logScreen);
-					else if (cname == "ButtonContracts")  { if (nen.GetCapacityActual() > 0) Toggle (contractManagementScreen); }
-					else if (cname == "ButtonUpgrades")   Toggle (upgradeScreen);
-					else if (cname == "ButtonRepairs")    Toggle (repairScreen);
+					if (clickedName == "ButtonOffers")          { if (nen.GetCapacityActual() > 0) Toggle (clientOfferScreen); }
+					else if (clickedName == "ButtonStore")      Toggle (storeScreen);
+					else if (clickedName == "ButtonLog")        Toggle (logScreen);
+					else if (clickedName == "ButtonContracts")  { if (nen.GetCapacityActual() > 0) Toggle (contractManagementScreen); }
+					else if (clickedName == "ButtonUpgrades")   Toggle (upgradeScreen);
+					else if (clickedName == "ButtonRepairs")    Toggle (repairScreen);
 				} else if (selector.selected != null && !Physics.Raycast (Camera.main.ScreenPointToRay (mousePos))) {
 					readyToDeselect   = true; // So you don't deselect right after selecting.
 				}

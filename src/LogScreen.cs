@@ -101,12 +101,12 @@ public class LogScreen : MonoBehaviour, UIScreen
 
 	public virtual void Start()
 	{
-		this.loop = ((GameLoop)(((GameObject)UnityEngine.GameObject.Find("_GameManager")).GetComponent(typeof(GameLoop))));
-		this.ledger = ((Ledger)(((GameObject)UnityEngine.GameObject.Find("_GameManager")).GetComponent(typeof(Ledger))));
+		this.loop = (GameLoop)UnityEngine.GameObject.Find("_GameManager").GetComponent(typeof(GameLoop));
+		this.ledger = (Ledger)UnityEngine.GameObject.Find("_GameManager").GetComponent(typeof(Ledger));
 		this.x = checked(UnityEngine.Screen.width - (this.width + 5));
 		this.y = 40;
 		this.logWindow = new Rect(this.x, this.y, this.width, this.height);
-		this.mouseShield = ((GUITexture)(((GameObject)UnityEngine.GameObject.Find("MouseShield")).GetComponent(typeof(GUITexture))));
+		this.mouseShield = (GUITexture)UnityEngine.GameObject.Find("MouseShield").GetComponent(typeof(GUITexture));
 		this.controlNames = (UnityScript.Lang.Array)(System.Array)new string[]{"close"};
 	}
 
@@ -144,8 +144,7 @@ public class LogScreen : MonoBehaviour, UIScreen
 			}
 			else
 			{
-				string name;
-				name = ((string)RuntimeServices.Coerce(this.controlNames[this.controlIndex], typeof(string)));
+				string name = (string)RuntimeServices.Coerce(this.controlNames[this.controlIndex], typeof(string));
 				UnityEngine.GUI.FocusControl(name);
 				// The flag stays set until the named control actually holds focus. If a control
 				// has not been drawn yet, the request is retried on later GUI calls.
@@ -199,17 +198,16 @@ public class LogScreen : MonoBehaviour, UIScreen
 			UnityEngine.GUILayout.Box("Credit (+)", new UnityEngine.GUILayoutOption[] { UnityEngine.GUILayout.Width(this.fieldWidth) });
 			UnityEngine.GUILayout.Box("Debit (-)", new UnityEngine.GUILayoutOption[] { UnityEngine.GUILayout.Width(this.fieldWidth) });
 			UnityEngine.GUILayout.EndHorizontal();
-			var entryArray = this.creditsTransactions;
-			for (var i = 0; i < entryArray.Length; i++)
+			for (var i = 0; i < this.creditsTransactions.Length; i++)
 			{
-				Entry t = (Entry)entryArray[i];
+				Entry entry = this.creditsTransactions[i];
 				// Net is income minus expenses. For example, 50 in and 20 out give 30.
-				net += (t.IsIncome() ? t.amount : 0 - t.amount);
-				contractBonus = ((t.type != TransactionType.ContractBonus) ? string.Empty : " (Contract Bonus)");
+				net += (entry.IsIncome() ? entry.amount : 0 - entry.amount);
+				contractBonus = ((entry.type != TransactionType.ContractBonus) ? string.Empty : " (Contract Bonus)");
 				UnityEngine.GUILayout.BeginHorizontal(new UnityEngine.GUILayoutOption[] { });
-				UnityEngine.GUILayout.Label(RuntimeServices.op_Addition(RuntimeServices.op_Addition(this.tab, t.name), contractBonus), new UnityEngine.GUILayoutOption[] { });
-				UnityEngine.GUILayout.Label(RuntimeServices.op_Addition(this.tab, t.AmountIn()), new UnityEngine.GUILayoutOption[] { UnityEngine.GUILayout.Width(this.fieldWidth) });
-				UnityEngine.GUILayout.Label(RuntimeServices.op_Addition(this.tab, t.AmountOut()), new UnityEngine.GUILayoutOption[] { UnityEngine.GUILayout.Width(this.fieldWidth) });
+				UnityEngine.GUILayout.Label(RuntimeServices.op_Addition(RuntimeServices.op_Addition(this.tab, entry.name), contractBonus), new UnityEngine.GUILayoutOption[] { });
+				UnityEngine.GUILayout.Label(RuntimeServices.op_Addition(this.tab, entry.AmountIn()), new UnityEngine.GUILayoutOption[] { UnityEngine.GUILayout.Width(this.fieldWidth) });
+				UnityEngine.GUILayout.Label(RuntimeServices.op_Addition(this.tab, entry.AmountOut()), new UnityEngine.GUILayoutOption[] { UnityEngine.GUILayout.Width(this.fieldWidth) });
 				UnityEngine.GUILayout.EndHorizontal();
 			}
 			// Only a positive net gets an explicit "+", because a negative number already prints
@@ -236,16 +234,15 @@ public class LogScreen : MonoBehaviour, UIScreen
 			UnityEngine.GUILayout.Box("Credit (+)", new UnityEngine.GUILayoutOption[] { UnityEngine.GUILayout.Width(this.fieldWidth) });
 			UnityEngine.GUILayout.Box("Debit (-)", new UnityEngine.GUILayoutOption[] { UnityEngine.GUILayout.Width(this.fieldWidth) });
 			UnityEngine.GUILayout.EndHorizontal();
-			var entryArray2 = this.scienceTransactions;
-			for (var j = 0; j < entryArray2.Length; j++)
+			for (var j = 0; j < this.scienceTransactions.Length; j++)
 			{
-				Entry t2 = (Entry)entryArray2[j];
-				net += (t2.IsIncome() ? t2.amount : 0 - t2.amount);
-				contractBonus = ((t2.type != TransactionType.ContractBonus) ? string.Empty : " (Contract Bonus)");
+				Entry entry = this.scienceTransactions[j];
+				net += (entry.IsIncome() ? entry.amount : 0 - entry.amount);
+				contractBonus = ((entry.type != TransactionType.ContractBonus) ? string.Empty : " (Contract Bonus)");
 				UnityEngine.GUILayout.BeginHorizontal(new UnityEngine.GUILayoutOption[] { });
-				UnityEngine.GUILayout.Label(RuntimeServices.op_Addition(RuntimeServices.op_Addition(this.tab, t2.name), contractBonus), new UnityEngine.GUILayoutOption[] { });
-				UnityEngine.GUILayout.Label(RuntimeServices.op_Addition(this.tab, t2.AmountIn()), new UnityEngine.GUILayoutOption[] { UnityEngine.GUILayout.Width(this.fieldWidth) });
-				UnityEngine.GUILayout.Label(RuntimeServices.op_Addition(this.tab, t2.AmountOut()), new UnityEngine.GUILayoutOption[] { UnityEngine.GUILayout.Width(this.fieldWidth) });
+				UnityEngine.GUILayout.Label(RuntimeServices.op_Addition(RuntimeServices.op_Addition(this.tab, entry.name), contractBonus), new UnityEngine.GUILayoutOption[] { });
+				UnityEngine.GUILayout.Label(RuntimeServices.op_Addition(this.tab, entry.AmountIn()), new UnityEngine.GUILayoutOption[] { UnityEngine.GUILayout.Width(this.fieldWidth) });
+				UnityEngine.GUILayout.Label(RuntimeServices.op_Addition(this.tab, entry.AmountOut()), new UnityEngine.GUILayoutOption[] { UnityEngine.GUILayout.Width(this.fieldWidth) });
 				UnityEngine.GUILayout.EndHorizontal();
 			}
 			netString = net <= 0 ? string.Empty : "+";
@@ -272,19 +269,19 @@ public class LogScreen : MonoBehaviour, UIScreen
 		UnityEngine.GUI.Button(new Rect(0, 0, 0, 0), string.Empty, "Label");
 	}
 
-	public virtual void GetTransactionsForTurn(int t)
+	public virtual void GetTransactionsForTurn(int round)
 	{
 		// The newest reportable round is the current turn, so it is re-read on every page change.
 		this.maxIndex = this.loop.GetTurnNumber();
 		// Clamp the requested round into [minIndex, maxIndex]. With minIndex 1 and the current
 		// turn 7, a request for 0 becomes 1 and a request for 9 becomes 7. Only the local copy is
 		// clamped, so the round shown in the title comes from this.turn.
-		t = t >= this.minIndex ? t <= this.maxIndex ? t : this.maxIndex : this.minIndex;
+		round = round >= this.minIndex ? round <= this.maxIndex ? round : this.maxIndex : this.minIndex;
 		// Paging buttons are enabled only when a neighbouring round exists inside the clamp range.
-		this.enablePrevButton = (t <= this.minIndex ? 0 : 1) != 0;
-		this.enableNextButton = (t >= this.maxIndex ? 0 : 1) != 0;
-		this.creditsTransactions = this.ledger.GetTransactions(Currency.Credits, t);
-		this.scienceTransactions = this.ledger.GetTransactions(Currency.Science, t);
+		this.enablePrevButton = round > this.minIndex;
+		this.enableNextButton = round < this.maxIndex;
+		this.creditsTransactions = this.ledger.GetTransactions(Currency.Credits, round);
+		this.scienceTransactions = this.ledger.GetTransactions(Currency.Science, round);
 		// The control list depends on the button flags just set, so it must be rebuilt after them.
 		this.StartCoroutine(this.RebuildControlNames());
 	}
@@ -329,28 +326,26 @@ public class LogScreen : MonoBehaviour, UIScreen
 		{
 			return;
 		}
-		KeyCode key;
-		key = dir;
-		if (key == KeyCode.LeftArrow)
+		if (dir == KeyCode.LeftArrow)
 		{
 			if (this.enablePrevButton)
 			{
 				this.Previous();
 			}
 		}
-		else if (key == KeyCode.RightArrow)
+		else if (dir == KeyCode.RightArrow)
 		{
 			if (this.enableNextButton)
 			{
 				this.Next();
 			}
 		}
-		else if (key == KeyCode.Minus)
+		else if (dir == KeyCode.Minus)
 		{
 			// Minus jumps back to the top of the report.
 			this.scrollPos.y = 0;
 		}
-		else if (key == KeyCode.Equals)
+		else if (dir == KeyCode.Equals)
 		{
 			// Equals scrolls down by 80 px per press. GUILayout limits the scroll position to the
 			// content when it draws.
@@ -369,8 +364,7 @@ public class LogScreen : MonoBehaviour, UIScreen
 		{
 			return;
 		}
-		object controlName;
-		controlName = this.controlNames[this.controlIndex];
+		object controlName = this.controlNames[this.controlIndex];
 		if (RuntimeServices.EqualityOperator(controlName, "close"))
 		{
 			this.HideWindow();

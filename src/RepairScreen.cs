@@ -312,7 +312,7 @@ public class RepairScreen : MonoBehaviour, UIScreen {
 				// Stepping up from -1 or 0 wraps to the last station; stepping down uses modulo
 				// and wraps to 0.
 				selectionIndex = (selectionIndex - 1) >= 0 ? selectionIndex - 1 : disasters.Length - 1;
-				(disasters[selectionIndex] as NearEarthNetworkNode).Select();
+				disasters[selectionIndex].Select();
 				
 				// The scroll follows the selection, assuming each row is about perItemScrollAmount
 				// pixels tall.
@@ -325,7 +325,7 @@ public class RepairScreen : MonoBehaviour, UIScreen {
 			case KeyCode.DownArrow:
 				if (disasters.Length == 0) return;
 				selectionIndex = (selectionIndex + 1) % disasters.Length;
-				(disasters[selectionIndex] as NearEarthNetworkNode).Select();
+				disasters[selectionIndex].Select();
 				
 				scrollPos.y = selectionIndex * perItemScrollAmount;
 				
@@ -354,10 +354,10 @@ public class RepairScreen : MonoBehaviour, UIScreen {
 		// Only "close" is always present; "pay" and "gamble" are added under the same rules that
 		// draw their buttons.
 		if(disasters.Length != 0 && selectionIndex != -1) {
-			var d = disasters[selectionIndex];
-			if (d && d.selected) {
-				if (ledger.GetHoldings(Currency.Credits) >= d.costToRepair) controlNames.Add("pay");
-				if (d.costToRepair < d.cost) controlNames.Add("gamble");
+			var disaster = disasters[selectionIndex];
+			if (disaster && disaster.selected) {
+				if (ledger.GetHoldings(Currency.Credits) >= disaster.costToRepair) controlNames.Add("pay");
+				if (disaster.costToRepair < disaster.cost) controlNames.Add("gamble");
 			}
 		}
 		

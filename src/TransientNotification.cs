@@ -32,9 +32,9 @@ public class TransientNotification : MonoBehaviour {
   
  private string message;
  private Rect rect;
- private Rect mrect;
+ private Rect screenRect;
  private string screen;
- private UIScreen scr;
+ private UIScreen targetScreen;
  private string highlight;
  private Clickable clicker;
  private Interface gui;
@@ -60,9 +60,9 @@ public class TransientNotification : MonoBehaviour {
      notifications.RemoveAt(0);
      rect = (Rect)note["rect"];
      message = (string)note["text"];
-     mrect = Interface.GUIToTextureRect(rect);
+     screenRect = Interface.GUIToTextureRect(rect);
      screen = (string)note["screen"];
-     scr = gameObject.GetComponent(screen) as UIScreen;
+     targetScreen = gameObject.GetComponent(screen) as UIScreen;
      showTime = (float)note["time"];
      elapsedTime = 0;
      highlight = (string)note["highlight"];
@@ -78,7 +78,7 @@ public class TransientNotification : MonoBehaviour {
     else {
      // While the pointer is over the notice, elapsed time keeps counting but it never leaves In,
      // so it stays on screen.
-     if (mrect.Contains(Input.mousePosition)) elapsedTime += Time.deltaTime; 
+     if (screenRect.Contains(Input.mousePosition)) elapsedTime += Time.deltaTime; 
      else state = State.Showing;
     }
     break;
@@ -89,7 +89,7 @@ public class TransientNotification : MonoBehaviour {
    case State.Out :
     // Hovering during fade-out sends it back to In; alpha then stays where it was and, being below
     // 1, fades up again.
-    if (mrect.Contains(Input.mousePosition)) {
+    if (screenRect.Contains(Input.mousePosition)) {
      state = State.In;
     }
     else if (alpha > 0) alpha -= (Time.deltaTime * fade);
@@ -101,8 +101,8 @@ public class TransientNotification : MonoBehaviour {
   if (Input.GetMouseButtonDown(0) && state != State.Waiting) {
    // A click only opens the screen when the notice has text, a target screen was found and the
    // pointer is on the notice.
-   if (message != string.Empty && scr != null && mrect.Contains(Input.mousePosition)) {
-    gui.Show(scr);
+   if (message != string.Empty && targetScreen != null && screenRect.Contains(Input.mousePosition)) {
+    gui.Show(targetScreen);
    }
   }
  }
@@ -160,7 +160,7 @@ public class TransientNotification : MonoBehaviour {
  private Hashtable CreateNotification(string text, string screen, string highlight) {
   Vector2 size;
   Rect r;
-  float showTime = BASE_TIME;
+  float noteTime = BASE_TIME;
   
   /* Manually wordwrap
    * Would use autowrap, but can't start coroutine in OnGUI (which would chain
@@ -181,7 +181,7 @@ public class TransientNotification : MonoBehaviour {
      // A single word wider than MAX_WIDTH gets its own line and is not split further.
      if (line.Length > 0) {
       text = text + line + "\n";
-      showTime++;
+      noteTime++;
      }
      line = words[w] + " ";
     }
@@ -192,7 +192,7 @@ public class TransientNotification : MonoBehaviour {
   }
   
   r = new Rect(POSX, POSY, size.x, size.y);
-  return new Hashtable { {"text", text}, {"rect", r}, {"screen", screen}, {"time", showTime}, {"highlight", highlight} };
+  return new Hashtable { {"text", text}, {"rect", r}, {"screen", screen}, {"time", noteTime}, {"highlight", highlight} };
  }
  
  private bool LessThanMaxWidth(string s) {

@@ -40,7 +40,7 @@ public class Tutorial : MonoBehaviour
     private TransientNotification notifier;
     private Ledger ledger;
     private NearEarthNetwork nen;
-    private GameLoop gl;
+    private GameLoop gameLoop;
     
     private bool done = false;
     private bool showWindow = false;
@@ -64,7 +64,7 @@ public class Tutorial : MonoBehaviour
         this.notifier = this.gameObject.GetComponent(typeof(TransientNotification)) as TransientNotification;
         this.ledger = GameObject.Find("_GameManager").GetComponent(typeof(Ledger)) as Ledger;
         this.nen = GameObject.Find("_Networks").GetComponent(typeof(NearEarthNetwork)) as NearEarthNetwork;
-        this.gl = GameObject.Find("_GameManager").GetComponent(typeof(GameLoop)) as GameLoop;
+        this.gameLoop = GameObject.Find("_GameManager").GetComponent(typeof(GameLoop)) as GameLoop;
         
         this.tutorialWindow = new Rect(this.POSX, this.POSY, this.WIDTH, this.HEIGHT);
         
@@ -558,7 +558,7 @@ public class Tutorial : MonoBehaviour
         this.showWindow = true;
         // Rounds stop while the tutorial is shown; every ShowWindow must be matched by HideWindow
         // to resume play.
-        this.gl.PauseForTutorial();
+        this.gameLoop.PauseForTutorial();
     }
     
     private void HideWindow()
@@ -568,7 +568,7 @@ public class Tutorial : MonoBehaviour
         this.showWindow = false;
         // Alpha is reset so the next prompt fades in from transparent.
         this.alpha = 0;
-        this.gl.UnpauseForTutorial();
+        this.gameLoop.UnpauseForTutorial();
     }
 
     public void Main()
