@@ -94,11 +94,11 @@ public class ClientGenerator : MonoBehaviour
         return satellite;
     }
 
-    public virtual string Pick(string[] a)
+    public virtual string Pick(string[] choices)
     {
         // The integer Random.Range excludes its upper bound, so every index is valid. An empty
         // array throws.
-        return a[Random.Range(0, a.Length)];
+        return choices[Random.Range(0, choices.Length)];
     }
 
     public virtual string Acronym()
@@ -128,14 +128,14 @@ public class ClientGenerator : MonoBehaviour
         return Random.Range(0, 100).ToString();
     }
 
-    public virtual void AssignName(GameObject s)
+    public virtual void AssignName(GameObject satellite)
     {
-        var fn = (Func<string>) RuntimeServices.Coerce(
+        var generateName = (Func<string>) RuntimeServices.Coerce(
             nameGenerators[Random.Range(0, nameGenerators.length)], typeof (Func<string>));
-        s.name = fn();
+        satellite.name = generateName();
     }
 
-    public virtual void AssignParts(GameObject s)
+    public virtual void AssignParts(GameObject satellite)
     {
         int frameIndex = Random.Range(0, frameParts.Length);
         int panelIndex = Random.Range(0, panelParts.Length);
@@ -154,7 +154,7 @@ public class ClientGenerator : MonoBehaviour
         radio = (radio
             ? radio
             : (GameObject) Resources.Load("ExplosionPrefabs/Detonator-Sat"));
-        Transform parent = s.transform;
+        Transform parent = satellite.transform;
         GameObject frameObject = (GameObject) Instantiate(frame, parent.position, Quaternion.identity);
         GameObject panelObject =
             (GameObject) Instantiate(panel, parent.position, Quaternion.identity);
@@ -183,21 +183,21 @@ public class ClientGenerator : MonoBehaviour
         }
     }
 
-    public virtual void AssignContract(GameObject s, Tier t)
+    public virtual void AssignContract(GameObject satellite, Tier tier)
     {
         var contract =
-            (Contract) s.AddComponent(typeof (Contract));
-        contract.Initialize(t);
-        contract.description = GenerateDescription(s);
+            (Contract) satellite.AddComponent(typeof (Contract));
+        contract.Initialize(tier);
+        contract.description = GenerateDescription(satellite);
     }
 
-    public virtual string GenerateDescription(GameObject s)
+    public virtual string GenerateDescription(GameObject satellite)
     {
-        var fn = (Func<string>) RuntimeServices.Coerce(
+        var describe = (Func<string>) RuntimeServices.Coerce(
             descriptionGenerators[Random.Range(0, descriptionGenerators.length)], typeof (Func<string>));
         // Produces a result such as "KORB-42 monitors weather." or "ORBKSat images radiation from
         // the air."
-        return RuntimeServices.op_Addition(RuntimeServices.op_Addition(s.name, " "), fn());
+        return RuntimeServices.op_Addition(RuntimeServices.op_Addition(satellite.name, " "), describe());
     }
 
     private string Generate1()

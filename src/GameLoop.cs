@@ -53,10 +53,10 @@ public class GameLoop : MonoBehaviour
 	{
 		ledger = (Ledger)GetComponent(typeof(Ledger));
 		saveLoad = (SaveLoad)GetComponent(typeof(SaveLoad));
-		GameObject i = GameObject.Find("_Interface");
-		gui = (Interface)i.GetComponent(typeof(Interface));
-		offerScreen = (ClientOfferScreen)i.GetComponent(typeof(ClientOfferScreen));
-		eventScreen = (EventScreen)i.GetComponent(typeof(EventScreen));
+		GameObject interfaceObject = GameObject.Find("_Interface");
+		gui = (Interface)interfaceObject.GetComponent(typeof(Interface));
+		offerScreen = (ClientOfferScreen)interfaceObject.GetComponent(typeof(ClientOfferScreen));
+		eventScreen = (EventScreen)interfaceObject.GetComponent(typeof(EventScreen));
 		nen = (NearEarthNetwork)GameObject.Find("_Networks").GetComponent(typeof(NearEarthNetwork));
 		roundTimer = (RoundTimer)GameObject.Find("RoundTimer").GetComponent(typeof(RoundTimer));
 	}
@@ -135,11 +135,11 @@ public class GameLoop : MonoBehaviour
 	/// Stops the rounds and clears the save, so the menu offers "Start new game!" for this
 	/// character; the picture's OK returns to the main menu.
 	/// </summary>
-	private void EndGame(EventScreen.GameEvent e)
+	private void EndGame(EventScreen.GameEvent ending)
 	{
 		playing = false;
 		saveLoad.Clear(saveKey);
-		eventScreen.ShowEvent(e);
+		eventScreen.ShowEvent(ending);
 	}
 
 	/// <summary>
@@ -156,9 +156,9 @@ public class GameLoop : MonoBehaviour
 		return turn;
 	}
 
-	public void SetTurnNumber(int t)
+	public void SetTurnNumber(int turnNumber)
 	{
-		turn = t;
+		turn = turnNumber;
 	}
 
 	public Tier GetNetworkTier()
@@ -166,9 +166,9 @@ public class GameLoop : MonoBehaviour
 		return networkTier;
 	}
 
-	public void SetNetworkTier(Tier t)
+	public void SetNetworkTier(Tier tier)
 	{
-		networkTier = t;
+		networkTier = tier;
 	}
 
 	public float GetRoundLength()

@@ -80,11 +80,11 @@ using RuntimeServices = Boo.Lang.Runtime.RuntimeServices;
 		/// </param>
 		public void NewTransaction(Currency currency, string id, int amount, TransactionType type) {
 			// Needs NewPage to have run first; otherwise the page has no array for the currency.
-			Array    a   = (Array)page [(int)currency];
-			Entry    t   = new Entry(currency, id, amount, type);
-							a.Add (t);
+			Array    transactionsInCurrency   = (Array)page [(int)currency];
+			Entry    entry   = new Entry(currency, id, amount, type);
+							transactionsInCurrency.Add (entry);
 			// Callers pass positive amounts for outgo types, and the sign is flipped here.
-			if (t.IsOutgo())  amount = -amount;
+			if (entry.IsOutgo())  amount = -amount;
 			holdings[(int)currency] += amount;
 			gui.UpdateHoldings (currency, holdings[(int)currency], expectedIncomes[(int)currency]);
 		}
@@ -105,8 +105,8 @@ using RuntimeServices = Boo.Lang.Runtime.RuntimeServices;
 			currentPage            = id;
 			page                   = new Array();
 
-			foreach (object iter in Enum.GetValues (typeof (Currency))) {
-				page[(int)iter]      = new Array();
+			foreach (object currency in Enum.GetValues (typeof (Currency))) {
+				page[(int)currency]      = new Array();
 			}
 			// The ledger is indexed by round number, so round numbers serve directly as ledger
 			// indices.
@@ -125,12 +125,12 @@ using RuntimeServices = Boo.Lang.Runtime.RuntimeServices;
 			Array    pageToStore   = (Array)ledger[id];			
 			Entry[]  transactions;
 
-			foreach (object iter in Enum.GetValues (typeof (Currency))) {
-				Array    transactionsInCurrency    = (Array)pageToStore[(int)iter];
+			foreach (object currency in Enum.GetValues (typeof (Currency))) {
+				Array    transactionsInCurrency    = (Array)pageToStore[(int)currency];
 				// Each currency's growable array is turned into a fixed Entry[] once its round is
 				// closed.
 				transactions         = (Entry[])transactionsInCurrency.ToBuiltin (typeof (Entry));
-				pageToStore[(int)iter]  = transactions;
+				pageToStore[(int)currency]  = transactions;
 			}
 		}
 		
@@ -147,13 +147,13 @@ using RuntimeServices = Boo.Lang.Runtime.RuntimeServices;
 		/// The round for which to search.
 		/// </param>
 		public Entry[] GetTransactions (Currency currency, int pageNumber) {
-			Array          currentPage   = null;
+			Array          requestedPage   = null;
 			Entry[]        results       = null;
 			// A missing round, or a page whose entries cannot be coerced, yields an empty array
 			// instead of an error.
 			try {
-				currentPage          = (Array)ledger[pageNumber];
-				results              = (Entry[])RuntimeServices.Coerce (currentPage[(int)currency], typeof (Entry[]));
+				requestedPage          = (Array)ledger[pageNumber];
+				results              = (Entry[])RuntimeServices.Coerce (requestedPage[(int)currency], typeof (Entry[]));
 			} catch (Exception) {
 				results              = new Entry[0];
 			}
@@ -161,21 +161,21 @@ using RuntimeServices = Boo.Lang.Runtime.RuntimeServices;
 		}
 		
 		public void Awake() {
-			int      cc                        = Enum.GetValues (typeof(Currency)).Length;
-			int      sc                        = Enum.GetValues (typeof(Source)).Length;
-			holdings                           = new int[cc];
-			expectedIncomes                    = new int[cc];
+			int      currencyCount             = Enum.GetValues (typeof(Currency)).Length;
+			int      sourceCount               = Enum.GetValues (typeof(Source)).Length;
+			holdings                           = new int[currencyCount];
+			expectedIncomes                    = new int[currencyCount];
 			expectedIncomeSources              = new Array();
 
 			gui    = (Interface)GameObject.Find ("_Interface").GetComponent (typeof (Interface));
 			
-			foreach (object iter in Enum.GetValues (typeof (Currency))) {
+			foreach (object currency in Enum.GetValues (typeof (Currency))) {
 				// One slot per Source for each currency, so a new amount from a source replaces
 				// its old one rather than adding to it.
-				expectedIncomeSources[(int)iter] = new int[sc];
-				gui.UpdateHoldings ((Currency)iter, 
-									 holdings[(int)iter], 
-									 expectedIncomes[(int)iter]);
+				expectedIncomeSources[(int)currency] = new int[sourceCount];
+				gui.UpdateHoldings ((Currency)currency, 
+									 holdings[(int)currency], 
+									 expectedIncomes[(int)currency]);
 			}
 		}
 		
@@ -226,8 +226,8 @@ using RuntimeServices = Boo.Lang.Runtime.RuntimeServices;
 						// same amount leaves the total unchanged.
 						expectedIncomes[(int)currency]	= 0;
 						
-			foreach (object iter in Enum.GetValues (typeof (Source))) {
-				expectedIncomes[(int)currency] += incomes[(int)iter];
+			foreach (object eachSource in Enum.GetValues (typeof (Source))) {
+				expectedIncomes[(int)currency] += incomes[(int)eachSource];
 			}
 
 			gui.UpdateHoldings (currency, 

@@ -68,9 +68,9 @@ public class Rules : MonoBehaviour
 		return baseSolarStormChance;
 	}
 	
-	string Pick(string[] a) {
+	string Pick(string[] choices) {
 		// The int overload of Random.Range excludes the maximum, so every index is valid.
-		return a[UnityEngine.Random.Range(0, a.Length)];
+		return choices[UnityEngine.Random.Range(0, choices.Length)];
 	}
 	
 	public int GetProfRepairBonus() {
