@@ -66,20 +66,19 @@ public class NearEarthNetwork : MonoBehaviour
 	// Recalculate the network's nominal and actual capacities
 	public virtual void CalcCapacity()
 	{
-		 int r = 0;
-		 int s = 0;
-		 NearEarthNetworkNode ua;
-		NearEarthNetworkNode[] blk = this.activeNodes;
-		for (int i = 0, len = blk.Length; i < len; i++)
+		int nominal = 0;
+		int actual = 0;
+		NearEarthNetworkNode node;
+		for (int i = 0, len = this.activeNodes.Length; i < len; i++)
 		{
-			ua = blk[i];
+			node = this.activeNodes[i];
 			// Nominal is what the nodes would give with no damage; actual is what they give now,
 			// so a disaster lowers only the actual sum.
-			r = checked(r + ua.capacityNominal);
-			s = checked(s + ua.capacityActual);
+			nominal = checked(nominal + node.capacityNominal);
+			actual = checked(actual + node.capacityActual);
 		}
-		this.capacityNominal = r;
-		this.capacityActual = s;
+		this.capacityNominal = nominal;
+		this.capacityActual = actual;
 		// Assess must run before observers are notified, so they see the updated overCapacity
 		// flag.
 		AssessCapacityUsage();
@@ -88,16 +87,15 @@ public class NearEarthNetwork : MonoBehaviour
 
 	public virtual void CalcCapacityUsed()
 	{
-		var r = 0;
-		Contract ua;
-		var blk = this.contracts;
-		for (int i = 0, len = blk.Length; i < len; i++)
+		var used = 0;
+		Contract contract;
+		for (int i = 0, len = this.contracts.Length; i < len; i++)
 		{
-			ua = blk[i];
+			contract = this.contracts[i];
 			// Usage is the sum of each client's capacityRequired; an empty contract list gives 0.
-			r = checked(r + ua.capacityRequired);
+			used = checked(used + contract.capacityRequired);
 		}
-		this.capacityUsed = r;
+		this.capacityUsed = used;
 		AssessCapacityUsage();
 		NotifyOfCapacityChange();
 	}
@@ -154,14 +152,13 @@ public class NearEarthNetwork : MonoBehaviour
 	private NearEarthNetworkNode[] CalcGetDisasterableComponents()
 	{
 		var r = new UnityScript.Lang.Array();
-		NearEarthNetworkNode ua;
+		NearEarthNetworkNode node;
 		
-		var blk = this.activeNodes;
-		for (int i = 0, len = blk.Length; i < len; i++)
+		for (int i = 0, len = this.activeNodes.Length; i < len; i++)
 		{
-			ua = blk[i];
-			if (! ua.disaster)
-				r.Push(ua);
+			node = this.activeNodes[i];
+			if (! node.disaster)
+				r.Push(node);
 		}
 		// Only nodes not already hit are returned, so one node is never struck twice before it is
 		// repaired.
@@ -217,18 +214,17 @@ public class NearEarthNetwork : MonoBehaviour
 
 	public virtual void CheckForSolarStorm()
 	{
-		var r = rules.GetSolarStormChance();
-		if (UnityEngine.Random.Range(0, 100) < r && contracts.Length > 0)
+		var chance = rules.GetSolarStormChance();
+		if (UnityEngine.Random.Range(0, 100) < chance && contracts.Length > 0)
 		{}
 	}
 	public virtual void CheckForDisaster()
 	{
-		var a = this;
 		// Chance grows with the number of active nodes; Range(0,100) gives 0 to 99, so a total of
 		// 100 or more always triggers.
 		if (UnityEngine.Random.Range(0, 100) < (rules.GetBaseDisasterChance() + rules.GetComplexityDisasterChance(activeNodes.Length)))
 		{
-			var vulnerable = a.CalcGetDisasterableComponents();
+			var vulnerable = CalcGetDisasterableComponents();
 			if (vulnerable.Length > 0)
 			{
 				// The int overload of Random.Range excludes the maximum, so any index from 0 to
@@ -247,18 +243,16 @@ public class NearEarthNetwork : MonoBehaviour
 	}
 	public virtual void Repair(NearEarthNetworkNode node)
 	{
-		 NearEarthNetworkNode r;
-		r = node;
-		r.Repair();
+		node.Repair();
 		// Capacity is recalculated after Repair so the restored node counts again and can clear
 		// the over-capacity state.
 		this.CalcCapacity();
-		var er = new UnityScript.Lang.Array();
+		var stillDamaged = new UnityScript.Lang.Array();
 		// find and remove the now-repaired node in the disasters array
 		for (var i = 0; i < disasters.Length; i = checked(i + 1))
 			if (disasters[i] != node)
-				er.Push(disasters[i]);
-		disasters = (NearEarthNetworkNode[]) er.ToBuiltin(typeof (NearEarthNetworkNode));
+				stillDamaged.Push(disasters[i]);
+		disasters = (NearEarthNetworkNode[]) stillDamaged.ToBuiltin(typeof (NearEarthNetworkNode));
 	}
 
 	///////////
@@ -268,29 +262,27 @@ public class NearEarthNetwork : MonoBehaviour
 	public virtual void RecordUpkeep()
 	{
 		var n = 0; // sum amount of upkeep costs
-		NearEarthNetworkNode ua;
-		var blk = this.activeNodes;
-		for (int i = 0, len = blk.Length; i < len; i++)
+		NearEarthNetworkNode node;
+		for (int i = 0, len = this.activeNodes.Length; i < len; i++)
 		{
-			ua = blk[i];
-			n = checked(n + ua.upkeep);
+			node = this.activeNodes[i];
+			n = checked(n + node.upkeep);
 		}
 		ledger.NewTransaction(Currency.Credits, "Near Earth Network Upkeep", n, TransactionType.Upkeep);
 	}
 	public virtual void RecordClientIncome()
 	{
-		Contract ua;
-		var blk = this.contracts;
-		for (int i = 0, len = blk.Length; i < len; i++)
+		Contract contract;
+		for (int i = 0, len = this.contracts.Length; i < len; i++)
 		{
-			ua = blk[i];
+			contract = this.contracts[i];
 			// While over capacity each client still gets a zero transaction, so ledger entries
 			// stay per client.
-			var cpt = ! overCapacity ? ua.creditsPerTurn : 0;
-			var spt = ! overCapacity ? ua.sciencePerTurn : 0;
+			var cpt = ! overCapacity ? contract.creditsPerTurn : 0;
+			var spt = ! overCapacity ? contract.sciencePerTurn : 0;
 			// pay base contract income
-			ledger.NewTransaction(Currency.Credits, ua.name, cpt, TransactionType.Income);
-			ledger.NewTransaction(Currency.Science, ua.name, spt, TransactionType.Income);
+			ledger.NewTransaction(Currency.Credits, contract.name, cpt, TransactionType.Income);
+			ledger.NewTransaction(Currency.Science, contract.name, spt, TransactionType.Income);
 		}
 		// pay autonomous systems bonus
 		if (this.autonomousSystemsUpgrade)
@@ -306,21 +298,21 @@ public class NearEarthNetwork : MonoBehaviour
 	public virtual void ReviewContracts()
 	{
 		// Captured once so every completion in this pass uses the same capacity state.
-		var s = overCapacity;
-		Contract ua;
+		var wasOverCapacity = overCapacity;
+		Contract contract;
 		var bonus = 0;
-		var blk = this.contracts;
-		for (int i = 0, len = blk.Length; i < len; i++)
+		var contractsToReview = this.contracts;
+		for (int i = 0, len = contractsToReview.Length; i < len; i++)
 		{
-			ua = blk[i];
-			if (ua.turnsFlown >= ua.contractDuration)
+			contract = contractsToReview[i];
+			if (contract.turnsFlown >= contract.contractDuration)
 			{
-				bonus = ! s ? ua.bonusAmount : 0; // only pay out bonuses if we're not over capacity
-				ledger.NewTransaction(ua.bonusCurrency, ua.name, bonus, TransactionType.ContractBonus);
-				notifier.Notify("Contract Completed: " + ua.name, "LogScreen");
-				// Terminate replaces this.contracts, but the loop walks the array captured in blk,
-				// so every original contract is still visited.
-				this.Terminate(ua, Satellite.TerminationType.Complete);
+				bonus = ! wasOverCapacity ? contract.bonusAmount : 0; // only pay out bonuses if we're not over capacity
+				ledger.NewTransaction(contract.bonusCurrency, contract.name, bonus, TransactionType.ContractBonus);
+				notifier.Notify("Contract Completed: " + contract.name, "LogScreen");
+				// Terminate replaces this.contracts, but the loop walks the array captured in
+				// contractsToReview, so every original contract is still visited.
+				this.Terminate(contract, Satellite.TerminationType.Complete);
 			}
 		}
 	}
@@ -333,12 +325,11 @@ public class NearEarthNetwork : MonoBehaviour
 
 	public virtual void UpdateClients()
 	{
-		Contract ua;
-		var blk = this.contracts;
-		for (int i = 0, len = blk.Length; i < len; i++)
+		Contract contract;
+		for (int i = 0, len = this.contracts.Length; i < len; i++)
 		{
-			ua = blk[i];
-			ua.UpdateProgress();
+			contract = this.contracts[i];
+			contract.UpdateProgress();
 		}
 	}
 
@@ -398,23 +389,21 @@ public virtual void Start()
 	{
 		var ci = 0; // sum of clients' revenue
 		var si = 0;
-		Contract ua;
-		NearEarthNetworkNode ub;
-		var blk = this.contracts;
-		for (int i = 0, len = blk.Length; i < len; i++)
+		Contract contract;
+		NearEarthNetworkNode node;
+		for (int i = 0, len = this.contracts.Length; i < len; i++)
 		{
-			ua = blk[i];
-			ci = checked(ci + (! overCapacity ? ua.creditsPerTurn : 0));
-			si = checked(si + (! overCapacity ? ua.sciencePerTurn : 0));
+			contract = this.contracts[i];
+			ci = checked(ci + (! overCapacity ? contract.creditsPerTurn : 0));
+			si = checked(si + (! overCapacity ? contract.sciencePerTurn : 0));
 		}
 		// network's upkeep
-		var blk1 = this.activeNodes;
-		for (int j = 0, len1 = blk1.Length; j < len1; j++)
+		for (int j = 0, nodeCount = this.activeNodes.Length; j < nodeCount; j++)
 		{
-			ub = blk1[j];
+			node = this.activeNodes[j];
 			// Upkeep is always subtracted, even when client income is zeroed, so the expected
 			// credits can be negative.
-			ci = checked(ci - ub.upkeep);
+			ci = checked(ci - node.upkeep);
 		}
 		// apply autonomous systems bonus
 		if (autonomousSystemsUpgrade)
@@ -456,18 +445,17 @@ public virtual void Start()
 	public virtual System.Collections.Hashtable SaveNodes()
 	{
 		var r = new System.Collections.Hashtable();
-		NearEarthNetworkNode ua;
-		int[] st;
-		var blk = this.activeNodes;
-		for (int i = 0, len = blk.Length; i < len; i++)
+		NearEarthNetworkNode node;
+		int[] state;
+		for (int i = 0, len = this.activeNodes.Length; i < len; i++)
 		{
-			ua = blk[i];
+			node = this.activeNodes[i];
 			// Save format: {0} for a working node, {1, costToRepair} for a damaged one, keyed by
 			// the node ID as a string.
-			st = ! ua.disaster
-				? new int[] { checked((int)0) }
-				: new int[] { checked((int)1), checked((int)ua.costToRepair) };
-			r.Add(ua.nodeID.ToString(), st);
+			state = ! node.disaster
+				? new int[] { 0 }
+				: new int[] { 1, node.costToRepair };
+			r.Add(node.nodeID.ToString(), state);
 		}
 		return r;
 	}
@@ -481,29 +469,28 @@ public virtual void Start()
 	{
 		var dis = new UnityScript.Lang.Array(disasters);
 		string k;
-		NearEarthNetworkNode cn;
-		int[] st;
-		System.Collections.IEnumerator enumerator2 = UnityRuntimeServices.GetEnumerator(nodes.Keys);
-		while (enumerator2.MoveNext())
+		NearEarthNetworkNode node;
+		int[] state;
+		System.Collections.IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(nodes.Keys);
+		while (enumerator.MoveNext())
 		{
-			k = (System.String)Boo.Lang.Runtime.RuntimeServices.Coerce(enumerator2.Current, typeof(string));
-			var blk = this.components;
-			for (int i = 0, len = blk.Length; i < len; i++)
+			k = (System.String)Boo.Lang.Runtime.RuntimeServices.Coerce(enumerator.Current, typeof(string));
+			for (int i = 0, len = this.components.Length; i < len; i++)
 			{
-				cn = blk[i];
+				node = this.components[i];
 				// IDs are compared as strings because the save keys are strings.
-				if (cn.nodeID.ToString() == k)
+				if (node.nodeID.ToString() == k)
 				{
-					if (! cn.activated)
-						cn.ActivateQuiet();
-					st = (int[])Boo.Lang.Runtime.RuntimeServices.Coerce(nodes[k], typeof(int[]));
-					UnityRuntimeServices.Update(enumerator2, k);
+					if (! node.activated)
+						node.ActivateQuiet();
+					state = (int[])Boo.Lang.Runtime.RuntimeServices.Coerce(nodes[k], typeof(int[]));
+					UnityRuntimeServices.Update(enumerator, k);
 					// A node already damaged is not hit again or added twice to disasters.
-					if (st[0] != 0 && ! cn.disaster) // second condition shouldn't happen
+					if (state[0] != 0 && ! node.disaster) // second condition shouldn't happen
 					{
-						cn.Disaster();
-						cn.costToRepair = st[1];
-						dis.Push(cn);
+						node.Disaster();
+						node.costToRepair = state[1];
+						dis.Push(node);
 					}
 					break;
 				}
@@ -522,19 +509,18 @@ public virtual void Start()
 	public virtual System.Collections.Hashtable SaveClients()
 	{
 		var r = new System.Collections.Hashtable();
-		Contract ua;
-		var bc = 0; // bonustype as int
-		int[] st; // save state array
-		var blk = this.contracts;
-		for (int i = 0, len = blk.Length; i < len; i++)
+		Contract contract;
+		var bonusCurrencyValue = 0; // bonustype as int
+		int[] state; // save state array
+		for (int i = 0, len = this.contracts.Length; i < len; i++)
 		{
-			ua = blk[i];
-			bc = ((int) ua.bonusCurrency);
+			contract = this.contracts[i];
+			bonusCurrencyValue = (int) contract.bonusCurrency;
 			// Save order: credits, science, duration, bonus amount, bonus currency as int,
 			// capacity, turns flown; ClientGenerator.Restore receives the same array.
-			st = new int[] {checked((int) ua.creditsPerTurn), checked((int) ua.sciencePerTurn), checked((int) ua.contractDuration), checked((int) ua.bonusAmount), checked((int) bc), checked((int) ua.capacityRequired), checked((int) ua.turnsFlown)};
+			state = new int[] {contract.creditsPerTurn, contract.sciencePerTurn, contract.contractDuration, contract.bonusAmount, bonusCurrencyValue, contract.capacityRequired, contract.turnsFlown};
 			// Keyed by contract name, so two clients with the same name make Hashtable.Add throw.
-			r.Add(ua.name, st);
+			r.Add(contract.name, state);
 		}
 		return r;
 	}
@@ -547,15 +533,15 @@ public virtual void Start()
 	{
 		var g = (ClientGenerator)GameObject.Find("_GameManager").GetComponent(typeof(ClientGenerator));
 		System.String k;
-		int[] st;
+		int[] state;
 		GameObject client;
 		System.Collections.IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(clients.Keys);
 		while (enumerator.MoveNext())
 		{
 			k = (String) Boo.Lang.Runtime.RuntimeServices.Coerce(enumerator.Current, typeof (string));
-			st = (int[]) Boo.Lang.Runtime.RuntimeServices.Coerce(clients[k], typeof (int[]));
+			state = (int[]) Boo.Lang.Runtime.RuntimeServices.Coerce(clients[k], typeof (int[]));
 			UnityRuntimeServices.Update(enumerator, k);
-			client = g.Restore(st);
+			client = g.Restore(state);
 			// The key becomes the GameObject name before enlisting, so the comparer's name sort
 			// uses it.
 			client.name = k;
@@ -583,13 +569,13 @@ public virtual void Start()
 	/// </summary>
 	public virtual void NotifyOfCapacityChange()
 	{
-		Component a;
+		Component listener;
 		System.Collections.IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(registered);
 		while (enumerator.MoveNext())
 		{
-			a = (Component)Boo.Lang.Runtime.RuntimeServices.Coerce(enumerator.Current, typeof(Component));
-			a.SendMessage("OnNENCapacityUpdated");
-			UnityRuntimeServices.Update(enumerator, a);
+			listener = (Component)Boo.Lang.Runtime.RuntimeServices.Coerce(enumerator.Current, typeof(Component));
+			listener.SendMessage("OnNENCapacityUpdated");
+			UnityRuntimeServices.Update(enumerator, listener);
 		}
 	}
 
@@ -613,15 +599,14 @@ public virtual void Start()
 	/// </summary>
 	public virtual void HighlightNodes(bool highlight)
 	{
-		NearEarthNetworkNode ua;
-		var blk = this.activeNodes;
-		for (int i = 0, len = blk.Length; i < len; i++)
+		NearEarthNetworkNode node;
+		for (int i = 0, len = this.activeNodes.Length; i < len; i++)
 		{
-			ua = blk[i];
+			node = this.activeNodes[i];
 			if (highlight)
-				ua.Highlight(true);
+				node.Highlight(true);
 			else
-				ua.Highlight(false);
+				node.Highlight(false);
 			}
 	}
 	public virtual void Main()
