@@ -277,8 +277,7 @@ public partial class NearEarthNetworkNode : MonoBehaviour, Selectable {
 	
 	public string GetSelectionDisplayText()
 	{
-		string txt = null;
-        txt = nodeName + "\n" + loc + "\n\nNear Earth Network" + "\n\nCapacity: " + capacityActual + " (" + capacityNominal + ")";
+        string txt = nodeName + "\n" + loc + "\n\nNear Earth Network" + "\n\nCapacity: " + capacityActual + " (" + capacityNominal + ")";
 		if (disaster)
             txt += " *\n\n* This ground station requires \nrepairs.";
 		return txt;

@@ -63,22 +63,22 @@ public partial class Satellite : MonoBehaviour, Selectable
     public virtual void Awake()
     {
         // Prefabs assigned in the Inspector take precedence over these resource loads.
-        if (!(bool)(UnityEngine.Object)explosionPrefab)
+        if (!explosionPrefab)
         {
             explosionPrefab = (GameObject)Resources.Load("ExplosionPrefabs/Detonator-Sat");
         }
 
-        if (!(bool)(UnityEngine.Object)completionPrefab)
+        if (!completionPrefab)
         {
             completionPrefab = (GameObject)Resources.Load("ExplosionPrefabs/Detonator-SatComplete");
         }
 
-        if (!(bool)(UnityEngine.Object)newOrbitPrefab)
+        if (!newOrbitPrefab)
         {
             newOrbitPrefab = (GameObject)Resources.Load("ExplosionPrefabs/Detonator-NewOrbit");
         }
 
-        if (!(bool)(UnityEngine.Object)orbitTarget)
+        if (!orbitTarget)
         {
             orbitTarget = GameObject.Find("Earth").transform;
         }
@@ -87,11 +87,10 @@ public partial class Satellite : MonoBehaviour, Selectable
         trailRenderer = (TrailRenderer)gameObject.GetComponent(typeof(TrailRenderer));
         selector = (Selector)GameObject.Find("_Interface").GetComponent(typeof(Selector));
         // OnMouseDown fires only on objects with a collider, so one of radius 4 is added.
-        if (!(bool)(UnityEngine.Object)gameObject.GetComponent("SphereCollider"))
+        if (!gameObject.GetComponent("SphereCollider"))
         {
-            SphereCollider sphereCollider = null;
-            sphereCollider = (SphereCollider)gameObject.AddComponent("SphereCollider");
-            sphereCollider.radius = (float)4;
+            SphereCollider sphereCollider = (SphereCollider)gameObject.AddComponent("SphereCollider");
+            sphereCollider.radius = 4f;
         }
 
         selectionPrefab = (GameObject)Resources.Load("NENNodeSelectionIndicator");
@@ -115,7 +114,7 @@ public partial class Satellite : MonoBehaviour, Selectable
         if (terminating)
         {
             // Eases trail length toward zero; at 60 fps about 5% is removed each frame.
-            trailRenderer.time = Mathf.Lerp(trailRenderer.time, (float)0, Time.deltaTime * 3);
+            trailRenderer.time = Mathf.Lerp(trailRenderer.time, 0f, Time.deltaTime * 3);
         }
     }
 
@@ -126,17 +125,17 @@ public partial class Satellite : MonoBehaviour, Selectable
         // Integer Range excludes the maximum: height is 60 to 89, speed 14 to 17 degrees per
         // second.
         int height = UnityEngine.Random.Range(60, 90);
-        Vector3 vector3 = UnityEngine.Random.onUnitSphere;
+        Vector3 direction = UnityEngine.Random.onUnitSphere;
         _transform.parent = GameObject.Find("Earth Influence").transform;
-        _transform.localPosition = vector3 * height;
-        _transform.localRotation = Quaternion.FromToRotation(Vector3.up, vector3);
+        _transform.localPosition = direction * height;
+        _transform.localRotation = Quaternion.FromToRotation(Vector3.up, direction);
         // Perpendicular to the start direction, so the orbit plane contains the starting point.
-        orbitAxis = Vector3.Cross(vector3, UnityEngine.Random.onUnitSphere);
+        orbitAxis = Vector3.Cross(direction, UnityEngine.Random.onUnitSphere);
         orbitDegreesPerSecond = UnityEngine.Random.Range(14, 18);
         orbit = true;
         // Colour comes from the direction's absolute components, e.g. (0.6, -0.8, 0) gives (0.6,
         // 0.8, 0).
-        color = new Color(Mathf.Abs(vector3.x), Mathf.Abs(vector3.y), Mathf.Abs(vector3.z), (float)1);
+        color = new Color(Mathf.Abs(direction.x), Mathf.Abs(direction.y), Mathf.Abs(direction.z), 1f);
         trailRenderer.renderer.material.SetColor("_TintColor", color);
         // The trail switches on only after one second in the new orbit.
         yield return new WaitForSeconds(1f);
@@ -164,12 +163,11 @@ public partial class Satellite : MonoBehaviour, Selectable
         }
 
         UnityEngine.Component[] renderers = GetComponentsInChildren(typeof(MeshRenderer));
-        int num = 0;
-        UnityEngine.Component[] array = renderers;
-        int num2 = array.Length;
-        for (; num < num2; num++)
+        int i = 0;
+        int count = renderers.Length;
+        for (; i < count; i++)
         {
-            ((Renderer)(MeshRenderer)array[num]).enabled = false;
+            ((MeshRenderer)renderers[i]).enabled = false;
         }
 
         // Delayed three seconds so Update keeps shrinking the trail meanwhile.
@@ -195,7 +193,7 @@ public partial class Satellite : MonoBehaviour, Selectable
 
     public virtual void Deselect()
     {
-        if ((bool)(UnityEngine.Object)selectionIndicator)
+        if (selectionIndicator)
         {
             UnityEngine.Object.Destroy(selectionIndicator);
         }
@@ -235,10 +233,10 @@ public partial class Satellite : MonoBehaviour, Selectable
     public virtual IEnumerator AnimateSelection()
     {
         Light light = selectionIndicator.light;
-        light.intensity = (float)0;
+        light.intensity = 0f;
         // The light is checked each frame because Deselect may destroy the indicator mid-fade;
         // intensity reaches 2 in about one second.
-        while ((bool)(UnityEngine.Object)light && light.intensity < 2)
+        while (light && light.intensity < 2)
         {
             light.intensity = light.intensity + Time.deltaTime * 2;
             yield return null;
