@@ -517,7 +517,7 @@ public class HelpScreen : MonoBehaviour, UIScreen {
 				Screen.SetResolution(windowedScreenW, windowedScreenH, false);
 			} else {
 				Resolution[] resolutions = Screen.resolutions;
-				int lowestResIndex = resolutions.Length-1;
+				int lowestResIndex = 0;
 				Screen.SetResolution(resolutions[lowestResIndex].width, resolutions[lowestResIndex].height, true);
 			}
 			(gameObject.GetComponent(typeof(Interface)) as Interface).Resize();

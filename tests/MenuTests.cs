@@ -132,8 +132,14 @@ public class MenuTests
 		Assert.Contains("Tutorial Topics", help);
 		Assert.Contains("[Windowed]", Session.Click("Full Screen"));
 		Assert.True(Screen.fullScreen);
+		Assert.Equal(640, Screen.width);
 		Assert.Contains("[Full Screen]", Session.Click("Windowed"));
 		Assert.False(Screen.fullScreen);
+		// The keyboard takes the same lowest full-screen resolution as the button.
+		Session.Key("Tab");
+		Session.Key("Tab");
+		Assert.Contains(">[Windowed]", Session.Key("Space"));
+		Assert.Equal(640, Screen.width);
 		Assert.Contains("The capacity gauge will rise and fall", Session.Click("Capacity"));
 		Assert.Contains("Codex", Session.Click("Open the Codex"));
 		string menu = Session.ReturnToMenu();
